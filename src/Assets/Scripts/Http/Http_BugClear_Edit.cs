@@ -1,0 +1,55 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+public class Http_BugClear_Edit : HttpBase
+{
+    // account..
+    public string id = "id";
+    public string pass = "pass";
+
+    #region overide
+
+    protected override void ReceiveData(WWW _www)
+    {
+        if (_www.text == null)
+            return;
+
+        Dictionary<string, object> data = GetData(_www.text);
+        if (null == data)
+            return;
+
+        long result = GetData(data, "result", -1);
+        if (result == 0)
+        {
+            // 저장 성공!!
+            MonoSingletonBase<UIMsgBoxMgr>.Instance.OpenMsgBox("성공적으로 삭제했습니다.");
+
+        }
+        
+    }
+    
+    // 통신 다 하고도.. 로딩 판넬이 있는경우.. 있으면 닫는다!
+    protected override void EndEvent()
+    {
+        base.EndEvent();
+
+        if (null == MonoSingletonBase<UIMsgBoxMgr>.Instance)
+            return;
+
+        MonoSingletonBase<UIMsgBoxMgr>.Instance.CloseLoading();
+    }
+
+    protected override WWW GetWWW()
+    {
+        string query = string.Format("{0}/{1}", HttpMgr.Instance.getUrl, "bug/clear?");
+        WWWForm form = new WWWForm();
+
+        form.AddField("id", id);
+        form.AddField("pass", pass);
+        
+        WWW www = new WWW(query, form);
+        return www;
+    }
+
+    #endregion
+}

@@ -1,0 +1,37 @@
+using UnityEngine;
+
+public class MobAi_3 : MonsterAiLogic
+{
+	private float m_attackCheckTime = 0f;
+	private float m_maxRandom = 10.0f;
+	
+	public override void Init()
+	{
+		base.Init();
+	}
+	
+	public override void UpdateLogic()
+	{
+		base.UpdateLogic();
+		
+		m_attackCheckTime += Time.deltaTime;
+		if (m_attackCheckTime < m_maxRandom){
+			return;
+		}
+		m_maxRandom = Random.Range(5,15);
+		m_attackCheckTime = 0;
+
+		int checkCount = m_user_attack_count/2;
+		if (m_monster_atttack_count >= m_user_attack_count + checkCount || EntityMgr.Instance.GetMonsterCount() >= 50) {
+			if (Random.Range(0,100) < 50) {
+				MonsterStageMgr.Instance.ResetLocationPostion(StageMgr.Instance.towerPos.position);
+			}
+			else {
+				MonsterStageMgr.Instance.ResetLocationPostion(new Vector3(0,0,-30));
+			}
+		}
+		else {
+			MonsterStageMgr.Instance.ResetLocationPostion(MonsterStageMgr.Instance.soldierPos.position);
+		}
+	}
+}

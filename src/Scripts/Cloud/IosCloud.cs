@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class IosCloud : CloudBase {
+    public IosCloud()
+    {
+
+    }
+}
