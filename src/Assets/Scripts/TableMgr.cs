@@ -218,7 +218,7 @@ public class PontencyTable
 
 		if (false == _target.getLogic.IsState(eFSM_STATE.STUN) && false == _target.getBuffMgr.IsExistType(ePONTENCY_TYPE.STUN))
 		{
-			int duration = _record.GetDuration(_skillData.level);
+			float duration = _record.GetDuration(_skillData.level);
             _target.getBuffMgr.AddBuff(new Buff_Stun(_target, _record, duration, _skillData.tableIdx));
 		}
 	}

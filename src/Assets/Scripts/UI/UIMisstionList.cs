@@ -31,7 +31,7 @@ public class UIMisstionList : UIList {
 				if(data.state == eMISSTION_STATE.complete) {
 
 					bool isSpecial = false;
-					switch(data.misstion_type) {
+					switch((eMISSTION_TYPE)data.misstion_type) {
 					case eMISSTION_TYPE.facebook:
 						isSpecial = true;
 						break;

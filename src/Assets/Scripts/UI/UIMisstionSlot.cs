@@ -74,7 +74,7 @@ public class UIMisstionSlot : UIListItem {
 		default: return;
 		}
 
-		int max = XcSingleton<TableMgr>.Instance.misstionTable.GetMaxLevel(misstionData.misstion_type);
+		int max = XcSingleton<TableMgr>.Instance.misstionTable.GetMaxLevel((eMISSTION_TYPE)misstionData.misstion_type);
 
 		if(max <= misstionData.level) {
 			misstionData.complete_count = 0;

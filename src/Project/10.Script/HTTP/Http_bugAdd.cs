@@ -23,7 +23,7 @@ public class Http_bugAdd : HttpBase
         var result = GetData(jsonData, "result", -1);
         if( result == 0 )
         {
-            UIMsgBoxMgr.Instance.OpenMsgBox(TableSystem.XcSingleton<TableMgr>.Instance.stringTable.GetText(53)); 
+            UIMsgBoxMgr.Instance.OpenMsgBox(XcSingleton<TableMgr>.Instance.stringTable.GetText(53)); 
         }
         else if (result == 100 )
         {

@@ -32,7 +32,7 @@ public class Http_PostReceive : HttpBase
                         GameInfoMgr.Instance.gameData.Save(); 
 
                         // message
-                        UIMsgBoxMgr.Instance.OpenMsgBox(string.Format(TableSystem.XcSingleton<TableMgr>.Instance.stringTable.GetText(12), MathUtil.GetGoldString(data.rewardAmount))); 
+                        UIMsgBoxMgr.Instance.OpenMsgBox(string.Format(XcSingleton<TableMgr>.Instance.stringTable.GetText(12), MathUtil.GetGoldString(data.rewardAmount))); 
                         break; 
 
                     case 2:
@@ -40,7 +40,7 @@ public class Http_PostReceive : HttpBase
                         GameInfoMgr.Instance.gameData.Save(); 
 
                         // message
-                        UIMsgBoxMgr.Instance.OpenMsgBox(string.Format(TableSystem.XcSingleton<TableMgr>.Instance.stringTable.GetText(11), MathUtil.GetGoldString(data.rewardAmount))); 
+                        UIMsgBoxMgr.Instance.OpenMsgBox(string.Format(XcSingleton<TableMgr>.Instance.stringTable.GetText(11), MathUtil.GetGoldString(data.rewardAmount))); 
                         break;
                 }   
 
@@ -62,11 +62,11 @@ public class Http_PostReceive : HttpBase
         }
         else if( 100 == result )
         {
-            UIMsgBoxMgr.Instance.OpenMsgBox(TableSystem.XcSingleton<TableMgr>.Instance.stringTable.GetText(52)); 
+            UIMsgBoxMgr.Instance.OpenMsgBox(XcSingleton<TableMgr>.Instance.stringTable.GetText(52)); 
         }
         else if( 1 == result )
         {
-            UIMsgBoxMgr.Instance.OpenMsgBox(TableSystem.XcSingleton<TableMgr>.Instance.stringTable.GetText(53));           
+            UIMsgBoxMgr.Instance.OpenMsgBox(XcSingleton<TableMgr>.Instance.stringTable.GetText(53));           
         }
     }
 

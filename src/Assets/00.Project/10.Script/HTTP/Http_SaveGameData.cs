@@ -19,7 +19,7 @@ public class Http_SaveGameData : HttpBase
         var result = GetData(jsonData, "result", -1);
         if (0 == result)
         {
-            UIMsgBoxMgr.Instance.OpenMsgBox(TableSystem.XcSingleton<TableMgr>.Instance.stringTable.GetText(40));
+            UIMsgBoxMgr.Instance.OpenMsgBox(XcSingleton<TableMgr>.Instance.stringTable.GetText(40));
             HttpMgr.Instance.saveTime = GetData(jsonData, "saveTime"); 
         }
         else if( 100 == result )

@@ -39,7 +39,7 @@ public class InvenData
         {
             if (null == m_itemRecord)
             {
-                m_itemRecord = TableSystem.XcSingleton<TableMgr>.Instance.itemTable.GetRecord(tableIdx);
+                m_itemRecord = XcSingleton<TableMgr>.Instance.itemTable.GetRecord(tableIdx);
             }
             return m_itemRecord;
         }

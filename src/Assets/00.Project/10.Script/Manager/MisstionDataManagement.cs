@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using TableSystem;
 using UnityEngine;
 
 public class MisstionDataManagement : InfoManagement

@@ -48,7 +48,7 @@ public class MisstionSaveData
         {
             if (null == m_misstionRecord || ((int)m_misstionRecord.check_type != misstion_type || m_misstionRecord.level.CompareTo(level) != 0) )
             {
-                m_misstionRecord = TableSystem.XcSingleton<TableMgr>.Instance.misstionTable.GetRecord((eMISSTION_TYPE)misstion_type, level);
+                m_misstionRecord = XcSingleton<TableMgr>.Instance.misstionTable.GetRecord((eMISSTION_TYPE)misstion_type, level);
             }
 
             return m_misstionRecord; 

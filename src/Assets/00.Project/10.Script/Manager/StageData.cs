@@ -26,7 +26,7 @@ public class StageData
         {
             if( null == m_mapRecord )
             {
-                m_mapRecord = TableSystem.XcSingleton<TableMgr>.Instance.mapTable.GetRecord(index); 
+                m_mapRecord = XcSingleton<TableMgr>.Instance.mapTable.GetRecord(index); 
             }
             return m_mapRecord; 
         }

@@ -196,7 +196,7 @@ public class Entity : MonoBehaviour
 
                 if (getRecord.entityKind == eENTITY_KIND.TOWER)
                 {
-                    if (getEntityType == eENTITY_TYPE.PLAYER)
+                    if (getEntityType == eENTITY_TYPE.USER)
                     {
                         panel = MonoSingletonBase<UIPanelMgr>.Instance.CreateEntityPanel_tower(this);
                     }

@@ -26,7 +26,7 @@ public abstract class Mover
 
     public float getMoveSpeed { get { return m_fOrgMoveSpeed + m_fAddMoveSpeed < 0.0f ? 0.0f : m_fOrgMoveSpeed + m_fAddMoveSpeed; } }
 
-    public void SetPos(Vector3 _curPos) { m_curPos = _curPos; }
+    public virtual void SetPos(Vector3 _curPos) { m_curPos = _curPos; }
 
     public Quaternion getRot { get { return m_rot; } }
     public Vector3 getPos { get { return m_curPos; } }
@@ -37,7 +37,7 @@ public abstract class Mover
         m_delta.y = -1.0f;
         m_delta.z = 0.0f;
     }
-    public void Stop() { m_isStop = true; }
+    public virtual void Stop() { m_isStop = true; }
     public virtual void Start() { m_isStop = false; }
     public bool isStop { get { return m_isStop; } }
 

@@ -1,0 +1,62 @@
+// Stand-in for Unity's UnityEngine.Application, SystemLanguage and RuntimePlatform (engine not available here): values from settings.
+using System;
+using System.IO;
+
+namespace UnityEngine
+{
+    public enum SystemLanguage
+    {
+        Afrikaans, Arabic, Basque, Belarusian, Bulgarian, Catalan, Chinese, Czech, Danish, Dutch, English, Estonian, Faroese, Finnish,
+        French, German, Greek, Hebrew, Hugarian, Icelandic, Indonesian, Italian, Japanese, Korean, Latvian, Lithuanian, Norwegian, Polish,
+        Portuguese, Romanian, Russian, SerboCroatian, Slovak, Slovenian, Spanish, Swedish, Thai, Turkish, Ukrainian, Vietnamese,
+        ChineseSimplified, ChineseTraditional, Unknown, Hungarian = 18
+    }
+
+    public enum RuntimePlatform
+    {
+        OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16, WebGLPlayer = 17
+    }
+
+    public static class Application
+    {
+        static string s_dataPath;
+        // The last URL given to OpenURL (the stand-in has no browser; tests read it).
+        public static string lastOpenedURL { get; internal set; }
+
+        public static string persistentDataPath
+        {
+            get
+            {
+                string p = Environment.GetEnvironmentVariable("GAME_DATA_PATH");
+                if (string.IsNullOrEmpty(p))
+                {
+                    string home = Environment.GetFolderPath(Environment.SpecialFolder.UserProfile);
+                    p = string.IsNullOrEmpty(home) ? Path.Combine(Path.GetTempPath(), "towerdefence") : Path.Combine(home, ".local", "share", "towerdefence");
+                }
+                Directory.CreateDirectory(p);
+                return p;
+            }
+        }
+
+        public static string dataPath
+        {
+            get
+            {
+                if (s_dataPath != null) return s_dataPath;
+                foreach (string start in new[] { AppContext.BaseDirectory, Directory.GetCurrentDirectory() })
+                    for (var d = new DirectoryInfo(start); d != null; d = d.Parent)
+                        if (Directory.Exists(Path.Combine(d.FullName, "src", "Assets"))) return s_dataPath = Path.Combine(d.FullName, "src", "Assets");
+                return s_dataPath = Path.Combine(Directory.GetCurrentDirectory(), "src", "Assets");
+            }
+        }
+
+        public static SystemLanguage systemLanguage =>
+            Enum.TryParse(Environment.GetEnvironmentVariable("GAME_LANGUAGE"), true, out SystemLanguage l) ? l : SystemLanguage.English;
+        public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
+        public static string version => "1.0";
+        public static bool isPlaying => true;
+
+        public static void OpenURL(string url) { lastOpenedURL = url; Console.Out.WriteLine("OpenURL: " + url); }
+        public static void Quit() => Engine.quitRequested = true;
+    }
+}

@@ -1,0 +1,16 @@
+// Stand-in for Unity's UnityEngine.EventSystems (EventSystem, UIBehaviour) (engine not available here).
+namespace UnityEngine.EventSystems
+{
+    public abstract class UIBehaviour : MonoBehaviour
+    {
+    }
+
+    public class EventSystem : UIBehaviour
+    {
+        // The enabled event system of the scene, as in Unity (null when the scene has none).
+        public static EventSystem current { get; set; }
+        public int pixelDragThreshold = 5;
+        protected virtual void OnEnable() { current = this; }
+        protected virtual void OnDisable() { if (current == this) current = null; }
+    }
+}

@@ -1,0 +1,47 @@
+// Stand-in for Unity's UnityEngine.Resources (engine not available here): text assets from src/Assets/Resources, prefabs from Engine.RegisterPrefab, blank placeholders for art and sound.
+using System;
+using System.Collections.Generic;
+using System.IO;
+
+namespace UnityEngine
+{
+    public static class Resources
+    {
+        static readonly Dictionary<(string, Type), Object> s_placeholders = new Dictionary<(string, Type), Object>();
+        static readonly Type[] s_placeholderTypes = { typeof(Sprite), typeof(Texture), typeof(AudioClip), typeof(Material), typeof(Shader), typeof(AnimationClip), typeof(Font) };
+
+        public static Object Load(string path) => Load(path, typeof(Object));
+        public static T Load<T>(string path) where T : Object => Load(path, typeof(T)) as T;
+        public static Object Load(string path, Type systemTypeInstance)
+        {
+            Type type = systemTypeInstance ?? typeof(Object);
+            if (type.IsAssignableFrom(typeof(GameObject)) || typeof(Component).IsAssignableFrom(type))
+            {
+                GameObject go = Engine.LoadPrefab(path);
+                if (go != null) return type.IsInstanceOfType(go) ? go : go.GetComponent(type);
+            }
+            if (type.IsAssignableFrom(typeof(TextAsset)))
+                foreach (string ext in new[] { ".bytes", ".txt" })
+                {
+                    string file = Path.Combine(Application.dataPath, "Resources", path + ext);
+                    if (File.Exists(file)) return new TextAsset(File.ReadAllBytes(file)) { name = Path.GetFileName(path) };
+                }
+            foreach (Type t in s_placeholderTypes)
+                if (type != typeof(Object) && t.IsAssignableFrom(type) && !type.IsAbstract)
+                {
+                    if (!s_placeholders.TryGetValue((path, type), out Object o) || o == null)
+                    {
+                        o = typeof(Texture).IsAssignableFrom(type) ? new Texture2D(1, 1) : (Object)Activator.CreateInstance(type, true);
+                        o.name = Path.GetFileName(path);
+                        s_placeholders[(path, type)] = o;
+                    }
+                    return o;
+                }
+            return null;
+        }
+
+        public static ResourceRequest LoadAsync(string path) => new ResourceRequest { asset = Load(path) };
+        public static ResourceRequest LoadAsync(string path, Type type) => new ResourceRequest { asset = Load(path, type) };
+        public static ResourceRequest LoadAsync<T>(string path) where T : Object => new ResourceRequest { asset = Load(path, typeof(T)) };
+    }
+}

@@ -1,0 +1,121 @@
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+// PontencyTable's rules applied to units of the game (tables from src/Assets/Resources/Table).
+public class BattleRulesTests
+{
+	public BattleRulesTests()
+	{
+		Engine.Reset();
+		XcSingleton<TableMgr>.Instance.CheckLoad();
+	}
+
+	static Entity Unit(int _hp, int _attack, int _defence)
+	{
+		Entity unit = new GameObject("unit").AddComponent<Entity>();
+		unit.Init(0, eENTITY_TYPE.USER, eTEAM.USER, XcSingleton<TableMgr>.Instance.entityTable.GetRecord(2), Vector3.zero, Quaternion.identity);
+		unit.getData.SetMaxHp(_hp);
+		unit.getData.SetAttack(_attack);
+		unit.getData.SetDefence(_defence);
+		unit.getData.Init();
+		unit.getLogic.SetState(eFSM_STATE.IDLE);
+		EntityMgr.Instance.userList.Add(unit);
+		return unit;
+	}
+
+	static PontencyRecord Record(ePONTENCY_TYPE _type, int _calcType, int _factor1 = 0, int _factor2 = 0, int _duration = 0)
+	{
+		return new PontencyRecord(new Dictionary<string, string> {
+			{ "index", "1" }, { "Type", _type.ToString() }, { "Calc_Type", _calcType.ToString() },
+			{ "Calc_Factor1", _factor1.ToString() }, { "Calc_Factor2", _factor2.ToString() }, { "Duration", _duration.ToString() } });
+	}
+
+	static SkillData Skill(int _level)
+	{
+		return new SkillData(1) { level = _level };
+	}
+
+	#region damage
+	[Fact]
+	public void Attack_TakesAttackLessDefence()
+	{
+		Entity target = Unit(100, 0, 5);
+		PontencyTable.UserPontency_attack(30, 0, 0, target, Skill(1), Record(ePONTENCY_TYPE.ATK, 0));
+		Assert.Equal(75, target.getData.getHp);
+	}
+
+	[Fact]
+	public void Attack_SkillFactorsGrowWithSkillLevel()
+	{
+		Entity target = Unit(1000, 0, 10);
+		// (10 * 2) + 40 + 40 * (50 * 2) / 100 - 10
+		PontencyTable.UserPontency_attack(40, 0, 0, target, Skill(2), Record(ePONTENCY_TYPE.ATK, 1, 10, 50));
+		Assert.Equal(1000 - 90, target.getData.getHp);
+	}
+
+	[Fact]
+	public void Attack_AlwaysTakesAtLeastOne()
+	{
+		Entity target = Unit(100, 0, 50);
+		PontencyTable.UserPontency_attack(20, 0, 0, target, Skill(1), Record(ePONTENCY_TYPE.ATK, 0));
+		Assert.Equal(99, target.getData.getHp);
+	}
+
+	[Fact]
+	public void Attack_AtZeroHpTheUnitDies()
+	{
+		Entity target = Unit(10, 0, 0);
+		PontencyTable.UserPontency_attack(30, 0, 0, target, Skill(1), Record(ePONTENCY_TYPE.ATK, 0));
+		Assert.Equal(0, target.getData.getHp);
+		Assert.True(target.getLogic.IsState(eFSM_STATE.DEATH));
+		Assert.False(Entity.IsLife(target));
+	}
+	#endregion
+
+	#region heal
+	[Fact]
+	public void Heal_AddsTheHealerAttackUpToMaxHp()
+	{
+		Entity target = Unit(100, 0, 0);
+		target.getData.SetHp(40);
+		PontencyTable.UserPontency_Hp(25, target, Skill(1), Record(ePONTENCY_TYPE.HP, 0));
+		Assert.Equal(65, target.getData.getHp);
+		PontencyTable.UserPontency_Hp(80, target, Skill(1), Record(ePONTENCY_TYPE.HP, 0));
+		Assert.Equal(100, target.getData.getHp);
+	}
+
+	[Fact]
+	public void HealMax_AddsAPercentOfMaxHp()
+	{
+		Entity target = Unit(200, 0, 0);
+		target.getData.SetHp(50);
+		PontencyTable.UserPontency_HpMax(target, Skill(1), Record(ePONTENCY_TYPE.HP_MAX, 2, 30));
+		Assert.Equal(110, target.getData.getHp);
+		// the skills' (weapon) form: the attack value is the percent
+		PontencyTable.UserPontency_HpMax(target, 10, Skill(1), Record(ePONTENCY_TYPE.HP_MAX, 2));
+		Assert.Equal(130, target.getData.getHp);
+	}
+	#endregion
+
+	#region stun
+	[Fact]
+	public void Stun_HoldsTheUnitUntilItsTimeEnds()
+	{
+		Entity target = Unit(100, 0, 0);
+		Engine.Step();
+		target.getMover.SetMove(new Vector3(0, 0, 20));
+
+		PontencyTable.UserPontency_Stun(target, Skill(1), Record(ePONTENCY_TYPE.STUN, 2, 100, 0, 1));
+		Assert.True(target.getBuffMgr.IsExistType(ePONTENCY_TYPE.STUN));
+
+		Engine.Run(0.5f);
+		Assert.Equal(eFSM_STATE.STUN, target.getLogic.getCurStateType);
+		Assert.Equal(Vector3.zero, target.getMover.GetPos());
+
+		Engine.Run(0.6f);
+		Assert.False(target.getBuffMgr.IsExistType(ePONTENCY_TYPE.STUN));
+		Assert.Equal(eFSM_STATE.IDLE, target.getLogic.getCurStateType);
+	}
+	#endregion
+}
