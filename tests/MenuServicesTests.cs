@@ -1,11 +1,8 @@
-using CodeStage.AntiCheat.ObscuredTypes;
-using SA.Common.Pattern;
 using UnityEngine;
-using UnityEngine.Purchasing;
 using Xunit;
 
-// Rules the menu services add: the tutorial popup is shown once, purchases grant only when paid,
-// a won stage reaches the leaderboard and its achievement.
+// Rules the menu services add: the tutorial popup is shown once.
+// (Purchases and the leaderboard: ShopAdsTests.)
 public class MenuServicesTests
 {
     static GameObject TutorialPopup()
@@ -36,51 +33,5 @@ public class MenuServicesTests
         Engine.Step();
         UITutorialPopupDlg.Checking(parent, UITutorialPopupDlg.eSTAT.MENU);
         Assert.Equal(0, parent.childCount);
-    }
-
-    [Fact]
-    public void PurchasesGrantOnlyWhenPaid()
-    {
-        Engine.Reset();
-        ObscuredPrefs.SetBool(InappMgr.Instance.getAddDelete, false);
-        InappMgr.Instance.InitializePurchasing();
-        long gold = GameInfoMgr.Instance.gameData.getGold;
-        try
-        {
-            // the store declines: nothing is granted
-            InappMgr.Instance.BuyProductID(InappMgr.Instance.getGold_2);
-            InappMgr.Instance.BuyProductID(InappMgr.Instance.getAddDelete);
-            Assert.Equal(gold, GameInfoMgr.Instance.gameData.getGold);
-            Assert.False(InappMgr.Instance.IsAdsHave());
-
-            // paid: the pack's gold and the ad removal
-            StandInStore.CompletePurchaseForTest(InappMgr.Instance.getGold_2);
-            Assert.Equal(gold + Define.GetRewardGold(1), GameInfoMgr.Instance.gameData.getGold);
-            StandInStore.CompletePurchaseForTest(InappMgr.Instance.getAddDelete);
-            Assert.True(InappMgr.Instance.IsAdsHave());
-        }
-        finally
-        {
-            ObscuredPrefs.SetBool(InappMgr.Instance.getAddDelete, false);
-        }
-    }
-
-    [Fact]
-    public void WonStageReachesLeaderboardAndAchievement()
-    {
-        Engine.Reset();
-        CloudMgr.Instance.Init();
-        CloudMgr.Instance.Login();
-        Assert.True(Engine.RunUntil(() => CloudMgr.Instance.IsLogin(), 5f));
-
-        GameInfoMgr.Instance.stageData.AddStage(1, 60, 3);
-        CloudMgr.Instance.GameResult();
-        Engine.Run(1f);
-
-        GooglePlayManager play = Singleton<GooglePlayManager>.Instance;
-        GPLeaderBoard board = play.GetLeaderBoard(CloudMgr.Instance.m_rankList[0]);
-        Assert.Equal(GameInfoMgr.Instance.stageData.GetTotalStar(), board.Scores.Find(s => s.PlayerId == play.player.playerId).LongScore);
-        Assert.Equal(GPAchievementState.STATE_UNLOCKED, play.GetAchievement("achievement_stage_1").State);
-        Assert.Null(play.GetAchievement("achievement_stage_5"));
     }
 }

@@ -16,7 +16,8 @@ public class TableTests
 		return ms.ToArray();
 	}
 
-	// Each sheet of data.xlsx (named as its table class) -> table -> binary -> a fresh table -> the same binary, no row lost.
+	// Each sheet of data.xlsx (named as its table class) -> table -> binary -> a fresh table -> the same binary, no row lost;
+	// and the shipped Table/<sheet>.bytes is that binary (the table tool was run on the current sheets and enums).
 	[Fact]
 	public void EverySheetRoundTripsThroughItsBinaryForm()
 	{
@@ -30,6 +31,7 @@ public class TableTests
 			object back = Activator.CreateInstance(type, new List<Dictionary<string, string>>());
 			type.GetMethod("ReadDataDelegate").Invoke(back, new object[] { new BinaryReader(new MemoryStream(written)) });
 			Assert.Equal(written, Write(back));
+			Assert.Equal(written, File.ReadAllBytes(Application.dataPath + "/Resources/Table/" + sheet + ".bytes"));
 
 			int count = sheet == "PontencyTable" ? rows.Select(r => r["index"]).Distinct().Count() : rows.Count;
 			Assert.True(count > 0 && count == BitConverter.ToInt32(written, 0), sheet);

@@ -21,7 +21,7 @@ namespace GameServer
         public Dictionary<string, string> Saved = new Dictionary<string, string>();   // gameData, shopData, stageData, misstionData as sent
     }
 
-    public class Post { public int PostID, GameUserID, PostType, PostValue; public string PostText, CreatedAt; }
+    public class Post { public int PostID, GameUserID, PostType, PostValue; public string PostText, CreatedAt; public bool Received; }
     public class Bug { public int BugID, BugType; public string UUID, Email, Dest, SaveAt; }
     public class Receipt { public int GameUserID, DeviceType; public string UUID, Locale, Data, ProductName, Date; }
 
@@ -34,16 +34,17 @@ namespace GameServer
         public List<Receipt> Receipts = new List<Receipt>();
     }
 
-    // Result codes: 0 ok, 100 unknown user, 101 empty post text, 102 wrong admin id/password,
-    // 1 no such post/bug (already received or deleted) or empty bug text.
+    // Result codes: 0 ok, 100 unknown user (post/receive: already received), 101 empty post text,
+    // 102 wrong admin id/password, 1 no such post/bug or empty bug text.
     public class Server
     {
         static readonly string[] SaveKeys = { "gameData", "shopData", "stageData", "misstionData" };
         static readonly JsonSerializerOptions Json = new JsonSerializerOptions { IncludeFields = true, Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
 
         public Store Data = new Store();
+        public string Version;     // what user/version answers (GAME_SERVER_VERSION)
         HttpListener m_listener;
-        string m_dataPath, m_adminId, m_adminPass, m_version;
+        string m_dataPath, m_adminId, m_adminPass;
         readonly object m_lock = new object();
 
         static string Env(string name, string def) => Environment.GetEnvironmentVariable(name) is string v && v.Length > 0 ? v : def;
@@ -60,7 +61,7 @@ namespace GameServer
         {
             m_adminId = Env("GAME_ADMIN_ID", "admin");
             m_adminPass = Env("GAME_ADMIN_PASSWORD", "admin");
-            m_version = Env("GAME_SERVER_VERSION", "1.0");
+            Version = Env("GAME_SERVER_VERSION", "1.0");
             m_dataPath = Env("GAME_SERVER_DATA", null);
             if (m_dataPath != null && File.Exists(m_dataPath))
                 Data = JsonSerializer.Deserialize<Store>(File.ReadAllText(m_dataPath), Json);
@@ -193,7 +194,7 @@ namespace GameServer
                     a["saveTime"] = user.SaveTime ?? user.CreatedAt;
                     break;
                 case "user/version":
-                    a["version"] = m_version;
+                    a["version"] = Version;
                     break;
                 case "user/saveData":
                     if (byId == null) { code = 100; break; }
@@ -207,12 +208,13 @@ namespace GameServer
                     break;
                 case "post/list":
                     if (byId == null) { code = 100; break; }
-                    a["list"] = Data.Posts.Where(p => p.GameUserID == byId.GameUserID).Select(PostJson).ToList();
+                    a["list"] = Data.Posts.Where(p => p.GameUserID == byId.GameUserID && !p.Received).Select(PostJson).ToList();
                     break;
                 case "post/receive":
                     Post received = Data.Posts.Find(p => p.PostID == Number(f, "PostID"));
                     if (received == null) { code = 1; break; }
-                    Data.Posts.Remove(received);
+                    if (received.Received) { code = 100; break; }
+                    received.Received = true;
                     a["data"] = PostJson(received);
                     break;
                 case "bug/add":
@@ -255,7 +257,7 @@ namespace GameServer
                 case "post/listEdit":
                     if (Field(f, "UUID").Length > 0 && byUuid == null)
                         return 100;
-                    a["list"] = Data.Posts.Where(p => byUuid == null || p.GameUserID == byUuid.GameUserID).Select(PostJson).ToList();
+                    a["list"] = Data.Posts.Where(p => !p.Received && (byUuid == null || p.GameUserID == byUuid.GameUserID)).Select(PostJson).ToList();
                     return 0;
                 case "post/add":
                     if (byUuid == null)

@@ -57,7 +57,7 @@ namespace Player
         public static T Add<T>(string name, Transform parent = null, Action<T> set = null, bool active = true) where T : Component
         {
             GameObject go = Obj(name, parent, false);
-            T c = Make<T>(go, set, 0);
+            T c = Make<T>(go, set);
             go.SetActive(active);
             return c;
         }
@@ -65,19 +65,19 @@ namespace Player
         // T added to an object being built (a second component); the object's activation wakes it.
         public static T AddTo<T>(GameObject go, Action<T> set = null) where T : Component
         {
-            return Make<T>(go, set, 0);
+            return Make<T>(go, set);
         }
 
-        static T Make<T>(GameObject go, Action<T> set, int depth) where T : Component
+        static T Make<T>(GameObject go, Action<T> set) where T : Component
         {
             T c = go.AddComponent<T>();
-            Setup(c, depth);
+            Setup(c);
             set?.Invoke(c);
-            Fill(c, depth);
+            Fill(c);
             return c;
         }
 
-        static void Setup(Component c, int depth)
+        static void Setup(Component c)
         {
             for (Type t = c.GetType(); null != t && t != typeof(MonoBehaviour); t = t.BaseType)
             {
@@ -116,7 +116,7 @@ namespace Player
             if (depth >= MaxDepth || !IsFillable(type)) return null;
             GameObject go = Obj(name, parent, false);
             Component c = go.AddComponent(type);
-            Setup(c, depth + 1);
+            Setup(c);
             Fill(c, depth + 1);
             go.SetActive(true);
             return c;

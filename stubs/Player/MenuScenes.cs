@@ -141,9 +141,14 @@ namespace Player
             Overlay();
         }
 
+        // The story (in the Unity project a timeline of pages): its text, and a button wired on to the menu.
         static void TutorialScene()
         {
             Common();
+            Transform story = Obj("story").transform;
+            Label(story, "Tower Defence", "title");
+            Label(story, "Guard your tower, take theirs.", "dest");
+            Button(story, "btnNext", GameBaseMgr.Instance.OpenMainScene, "Next");
             Overlay();
         }
 

@@ -10,16 +10,13 @@ using UnityEngine.UI;
 
 namespace Player
 {
-    // Every scene and prefab of the project, registered in one place.
+    // Every scene and prefab of the project, registered in one place (again at each start: a registration replaces).
     public static class Scenes
     {
-        static bool ms_registered;
-
         public static void RegisterAll()
         {
-            if (ms_registered) return;
-            ms_registered = true;
             MenuScenes.Register();
+            PlayScene.Register();
         }
     }
 
@@ -70,9 +67,10 @@ namespace Player
                         if (w.Length < 2) return "usage: click PATH";
                         Button b = Find<Button>(string.Join(" ", w.Skip(1)), out err);
                         if (null == b) return err;
-                        if (!b.interactable) return "not interactable: " + PathOf(b.transform);
+                        string path = PathOf(b.transform);
+                        if (!b.interactable) return "not interactable: " + path;
                         b.Press();
-                        return After("clicked " + PathOf(b.transform));
+                        return After("clicked " + path);
                     }
                 case "type":
                     {
@@ -105,16 +103,21 @@ namespace Player
         // Names from a scene root; a later sibling of the same name (e.g. list slots made from one prefab) is "name#2", "name#3"...
         public static string PathOf(Transform t)
         {
-            IEnumerable<Transform> siblings = null == t.parent ? Engine.Roots.Select(g => g.transform) : t.parent.Cast<Transform>();
+            IEnumerable<Transform> siblings = null == t.parent ? Engine.Roots.Select(g => g.transform) : Children(t.parent);
             int same = siblings.TakeWhile(x => x != t).Count(x => x.name == t.name);
             string name = same == 0 ? t.name : t.name + "#" + (same + 1);
             return null == t.parent ? name : PathOf(t.parent) + "/" + name;
         }
 
+        static IEnumerable<Transform> Children(Transform t)
+        {
+            for (int i = 0; i < t.childCount; ++i) yield return t.GetChild(i);
+        }
+
         static IEnumerable<Transform> All(Transform t)
         {
             yield return t;
-            foreach (Transform c in t) foreach (Transform d in All(c)) yield return d;
+            foreach (Transform c in Children(t)) foreach (Transform d in All(c)) yield return d;
         }
 
         // The active object whose path is PATH or ends with "/PATH", carrying T (or holding one active T below it).
@@ -161,7 +164,7 @@ namespace Player
             if (null != line) sb.Append(PathOf(t)).Append(' ').Append(line).Append('\n');
             // a button's or toggle's own captions are on its line
             if (null != go.GetComponent<Selectable>()) return;
-            foreach (Transform c in t) Show(c, sb);
+            foreach (Transform c in Children(t)) Show(c, sb);
         }
 
         static string Describe(GameObject go)
@@ -198,11 +201,12 @@ namespace Player
         {
             if (!e.isOpen) return null;
             string team = e.getTeam == eTEAM.USER ? "USER" : e.getTeam == eTEAM.MONSTER ? "MONSTER" : e.getTeam.ToString();
-            string kind = null != e.getRecord ? e.getRecord.entityKind.ToString() : "?";
+            string kind = null != e.getRecord ? e.getRecord.entityKind.ToString() : e.GetType().Name;
             string hp = "";
-            if (null != e.getData)
+            if (null != e.getData && null != e.getRecord)
             {
-                try { hp = " hp " + e.getData.getHp + "/" + e.getData.GetMaxHp(); } catch (Exception) { hp = " hp " + e.getData.getHp; }
+                int max = e.getData.GetMaxHp();
+                if (max > 0) hp = " hp " + e.getData.getHp + "/" + max;
             }
             return "[unit " + team + " " + e.getEntityType + " " + kind + hp + (e.isDeath ? " dead" : "") + "]";
         }
@@ -221,7 +225,11 @@ namespace Player
                 {
                     server = new GameServer.Server();
                     string listen = Environment.GetEnvironmentVariable("GAME_SERVER_LISTEN");
-                    server.Start(string.IsNullOrEmpty(listen) ? "http://127.0.0.1:8080/" : listen);
+                    if (string.IsNullOrEmpty(listen)) listen = "http://127.0.0.1:8080/";
+                    server.Start(listen);
+                    // the game talks to the server started here unless a setting points it elsewhere
+                    if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("GAME_SERVER_URL")))
+                        Environment.SetEnvironmentVariable("GAME_SERVER_URL", listen.TrimEnd('/'));
                 }
             }
 

@@ -1,6 +1,8 @@
 // Stand-in for Unity's UnityEngine.Application, SystemLanguage and RuntimePlatform (engine not available here): values from settings.
 using System;
 using System.IO;
+using System.Linq;
+using System.Reflection;
 
 namespace UnityEngine
 {
@@ -14,7 +16,7 @@ namespace UnityEngine
 
     public enum RuntimePlatform
     {
-        OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16, WebGLPlayer = 17
+        IPhonePlayer = 8, Android = 11, LinuxPlayer = 13
     }
 
     public static class Application
@@ -43,7 +45,8 @@ namespace UnityEngine
             get
             {
                 if (s_dataPath != null) return s_dataPath;
-                foreach (string start in new[] { AppContext.BaseDirectory, Directory.GetCurrentDirectory() })
+                string built = typeof(Application).Assembly.GetCustomAttributes<AssemblyMetadataAttribute>().FirstOrDefault(a => a.Key == "SourceDir")?.Value;
+                foreach (string start in new[] { AppContext.BaseDirectory, Directory.GetCurrentDirectory(), built ?? "/" })
                     for (var d = new DirectoryInfo(start); d != null; d = d.Parent)
                         if (Directory.Exists(Path.Combine(d.FullName, "src", "Assets"))) return s_dataPath = Path.Combine(d.FullName, "src", "Assets");
                 return s_dataPath = Path.Combine(Directory.GetCurrentDirectory(), "src", "Assets");
@@ -54,7 +57,6 @@ namespace UnityEngine
             Enum.TryParse(Environment.GetEnvironmentVariable("GAME_LANGUAGE"), true, out SystemLanguage l) ? l : SystemLanguage.English;
         public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
         public static string version => "1.0";
-        public static bool isPlaying => true;
 
         public static void OpenURL(string url) { lastOpenedURL = url; Console.Out.WriteLine("OpenURL: " + url); }
         public static void Quit() => Engine.quitRequested = true;

@@ -10,19 +10,12 @@ namespace UnityEngine
 
     public class Camera : Behaviour
     {
-        public float fieldOfView { get; set; } = 60f;
         public bool orthographic { get; set; }
-        // Half the world height (along z) the screen shows; the same scale serves perspective cameras.
+        // Half the world depth (along z) the screen shows, for every camera here.
         public float orthographicSize { get; set; } = 5f;
-        public float nearClipPlane { get; set; } = 0.3f;
-        public float farClipPlane { get; set; } = 1000f;
-        public float depth { get; set; }
-        public int cullingMask { get; set; } = -1;
-        public Color backgroundColor { get; set; } = Color.black;
-        public float aspect => (float)Screen.width / Screen.height;
-        public int pixelWidth => Screen.width;
-        public int pixelHeight => Screen.height;
+        float aspect => (float)Screen.width / Screen.height;
 
+        // The enabled camera tagged MainCamera (or named "Main Camera") on an active object.
         public static Camera main
         {
             get
@@ -37,7 +30,7 @@ namespace UnityEngine
             }
         }
 
-        // Viewport (0..1, 0..1, depth below the camera) <-> world: x -> world x, y -> world z, z -> camera height minus world y.
+        // Viewport (0..1, 0..1, depth below the camera) <-> world: x -> world x, y -> world z, depth -> camera height minus world y.
         public Vector3 WorldToViewportPoint(Vector3 p)
         {
             Vector3 c = transform.position; float h = orthographicSize;
@@ -48,12 +41,9 @@ namespace UnityEngine
             Vector3 c = transform.position; float h = orthographicSize;
             return new Vector3(c.x + (v.x - 0.5f) * 2f * h * aspect, c.y - v.z, c.z + (v.y - 0.5f) * 2f * h);
         }
-        public Vector3 ScreenToViewportPoint(Vector3 s) => new Vector3(s.x / Screen.width, s.y / Screen.height, s.z);
-        public Vector3 ViewportToScreenPoint(Vector3 v) => new Vector3(v.x * Screen.width, v.y * Screen.height, v.z);
-        public Vector3 WorldToScreenPoint(Vector3 p) => ViewportToScreenPoint(WorldToViewportPoint(p));
-        public Vector3 ScreenToWorldPoint(Vector3 s) => ViewportToWorldPoint(ScreenToViewportPoint(s));
+        public Vector3 WorldToScreenPoint(Vector3 p) { Vector3 v = WorldToViewportPoint(p); return new Vector3(v.x * Screen.width, v.y * Screen.height, v.z); }
+        public Vector3 ScreenToWorldPoint(Vector3 s) => ViewportToWorldPoint(new Vector3(s.x / Screen.width, s.y / Screen.height, s.z));
         // A ray straight down from the camera's height through the world point under the screen point.
-        public Ray ViewportPointToRay(Vector3 v) => new Ray(ViewportToWorldPoint(new Vector3(v.x, v.y, 0f)), Vector3.down);
-        public Ray ScreenPointToRay(Vector3 s) => ViewportPointToRay(ScreenToViewportPoint(s));
+        public Ray ScreenPointToRay(Vector3 s) => new Ray(ScreenToWorldPoint(new Vector3(s.x, s.y, 0f)), Vector3.down);
     }
 }

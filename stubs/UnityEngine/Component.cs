@@ -22,7 +22,6 @@ namespace UnityEngine
         internal virtual void Refresh(bool goActive) { }
         // Per-frame work of the engine's own components (agents, animations, sounds...).
         internal virtual void EngineUpdate() { }
-        internal virtual void OnEngineDestroy() { }
     }
 
     public class Behaviour : Component

@@ -11,8 +11,6 @@ namespace UnityEngine
     public class AsyncOperation : YieldInstruction
     {
         public bool isDone { get; internal set; } = true;
-        public float progress => isDone ? 1f : 0f;
-        public bool allowSceneActivation { get; set; } = true;
     }
     public class ResourceRequest : AsyncOperation { public Object asset { get; internal set; } }
 

@@ -1,4 +1,4 @@
-// Host API of the Unity engine stand-in (not Unity API): the Player and the tests drive frames, scenes, prefabs and input through it.
+// Stand-in for the Unity player's frame loop, scene list and input devices: the engine stand-in's host API (not Unity API) for the Player and the tests.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -12,8 +12,8 @@ namespace UnityEngine
         internal static readonly List<Object> s_destroyQueue = new List<Object>();
         internal static int s_defer, s_buildingAsset;
         static readonly Dictionary<string, Action> s_scenes = new Dictionary<string, Action>();
-        static readonly Dictionary<string, Func<GameObject>> s_prefabBuilders = new Dictionary<string, Func<GameObject>>();
-        static readonly Dictionary<string, GameObject> s_prefabs = new Dictionary<string, GameObject>();
+        static readonly Dictionary<string, Func<GameObject>> s_prefabBuilders = new Dictionary<string, Func<GameObject>>(StringComparer.OrdinalIgnoreCase);
+        static readonly Dictionary<string, GameObject> s_prefabs = new Dictionary<string, GameObject>(StringComparer.OrdinalIgnoreCase);
         static bool s_inStep, s_loading;
         static string s_pendingScene;
         internal static string s_sceneName = "";
@@ -101,7 +101,6 @@ namespace UnityEngine
             if (c.m_destroyed) return;
             if (c is Behaviour b && b.m_enableCalled) { b.m_enableCalled = false; b.OnEngineDisable(); Lifecycle.Send(c, Lifecycle.OnDisable); }
             if (c is MonoBehaviour mb) { mb.StopAllCoroutines(); if (mb.m_awoken) Lifecycle.Send(c, Lifecycle.OnDestroy); }
-            c.OnEngineDestroy();
             c.m_destroyed = true;
         }
 
@@ -122,8 +121,7 @@ namespace UnityEngine
                 Coroutine.ResumeAll(false);
                 foreach (Component c in comps) if (c is MonoBehaviour mb && mb.m_started && mb.isActiveAndEnabled) Lifecycle.Send(mb, Lifecycle.LateUpdate);
                 Coroutine.ResumeAll(true);
-                foreach (Object o in s_destroyQueue.ToArray()) DestroyNow(o);
-                s_destroyQueue.Clear();
+                while (s_destroyQueue.Count > 0) { Object[] due = s_destroyQueue.ToArray(); s_destroyQueue.Clear(); foreach (Object o in due) DestroyNow(o); }
             }
             finally { s_inStep = false; }
             if (!s_loading) LoadPendingScene();
@@ -131,16 +129,16 @@ namespace UnityEngine
 
         public static void Run(float seconds)
         {
-            float end = Time.unscaledTime + seconds - FrameStep * 0.5f;
-            while (Time.unscaledTime < end) { WWW.WaitPending(); Step(); }
+            float end = Time.time + seconds - FrameStep * 0.5f;
+            while (Time.time < end) { WWW.WaitPending(); Step(); }
         }
 
         public static bool RunUntil(Func<bool> cond, float maxSeconds)
         {
-            float end = Time.unscaledTime + maxSeconds;
+            float end = Time.time + maxSeconds;
             while (!cond())
             {
-                if (Time.unscaledTime >= end) return false;
+                if (Time.time >= end) return false;
                 WWW.WaitPending();
                 Step();
             }

@@ -42,7 +42,7 @@ namespace UnityEngine
         public Component AddComponent(Type type)
         {
             foreach (RequireComponent rc in type.GetCustomAttributes<RequireComponent>(true))
-                foreach (Type req in new[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
+                foreach (Type req in new[] { rc.m_Type0, rc.m_Type1 })
                     if (req != null && GetComponent(req) == null) AddComponent(req);
             if (type == typeof(RectTransform) || type == typeof(Transform)) return transform;
             Component c = AttachNew(type);

@@ -3,13 +3,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum KeyCode
-    {
-        None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
-        Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-        A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-        UpArrow = 273, DownArrow, RightArrow, LeftArrow, Mouse0 = 323, Mouse1, Mouse2
-    }
+    public enum KeyCode { None = 0, Escape = 27 }
 
     public static class Input
     {
@@ -25,7 +19,6 @@ namespace UnityEngine
         public static bool GetMouseButtonUp(int button) => button == 0 && s_up;
         public static bool GetKeyDown(KeyCode key) => s_keys.Contains(key);
         public static bool GetKey(KeyCode key) => s_keys.Contains(key);
-        public static bool anyKeyDown => s_keys.Count > 0 || s_down;
 
         // Takes this frame's input: the keys pressed since the last frame and the next queued mouse state.
         internal static void BeginFrame()

@@ -8,7 +8,7 @@ namespace UnityEngine
     public static class Resources
     {
         static readonly Dictionary<(string, Type), Object> s_placeholders = new Dictionary<(string, Type), Object>();
-        static readonly Type[] s_placeholderTypes = { typeof(Sprite), typeof(Texture), typeof(AudioClip), typeof(Material), typeof(Shader), typeof(AnimationClip), typeof(Font) };
+        static readonly Type[] s_placeholderTypes = { typeof(Sprite), typeof(Texture), typeof(AudioClip), typeof(Material) };
 
         public static Object Load(string path) => Load(path, typeof(Object));
         public static T Load<T>(string path) where T : Object => Load(path, typeof(T)) as T;
@@ -23,8 +23,8 @@ namespace UnityEngine
             if (type.IsAssignableFrom(typeof(TextAsset)))
                 foreach (string ext in new[] { ".bytes", ".txt" })
                 {
-                    string file = Path.Combine(Application.dataPath, "Resources", path + ext);
-                    if (File.Exists(file)) return new TextAsset(File.ReadAllBytes(file)) { name = Path.GetFileName(path) };
+                    string file = Find(Path.Combine(Application.dataPath, "Resources"), path + ext);
+                    if (file != null) return new TextAsset(File.ReadAllBytes(file)) { name = Path.GetFileName(path) };
                 }
             foreach (Type t in s_placeholderTypes)
                 if (type != typeof(Object) && t.IsAssignableFrom(type) && !type.IsAbstract)
@@ -40,8 +40,18 @@ namespace UnityEngine
             return null;
         }
 
+        // Resource paths match whatever the letter case, as in Unity.
+        static string Find(string dir, string path)
+        {
+            foreach (string part in path.Split('/'))
+            {
+                if (!Directory.Exists(dir)) return null;
+                dir = Array.Find(Directory.GetFileSystemEntries(dir), e => string.Equals(Path.GetFileName(e), part, StringComparison.OrdinalIgnoreCase));
+                if (dir == null) return null;
+            }
+            return File.Exists(dir) ? dir : null;
+        }
+
         public static ResourceRequest LoadAsync(string path) => new ResourceRequest { asset = Load(path) };
-        public static ResourceRequest LoadAsync(string path, Type type) => new ResourceRequest { asset = Load(path, type) };
-        public static ResourceRequest LoadAsync<T>(string path) where T : Object => new ResourceRequest { asset = Load(path, typeof(T)) };
     }
 }

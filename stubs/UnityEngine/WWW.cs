@@ -23,17 +23,14 @@ namespace UnityEngine
         const string GameServer = "http://game-server.example";
         static readonly HttpClient s_client = new HttpClient { Timeout = TimeSpan.FromSeconds(15) };
         internal static readonly List<WWW> s_pending = new List<WWW>();
-        readonly Task<(string text, byte[] bytes, string error, Dictionary<string, string> headers)> m_task;
+        readonly Task<(string text, byte[] bytes, string error)> m_task;
         bool m_done;
 
         public string url { get; }
         public string text { get; private set; }
         public byte[] bytes { get; private set; }
         public string error { get; private set; }
-        public Dictionary<string, string> responseHeaders { get; private set; } = new Dictionary<string, string>();
-        public float progress => isDone ? 1f : 0f;
 
-        public WWW(string url) : this(url, null, new Dictionary<string, string>()) { }
         public WWW(string url, WWWForm form) : this(url, form.data, form.headers) { }
         public WWW(string url, byte[] postData, Dictionary<string, string> headers)
         {
@@ -45,7 +42,7 @@ namespace UnityEngine
             s_pending.Add(this);
         }
 
-        static async Task<(string, byte[], string, Dictionary<string, string>)> Send(string target, byte[] postData, Dictionary<string, string> headers)
+        static async Task<(string, byte[], string)> Send(string target, byte[] postData, Dictionary<string, string> headers)
         {
             try
             {
@@ -55,12 +52,10 @@ namespace UnityEngine
                     if (!req.Headers.TryAddWithoutValidation(h.Key, h.Value ?? "")) req.Content?.Headers.TryAddWithoutValidation(h.Key, h.Value ?? "");
                 using HttpResponseMessage res = await s_client.SendAsync(req).ConfigureAwait(false);
                 byte[] body = await res.Content.ReadAsByteArrayAsync().ConfigureAwait(false);
-                var rh = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
-                foreach (var h in res.Headers.Concat(res.Content.Headers)) rh[h.Key] = string.Join(", ", h.Value);
                 string err = res.IsSuccessStatusCode ? null : (int)res.StatusCode + " " + res.ReasonPhrase;
-                return (Encoding.UTF8.GetString(body), body, err, rh);
+                return (Encoding.UTF8.GetString(body), body, err);
             }
-            catch (Exception e) { return ("", new byte[0], e.InnerException?.Message ?? e.Message, new Dictionary<string, string>()); }
+            catch (Exception e) { return ("", new byte[0], e.InnerException?.Message ?? e.Message); }
         }
 
         public bool isDone
@@ -69,7 +64,7 @@ namespace UnityEngine
             {
                 if (m_done) return true;
                 if (!m_task.IsCompleted) return false;
-                (text, bytes, error, responseHeaders) = m_task.Result;
+                (text, bytes, error) = m_task.Result;
                 s_pending.Remove(this);
                 return m_done = true;
             }
@@ -84,7 +79,5 @@ namespace UnityEngine
             if (tasks.Length > 0) Task.WaitAll(tasks, TimeSpan.FromSeconds(20));
             s_pending.RemoveAll(w => w.m_task.IsCompleted);
         }
-
-        public static string EscapeURL(string s) => WebUtility.UrlEncode(s);
     }
 }

@@ -17,10 +17,11 @@ public class CameraMgr : MonoSingletonBase<CameraMgr>
         m_pos = transform.position;
     }
 
-    public void SetCameraMove( float _x, float _z )
+    // the field runs along world z, the screen's sideways axis in the battle's side view: a sideways drag (_x) moves along it
+    public void SetCameraMove( float _x, float _y )
     {
-        m_pos.x = Mathf.Clamp( m_pos.x + _x, minPos.x, maxPos.x );
-        m_pos.z = Mathf.Clamp( m_pos.z + _z, minPos.z, maxPos.z );
+        m_pos.z = Mathf.Clamp( m_pos.z + _x, minPos.z, maxPos.z );
+        m_pos.x = Mathf.Clamp( m_pos.x + _y, minPos.x, maxPos.x );
     }
 
     public void Shake( Vector3 _power )

@@ -207,6 +207,7 @@ public class AndroidNative_Cloud : CloudBase{
     {
         if (result.IsSuccess)
         {
+            if (null != MonoSingletonBase<UIMainDlg>.Instance) MonoSingletonBase<UIMainDlg>.Instance.CheckLogin();
         }
     }
 

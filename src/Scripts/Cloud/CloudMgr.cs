@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 
-// Game service (Google Play / Game Center) front: sign-in, the leaderboard of stars, stage achievements.
+// Game service (Google Play / Game Center) front: sign-in, the leaderboard of stars, achievements.
 // Score and achievement requests wait in a queue and run one at a time while signed in;
 // the cloud's result callbacks end each (UpdateAction_Success/Failed).
 public class CloudMgr : MonoBehaviour
@@ -21,9 +21,6 @@ public class CloudMgr : MonoBehaviour
             return m_instance;
         }
     }
-
-    // stages whose first clear unlocks an achievement
-    static readonly int[] ms_achieveStage = { 1, 5, 10, 20, 30 };
 
     public List<string> m_rankList = new List<string>() { "leaderboard_total_star" };
 
@@ -53,11 +50,6 @@ public class CloudMgr : MonoBehaviour
         m_cloudBase = gameObject.AddComponent<AndroidNative_Cloud>();
 #endif
         m_cloudBase.Init();
-
-        for (int i = 0; i < ms_achieveStage.Length; ++i)
-        {
-            m_acheveCloudList.Add(new AchievementCloud(string.Format("achievement_stage_{0}", ms_achieveStage[i]), ms_achieveStage[i]));
-        }
     }
 
     public bool IsLogin()
@@ -100,22 +92,10 @@ public class CloudMgr : MonoBehaviour
         m_cloudBase.ShowAchievement();
     }
 
-    // a stage was won: the total stars go to the leaderboard, cleared stages unlock their achievements
+    // a stage was won: the total stars go to the leaderboard
     public void GameResult()
     {
         AddAction(new Cloud_SetScore(GameInfoMgr.Instance.stageData.GetTotalStar()));
-
-        for (int i = 0; i < m_acheveCloudList.Count; ++i)
-        {
-            AchievementCloud cloud = m_acheveCloudList[i];
-            if (cloud.state == AchievementCloud.eSTATE.on)
-                continue;
-
-            if (GameInfoMgr.Instance.stageData.stageIdx > cloud.index)
-            {
-                AddAction(new Cloud_SetAchievement(cloud.id));
-            }
-        }
     }
 
     public void SetAchievemt(string _key, float _percent)

@@ -4,7 +4,8 @@ using UnityEngine.Purchasing;
 using CodeStage.AntiCheat.ObscuredTypes;
 
 // In-app purchases (Unity IAP): the gold packs of the cash shop and the ad removal.
-// A processed purchase grants what the product sells and sends its receipt to the server.
+// A processed purchase grants what the product sells and sends its receipt to the server;
+// the menu hides its banner and ad-removal button once the ad removal is had (UIMainDlg.Update).
 public class InappMgr : MonoBehaviour, IStoreListener
 {
     static private InappMgr m_instance;
@@ -125,8 +126,6 @@ public class InappMgr : MonoBehaviour, IStoreListener
     {
         ObscuredPrefs.SetBool(kAdsDelete, true);
         ObscuredPrefs.Save();
-
-        AdMgr.Instance.CloseBanner();
     }
 
     void AddGold(int _slot)
@@ -194,6 +193,7 @@ public class InappMgr : MonoBehaviour, IStoreListener
         if (null != MonoSingletonBase<UIMsgBoxMgr>.Instance)
         {
             MonoSingletonBase<UIMsgBoxMgr>.Instance.CloseLoading();
+            MonoSingletonBase<UIMsgBoxMgr>.Instance.OpenMsgBox(XcSingleton<TableMgr>.Instance.stringTable.GetText(13));
         }
     }
 

@@ -67,9 +67,10 @@ public class SoundMgr : MonoBehaviour
 
     public Sound PlayEffectSound( string _path )
     {
-        AudioClip clip = ResUtil.LoadAudioClip( _path );
+        AudioClip clip = Resources.Load<AudioClip>( _path );
         if( null == clip )
         {
+            Debug.LogError( "SoundMgr::PlayEffectSound()[ null == AudioClip ] : " + _path );
             return null;
         }
 

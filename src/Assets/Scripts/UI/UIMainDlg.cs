@@ -397,6 +397,7 @@ public class UIMainDlg : MonoSingletonBase<UIMainDlg>
         UITutorialPopupDlg.Checking(MonoSingletonBase<UIMsgBoxMgr>.Instance.transform, UITutorialPopupDlg.eSTAT.MENU);
 
         GameInfoMgr.Instance.misstionData.GameResult_star();
+        GameInfoMgr.Instance.misstionData.CheckDayReward();
         HttpMgr.Instance.CheckPost();
         HttpMgr.Instance.CheckVersion();
     

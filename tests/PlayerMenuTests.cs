@@ -1,0 +1,317 @@
+using System;
+using System.IO;
+using CodeStage.AntiCheat.ObscuredTypes;
+using Player;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+// The main menu's jobs (issue 5) through the Player's scenes, as a user drives them: typed commands, read by `show`;
+// and the rules the menu rests on.
+public class PlayerMenuTests : IDisposable
+{
+    readonly string m_oldPath = Environment.GetEnvironmentVariable("GAME_DATA_PATH");
+    readonly string m_path = Path.Combine(Path.GetTempPath(), "player-menu-" + Guid.NewGuid().ToString("N"));
+
+    public PlayerMenuTests()
+    {
+        Environment.SetEnvironmentVariable("GAME_DATA_PATH", m_path);
+        Engine.Reset();
+    }
+
+    public void Dispose()
+    {
+        Engine.Reset();
+        Environment.SetEnvironmentVariable("GAME_DATA_PATH", m_oldPath);
+        if (Directory.Exists(m_path)) Directory.Delete(m_path, true);
+    }
+
+    static string Do(string line) => Game.Command(line);
+    static string Scene => SceneManager.GetActiveScene().name;
+    static GameInfoMgr Info => GameInfoMgr.Instance;
+    static UIMainDlg MainDlg => MonoSingletonBase<UIMainDlg>.Instance;
+
+    // the main menu, its first visit's tutorial popup closed
+    static string Menu()
+    {
+        Game.Start("Main");
+        Do("click UITutorialPopupDlg(Clone)/btnClose");
+        return Do("show");
+    }
+
+    // the program ends and starts again on the same saved data
+    static string Restart()
+    {
+        Engine.Reset();
+        Game.Start("Main");
+        return Do("show");
+    }
+
+    // the path of the list slot showing that text
+    static string SlotOf(string dest)
+    {
+        foreach (string line in Do("show").Split('\n'))
+            if (line.EndsWith("/textDest \"" + dest + "\"")) return line.Substring(0, line.LastIndexOf("/textDest"));
+        return "none";
+    }
+
+    static void SaveAll()
+    {
+        Info.Save();
+        PlayerPrefs.Save();
+    }
+
+    [Fact]
+    public void Job1_StartLeadsThroughTheStoryOnceThenStraightToTheMenu()
+    {
+        Game.Start();
+        Assert.Contains("UIIntroDlg/btnStart [button] \"Start\"", Do("show"));
+        Assert.True(CloudMgr.Instance.IsLogin());
+        Assert.True(InappMgr.Instance.IsInitialized());
+
+        Do("click btnStart");
+        Assert.Equal("Tutorial", Scene);
+
+        Engine.Reset();
+        Game.Start();
+        Do("click btnStart");
+        Assert.Equal("Main", Scene);
+    }
+
+    [Fact]
+    public void Job2_MenuShowsSavedMoneyUnitsAlarmPopupOnceAndEscapeQuits()
+    {
+        Game.Start("Main");
+        Assert.Contains("UITutorialPopupDlg(Clone)/btnClose", Do("show"));
+        Do("click UITutorialPopupDlg(Clone)/btnClose");
+        Info.gameData.SetGold(1234);
+        Info.gameData.SetCash(56);
+        SaveAll();
+
+        string s = Restart();
+        Assert.DoesNotContain("UITutorialPopupDlg", s);
+        Assert.Contains("UIMainDlg/btnGold [button] \"1,234\"", s);
+        Assert.Contains("UIMainDlg/btnCash [button] \"56\"", s);
+        Assert.NotNull(MainDlg.tower);
+        Assert.NotNull(MainDlg.worker);
+        Assert.NotNull(MainDlg.sword);
+        Assert.Null(MainDlg.archer);
+        Assert.DoesNotContain("alarmMisstion", s);
+
+        Info.misstionData.SetMisstion(eMISSTION_TYPE.facebook);
+        Assert.Contains("UIMainDlg/alarmMisstion \"(!)\"", Do("wait 0.1") + Do("show"));
+
+        Do("key escape");
+        Assert.Contains("MsgBox(Clone)/text \"Quit the game?\"", Do("show"));
+        Do("click MsgBox(Clone)/btnOk");
+        Assert.True(Game.isOver);
+    }
+
+    [Fact]
+    public void Job3_StageSelectShowsStatesAndTheReadyStageStartsPlay()
+    {
+        string s = Menu();
+        Assert.Contains("stage1/readyImg \"[ready]\"", s);
+        Assert.Contains("stage1/textNumber \"1\"", s);
+        Assert.Contains("stage2/closeImg \"[locked]\"", s);
+        Assert.DoesNotContain("stage2/textNumber", s);
+
+        Do("click stage2");
+        Assert.DoesNotContain("readyDlg", Do("show"));
+
+        Info.stageData.AddStage(1, 90, 3);
+        SaveAll();
+        s = Restart();
+        Assert.Contains("stage1/openImg \"[open]\"", s);
+        Assert.Contains("stage1/star/star2 \"*\"", s);
+        Assert.Contains("stage2/readyImg \"[ready]\"", s);
+
+        Do("click stage2");
+        s = Do("show");
+        MapRecord map = XcSingleton<TableMgr>.Instance.mapTable.GetRecord(2);
+        Assert.Contains("readyDlg/textName \"" + map.getName + "\"", s);
+        Assert.Contains("readyDlg/textReward \"" + MathUtil.GetGoldString(map.reward) + "\"", s);
+        Do("click readyDlg/btnStart");
+        Assert.Equal("Play", Scene);
+        Assert.Equal(2, GameBaseMgr.Instance.getMapRecord.index);
+    }
+
+    [Fact]
+    public void Job4_UpgradeShopWalksKindsUnlocksForCashAndUpgradesForGold()
+    {
+        Menu();
+        Do("click UIMainDlg/btnShop");
+        Assert.Contains("shopDlg/textTitle \"Tower\"", Do("show"));
+        Do("click btnRight");
+        Do("click btnRight");
+        Do("click btnRight");
+        string s = Do("show");
+        Assert.Contains("shopDlg/textTitle \"Archer\"", s);
+        StatUpData archer = Info.statData.GetStatUpData(eSTAT_KIND.ARCHER);
+        Assert.Contains("shopDlg/btnOpen [button]", s);
+        Assert.Contains("shopDlg/textOpenCost \"" + archer.getRecord.openCost + "\"", s);
+
+        // too little cash opens the cash shop; enough unlocks the archer, kept after a restart
+        Info.gameData.SetCash(archer.getRecord.openCost - 1);
+        Do("click btnOpen");
+        Assert.Contains("UICashShopDlg(Clone)", Do("show"));
+        Do("click UICashShopDlg(Clone)/btnClose");
+        Info.gameData.SetCash(archer.getRecord.openCost + 7);
+        Do("click btnOpen");
+        Assert.Equal(7, Info.gameData.getCash);
+        Assert.Equal(1, archer.lv);
+        Assert.NotNull(MainDlg.archer);
+        Restart();
+        Assert.Equal(1, Info.statData.GetStatUpData(eSTAT_KIND.ARCHER).lv);
+
+        // a stat upgrade costs gold; too little gold opens the gold shop
+        Do("click UIMainDlg/btnShop");
+        StatUpData tower = Info.statData.GetStatUpData(eSTAT_KIND.TOWER);
+        StatData hp = tower.GetStat(tower.getRecord.statList[0].stat);
+        int need = tower.getRecord.GetStatNeed(hp.level);
+        Info.gameData.SetGold(need + 5);
+        Do("click statList/listAttackParent/UIShotStatSlot(Clone)/btnUp");
+        Assert.Equal(2, hp.level);
+        Assert.Equal(5, Info.gameData.getGold);
+        Do("click statList/listAttackParent/UIShotStatSlot(Clone)/btnUp");
+        Assert.Equal(2, hp.level);
+        Assert.Contains("UIGoldShopDlg(Clone)", Do("show"));
+        Do("click UIGoldShopDlg(Clone)/btnClose");
+
+        // the level-up dialog raises the kind's maximum for cash
+        Info.gameData.SetCash(Define.needUpCost);
+        Do("click shopDlg/btnUp");
+        Do("click shopcharupDlg/btnUp");
+        Assert.Equal(2, tower.lv);
+        Assert.Equal(0, Info.gameData.getCash);
+    }
+
+    [Fact]
+    public void Job5_MissionsShowProgressAndAreClaimedOnce()
+    {
+        Menu();
+        Info.misstionData.SetMisstion(eMISSTION_TYPE.facebook);
+        Do("click UIMainDlg/btnMisstion");
+        MisstionSaveData fb = Info.misstionData.GetMisstionSaveData(eMISSTION_TYPE.facebook);
+        string slot = SlotOf(fb.getRecord.getDest);
+        string s = Do("show");
+        Assert.Contains(slot + "/btnReward [button] ", s);
+        Assert.Contains("/textComplete \"0/", s);
+
+        long money = Info.gameData.getGold + Info.gameData.getCash;
+        int reward = fb.getRecord.reward_amount;
+        Do("click " + slot + "/btnReward");
+        Assert.Equal(money + reward, Info.gameData.getGold + Info.gameData.getCash);
+        Assert.Contains("MsgBox(Clone)/text \"You received " + reward, Do("show"));
+        Assert.StartsWith("not interactable", Do("click " + slot + "/btnReward"));
+        bool last = XcSingleton<TableMgr>.Instance.misstionTable.GetMaxLevel(eMISSTION_TYPE.facebook) <= 1;
+        Assert.Equal(last ? eMISSTION_STATE.complete : eMISSTION_STATE.idle, fb.state);
+        Assert.Contains(last ? slot + "/biComplete \"[complete]\"" : slot + "/textReward \"" + MathUtil.GetGoldString(fb.getRecord.reward_amount) + "\"", Do("show"));
+
+        // the daily reward becomes claimable a day later
+        Info.misstionData.day_reward_time = DateTime.Now.AddDays(-2).Ticks;
+        SaveAll();
+        Restart();
+        Do("click UIMainDlg/btnMisstion");
+        Assert.Equal(eMISSTION_STATE.reward, Info.misstionData.GetMisstionSaveData(eMISSTION_TYPE.day_reward).state);
+    }
+
+    [Fact]
+    public void Job6_OptionsSoundLanguageStoryControlsFacebookNickname()
+    {
+        Menu();
+        Do("click btnOption");
+        Do("toggle optionDlg/toggleBgm off");
+        Assert.Equal(0f, SoundMgr.Instance.getVolume_bgm);
+
+        Do("click btnLange");
+        Do("toggle toggleLanguage2 on");
+        Assert.Contains("UIMainDlg/btnShop [button] \"" + XcSingleton<TableMgr>.Instance.stringTable.GetText(61) + "\"", Do("show"));
+        Assert.Equal(SystemLanguage.Korean, Info.gameData.getLanguage);
+
+        Do("click btnFacebook");
+        Assert.Equal(Define.facebook_url, Application.lastOpenedURL);
+        Assert.Equal(eMISSTION_STATE.reward, Info.misstionData.GetMisstionSaveData(eMISSTION_TYPE.facebook).state);
+
+        Do("click btnNickName");
+        Do("click nickNameDlg/btnOk");
+        Assert.Contains("nickNameDlg/nickName [input] \"\"", Do("show"));
+        Do("type nickNameDlg/nickName Hero");
+        Do("click nickNameDlg/btnOk");
+        Assert.DoesNotContain("nickNameDlg", Do("show"));
+
+        // the controls dialog (opened from the battle's pause) sets the drag speed
+        MainDlg.touchMoveDlg.Open();
+        Do("toggle toggleDelta4 on");
+        Assert.Equal(4, ObscuredPrefs.GetInt("movedelta", 2));
+
+        Restart();
+        Assert.Contains("optionDlg/toggleBgm [toggle off]", Do("click btnOption") + Do("show"));
+        Assert.Equal(0f, SoundMgr.Instance.getVolume_bgm);
+        Assert.Equal(SystemLanguage.Korean, Info.gameData.getLanguage);
+
+        Do("click btnStory");
+        Assert.Equal("Tutorial", Scene);
+    }
+
+    [Fact]
+    public void StageStatesFollowTheClearedStages()
+    {
+        var stages = new StageDataManagement();
+        stages.Init();
+        Assert.Equal(eSTAGE_STATE.READY, stages.GetStageState(1));
+        Assert.Equal(eSTAGE_STATE.CLOSE, stages.GetStageState(2));
+
+        stages.AddStage(1, 100, 2);
+        stages.AddStage(2, 80, 1);
+        Assert.Equal(eSTAGE_STATE.OPEN, stages.GetStageState(1));
+        Assert.Equal(eSTAGE_STATE.READY, stages.GetStageState(3));
+        Assert.Equal(3, stages.GetTotalStar());
+
+        stages.AddStage(1, 120, 3);     // slower: the best clear stays
+        Assert.Equal(2, stages.GetStage(1).star);
+        stages.AddStage(1, 60, 3);
+        Assert.Equal(4, stages.GetTotalStar());
+    }
+
+    [Fact]
+    public void UpgradesCostMoreEachLevelAndStopAtTheKindsMaximum()
+    {
+        Menu();
+        Do("click UIMainDlg/btnShop");
+        StatUpData tower = Info.statData.GetStatUpData(eSTAT_KIND.TOWER);
+        StatData hp = tower.GetStat(tower.getRecord.statList[0].stat);
+        Info.gameData.SetGold(long.MaxValue / 2);
+        int max = tower.getRecord.GetMaxLv(tower.lv);
+        for (int i = 0; i < max + 2; ++i)
+        {
+            long before = Info.gameData.getGold;
+            int need = tower.getRecord.GetStatNeed(hp.level);
+            bool canUp = hp.level < max;
+            Do("click statList/listAttackParent/UIShotStatSlot(Clone)/btnUp");
+            Assert.Equal(canUp ? before - need : before, Info.gameData.getGold);
+        }
+        Assert.Equal(max, hp.level);
+        Assert.True(tower.getRecord.GetStatNeed(2) > tower.getRecord.GetStatNeed(1));
+        Assert.True(tower.getRecord.GetMaxLv(tower.lv + 1) > max);
+    }
+
+    [Fact]
+    public void MissionsMoveFromIdleToRewardToTheNextLevelOrComplete()
+    {
+        Menu();
+        MisstionSaveData kill = Info.misstionData.GetMisstionSaveData(eMISSTION_TYPE.kill_monster);
+        int amount = kill.getRecord.check_amount;
+        Info.misstionData.SetMisstion(eMISSTION_TYPE.kill_monster, amount - 1);
+        Assert.Equal(eMISSTION_STATE.idle, kill.state);
+        Info.misstionData.SetMisstion(eMISSTION_TYPE.kill_monster, amount);
+        Assert.Equal(eMISSTION_STATE.reward, kill.state);
+        Assert.True(Info.misstionData.IsCompleteMisstion());
+
+        Do("click UIMainDlg/btnMisstion");
+        Do("click " + SlotOf(kill.getRecord.getDest) + "/btnReward");
+        int max = XcSingleton<TableMgr>.Instance.misstionTable.GetMaxLevel(eMISSTION_TYPE.kill_monster);
+        Assert.Equal(max > 1 ? eMISSTION_STATE.idle : eMISSTION_STATE.complete, kill.state);
+        Assert.Equal(max > 1 ? 2 : 1, kill.level);
+    }
+}

@@ -1,0 +1,334 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using Player;
+using SA.Common.Pattern;
+using UnityEngine;
+using UnityEngine.Purchasing;
+using Xunit;
+
+// The server jobs (issue 7) through the Player's Main scene against the server stand-in on loopback,
+// and the result codes the clients branch on.
+public class ServerJobsTests : IDisposable
+{
+    static readonly string[] ms_vars = { "GAME_SERVER_URL", "GAME_DATA_PATH", "GAME_PLAYER_ID", "GAME_PLAYER_NAME" };
+    readonly string[] m_old = ms_vars.Select(Environment.GetEnvironmentVariable).ToArray();
+    readonly GameServer.Server m_server = new GameServer.Server();
+
+    public ServerJobsTests()
+    {
+        var probe = new TcpListener(IPAddress.Loopback, 0);
+        probe.Start();
+        int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+        probe.Stop();
+        m_server.Start("http://127.0.0.1:" + port + "/");
+        Environment.SetEnvironmentVariable("GAME_SERVER_URL", "http://127.0.0.1:" + port);
+        Environment.SetEnvironmentVariable("GAME_DATA_PATH", Path.Combine(Path.GetTempPath(), "server-jobs-" + Guid.NewGuid().ToString("N")));
+        Environment.SetEnvironmentVariable("GAME_PLAYER_ID", "player-7");
+        Environment.SetEnvironmentVariable("GAME_PLAYER_NAME", "Tester");
+        Engine.Reset();
+    }
+
+    public void Dispose()
+    {
+        Engine.Reset();
+        m_server.Stop();
+        for (int i = 0; i < ms_vars.Length; ++i) Environment.SetEnvironmentVariable(ms_vars[i], m_old[i]);
+    }
+
+    static string Do(string line) => Game.Command(line);
+    static string Text(int idx) => XcSingleton<TableMgr>.Instance.stringTable.GetText(idx);
+    static GameInfoMgr Info => GameInfoMgr.Instance;
+    GameServer.User Me => m_server.Data.Users.Single();
+
+    // the main menu, its first visit's tutorial popup closed
+    static void Menu()
+    {
+        Game.Start("Main");
+        Do("click UITutorialPopupDlg(Clone)/btnClose");
+    }
+
+    // the first press of a server button: signs in and logs in
+    static void LogIn()
+    {
+        Do("click btnPost");
+        Assert.True(Engine.RunUntil(() => HttpMgr.Instance.isInit, 5f));
+    }
+
+    // the open message box's text; "close" presses its single OK
+    static string Box(bool close = true)
+    {
+        Engine.RunUntil(() => null == MonoSingletonBase<UIMsgBoxMgr>.Instance.loading, 5f);
+        string s = Do("show") + "\n";
+        int at = s.LastIndexOf("UIMsgBoxMgr/MsgBox(Clone)/text \"");
+        if (close) Do("click MsgBox(Clone)/btnCenterOk");
+        if (at < 0) return "none";
+        at = s.IndexOf('"', at) + 1;
+        return s.Substring(at, s.IndexOf("\"\n", at) - at);
+    }
+
+    static string SlotOf(string dest)
+    {
+        string line = Do("show").Split('\n').FirstOrDefault(l => l.EndsWith("/textDest \"" + dest + "\""));
+        return null == line ? "none" : line.Substring(0, line.LastIndexOf("/textDest"));
+    }
+
+    // a game request sent on its own (the master tool's and the clients' classes); the message it shows
+    static string Send<T>(Action<T> set) where T : HttpBase
+    {
+        T http = HttpMgr.Instance.GetComponent<T>() ?? HttpMgr.Instance.gameObject.AddComponent<T>();
+        set(http);
+        HttpMgr.Instance.SendHttp(http);
+        Assert.True(Engine.RunUntil(() => !http.isConnecting, 5f));
+        return Box();
+    }
+
+    static string AddPost(int type, int value, string text) => Send<Http_PostAdd_Edit>(h =>
+    {
+        h.id = "admin"; h.pass = "admin"; h.UUID = Singleton<GooglePlayManager>.Instance.player.playerId;
+        h.postType = type; h.postValue = value; h.postText = text;
+    });
+
+    [Fact]
+    public void Job1_FirstServerPressSignsInAndLogsIn()
+    {
+        // from the start: the intro signs in, the first press logs in, the next does its job
+        PlayerPrefs.SetInt("tutorial", 1);
+        Game.Start();
+        Do("click btnStart");
+        Do("click UITutorialPopupDlg(Clone)/btnClose");
+        Assert.True(CloudMgr.Instance.IsLogin());
+        Do("click btnPost");
+        Assert.True(Engine.RunUntil(() => HttpMgr.Instance.isInit, 5f));
+        Assert.DoesNotContain("postDlg/btnClose", Do("show"));
+        Assert.Equal("player-7", Me.UUID);
+        Assert.Equal("Tester", Me.NickName);
+        Assert.Equal(Me.GameUserID, HttpMgr.Instance.GameUserID);
+        Assert.Equal(Me.Token, HttpMgr.Instance.token);
+        Do("click btnPost");
+        Assert.Contains("postDlg/btnClose", Do("show"));
+
+        // not signed in yet: the press signs in and the sign-in hands on to the login
+        Engine.Reset();
+        Menu();
+        Assert.False(CloudMgr.Instance.IsLogin());
+        Do("click btnOption");
+        Do("click optionDlg/btnSave");
+        Assert.True(Engine.RunUntil(() => HttpMgr.Instance.isInit, 5f));
+        Assert.Single(m_server.Data.Users);
+    }
+
+    [Fact]
+    public void Job2_NewerServerVersionPromptsTheUpdate()
+    {
+        m_server.Version = "1.1";
+        Menu();
+        LogIn();
+        GameBaseMgr.Instance.OpenMainScene();   // back to the menu (as from a battle)
+        Engine.Run(0.5f);
+        Assert.Contains("MsgBox(Clone)/text \"" + Text(10) + "\"", Do("show"));
+        Do("click MsgBox(Clone)/btnOk");
+        Assert.Equal(Define.review_url, Application.lastOpenedURL);
+
+        Engine.Reset();
+        m_server.Version = "1.0";
+        Menu();
+        LogIn();
+        GameBaseMgr.Instance.OpenMainScene();
+        Engine.Run(0.5f);
+        Assert.DoesNotContain("MsgBox(Clone)", Do("show"));
+        Assert.Null(Application.lastOpenedURL);
+    }
+
+    // progress a player made: gold, an upgrade, a won stage, a mission
+    static void Progress(long gold)
+    {
+        Info.gameData.SetGold(gold);
+        Info.statData.GetStatUpData(eSTAT_KIND.ARCHER).lv = 2;
+        Info.stageData.AddStage(1, 60, 3);
+        Info.misstionData.SetMisstion(eMISSTION_TYPE.facebook);
+        Info.Save();
+    }
+
+    void SaveToServer()
+    {
+        Do("click btnOption");
+        Do("click optionDlg/btnSave");
+        Assert.Equal(Text(37), Box(false));
+        Do("click MsgBox(Clone)/btnOk");
+        Assert.Equal(Text(40), Box());
+    }
+
+    [Fact]
+    public void Job3_SaveSendsTheProgressAndTheServerKeepsIt()
+    {
+        Menu();
+        LogIn();
+        Progress(4321);
+        SaveToServer();
+
+        Assert.Equal(Info.GetData_gameData(), Me.Saved["gameData"]);
+        Assert.Equal(Info.GetData_statData(), Me.Saved["shopData"]);
+        Assert.Equal(Info.GetData_stageData(), Me.Saved["stageData"]);
+        Assert.Equal(Info.GetData_misstionData(), Me.Saved["misstionData"]);
+        Assert.Contains("4321", Me.Saved["gameData"]);
+        Assert.Equal(Me.SaveTime, HttpMgr.Instance.saveTime);
+        Assert.True((DateTime.Now - DateTime.Parse(Me.SaveTime)).TotalMinutes < 5);
+    }
+
+    [Fact]
+    public void Job4_LoadShowsTheSaveTimeAndReplacesTheLocalProgress()
+    {
+        Menu();
+        LogIn();
+        Progress(4321);
+        string stages = Info.GetData_stageData(), stats = Info.GetData_statData();
+        SaveToServer();
+        Info.gameData.SetGold(10);
+        Info.stageData.Init();
+        Info.Save();
+
+        DateTime t = DateTime.Parse(Me.SaveTime);
+        Do("click optionDlg/btnLoad");
+        Assert.Equal(Text(38) + string.Format("\n({0}.{1}.{2} {3}:{4})", t.Year, t.Month, t.Day, t.Hour, t.Minute), Box(false));
+        Do("click MsgBox(Clone)/btnOk");
+        Assert.Equal(Text(41), Box());
+        Assert.Equal(4321, Info.gameData.getGold);
+        Assert.Equal(stages, Info.GetData_stageData());
+        Assert.Equal(stats, Info.GetData_statData());
+
+        Engine.Reset();   // the program starts again: the loaded progress is on the device
+        Game.Start("Main");
+        Assert.Contains("UIMainDlg/btnGold [button] \"4,321\"", Do("show"));
+        Assert.Equal(stages, Info.GetData_stageData());
+    }
+
+    [Fact]
+    public void Job5_MailboxListsPostsAndReceivingAddsTheReward()
+    {
+        Menu();
+        LogIn();
+        Assert.Equal("성공적으로 추가했습니다.", AddPost(2, 500, "Gift"));
+        Assert.Equal("성공적으로 추가했습니다.", AddPost(1, 7, "Sorry"));
+        long gold = Info.gameData.getGold, cash = Info.gameData.getCash;
+
+        GameBaseMgr.Instance.OpenMainScene();   // the menu checks the mail
+        Engine.Run(0.5f);
+        Assert.Contains("UIMainDlg/alarmPost \"(!)\"", Do("show"));
+
+        Do("click btnPost");
+        string s = Do("show"), gift = SlotOf("Gift");
+        DateTime t = DateTime.Parse(m_server.Data.Posts[0].CreatedAt);
+        Assert.Contains(gift + "/textDate \"" + string.Format("{0}.{1}.{2} {3}:{4}", t.Year, t.Month, t.Day, t.Hour, t.Minute) + "\"", s);
+        Assert.Contains(gift + "/gold \"[gold]\"", s);
+        Assert.Contains(gift + "/textRewardCount \"500\"", s);
+        Assert.Contains(SlotOf("Sorry") + "/seed \"[cash]\"", s);
+
+        Do("click " + gift + "/btnReward");
+        Assert.Equal(string.Format(Text(11), "500"), Box());
+        Assert.Equal(gold + 500, Info.gameData.getGold);
+        Assert.Equal("none", SlotOf("Gift"));
+
+        m_server.Data.Posts.Single(p => p.PostText == "Sorry").Received = true;   // taken on another device
+        Do("click " + SlotOf("Sorry") + "/btnReward");
+        Assert.Equal(Text(52), Box());
+        Assert.Equal(cash, Info.gameData.getCash);
+    }
+
+    [Fact]
+    public void Job6_BugReportSendsTextTypeAndEmail()
+    {
+        Menu();
+        Do("click btnOption");
+        Do("click optionDlg/btnBug");
+        Assert.True(Engine.RunUntil(() => HttpMgr.Instance.isInit, 5f));
+        Do("click optionDlg/btnBug");
+        Do("type inputDest The tower does not shoot");
+        Do("type inputType 2");
+        Do("type inputEmail me@mail.test");
+        Do("click bugDlg/btnSend");
+        Assert.Equal(Text(53), Box());
+
+        GameServer.Bug bug = m_server.Data.Bugs.Single();
+        Assert.Equal("The tower does not shoot", bug.Dest);
+        Assert.Equal(2, bug.BugType);
+        Assert.Equal("me@mail.test", bug.Email);
+        Assert.Equal("player-7", bug.UUID);
+    }
+
+    [Fact]
+    public void Job7_APurchaseSendsItsReceipt()
+    {
+        Menu();
+        LogIn();
+        InappMgr.Instance.InitializePurchasing();
+        InappMgr.Instance.BuyProductID(InappMgr.Instance.getGold_1);   // declined: nothing sent
+        Engine.Run(0.5f);
+        Assert.Empty(m_server.Data.Receipts);
+
+        StandInStore.CompletePurchaseForTest(InappMgr.Instance.getGold_1);
+        Assert.True(Engine.RunUntil(() => m_server.Data.Receipts.Count == 1, 5f));
+        GameServer.Receipt r = m_server.Data.Receipts[0];
+        Assert.Equal(InappMgr.Instance.getGold_1, r.ProductName);
+        Assert.Contains("StandInStore", r.Data);
+        Assert.Equal(Me.GameUserID, r.GameUserID);
+        Assert.Equal("player-7", r.UUID);
+    }
+
+    [Fact]
+    public void Job8_NoServerShowsTheFailureAndLosesNothing()
+    {
+        Menu();
+        LogIn();
+        Progress(777);
+        m_server.Stop();
+
+        Do("click btnOption");
+        Do("click optionDlg/btnSave");
+        Do("click MsgBox(Clone)/btnOk");
+        Assert.Equal(Text(51), Box());
+        Do("click optionDlg/btnLoad");
+        Do("click MsgBox(Clone)/btnOk");
+        Assert.Equal(Text(51), Box());
+        Assert.Equal(777, Info.gameData.getGold);
+        Do("click optionDlg/btnBug");
+        Do("type inputDest Lost");
+        Do("click bugDlg/btnSend");
+        Assert.Equal(Text(51), Box());
+        Do("click optionDlg/btnClose");
+        Do("click btnPost");
+        Assert.Equal(Text(51), Box());
+
+        // not logged in yet: the login fails quietly (Http_Login shows no failure) and the progress stays
+        Engine.Reset();
+        Game.Start("Main");
+        Do("click btnPost");
+        Engine.Run(0.5f);
+        Assert.False(HttpMgr.Instance.isInit);
+        Assert.Equal("none", Box(false));
+        Assert.Contains("UIMainDlg/btnGold [button] \"777\"", Do("show"));
+    }
+
+    [Fact]
+    public void ResultCodesShowTheClientsMessages()
+    {
+        Menu();
+        // 100: a request for a user the server does not know; a post received already
+        Assert.Equal("server error : 100", Send<Http_SaveGameData>(h => { }));
+        Assert.Equal("server error : 100", Send<Http_PostInfo>(h => { }));
+        LogIn();
+        AddPost(2, 1, "Once");
+        int id = m_server.Data.Posts[0].PostID;
+        Send<Http_PostReceive>(h => h.postId = id);
+        Assert.Equal(Text(52), Send<Http_PostReceive>(h => h.postId = id));
+        // 1: no such post
+        Assert.Equal(Text(53), Send<Http_PostReceive>(h => h.postId = id + 99));
+        Assert.Equal("삭제된 우편입니다.", Send<Http_PostDelete_Edit>(h => { h.id = "admin"; h.pass = "admin"; h.PostID = id + 99; }));
+        // 101: a post without text; 102: a wrong admin password
+        Assert.Equal("텍스트를 입력하셔야 합니다.", AddPost(2, 1, ""));
+        Assert.Equal("아이디 또는 패스워드가 틀립니다.", Send<Http_PostAdd_Edit>(h => { h.id = "admin"; h.pass = "guess"; h.postText = "x"; }));
+        Assert.Single(m_server.Data.Posts);
+    }
+}
