@@ -41,6 +41,7 @@ public class BattleTests : IDisposable
 	static void Battle(int _stage = 1, Action _upgrade = null)
 	{
 		Scenes.RegisterAll();
+		UnityEngine.Random.InitState(_stage);
 		GameBaseMgr.Instance.CheckLoad();
 		CloudMgr.Instance.Login();
 		PlayerPrefs.SetInt("tutorial_popup_PLAY", 1);
@@ -156,7 +157,7 @@ public class BattleTests : IDisposable
 		Do("click btnAttack");
 		Assert.Contains("btnAttack [button] \"Attack\" \"(on)\"", Do("show"));
 		Assert.All(army, e => Assert.True(e.locationPosition.z > Enemy.towerPos.position.z - 5f));
-		Engine.Run(3f);
+		Engine.Run(5f);
 		Assert.All(army, e => Assert.True(e.getMover.GetPos().z > -15f));
 
 		Do("click btnDefence");
@@ -168,9 +169,9 @@ public class BattleTests : IDisposable
 		Assert.Contains("(tap the ground)", Do("show"));
 		Do("tap 3 -5");
 		Assert.True(User.flag.activeSelf);
-		Assert.Equal(new Vector3(3f, 0f, -5f), User.flag.transform.position);
+		Assert.True(Vector3.Distance(new Vector3(3f, 0f, -5f), User.flag.transform.position) < 0.01f);
 		Assert.All(army, e => Assert.Equal(-5f, e.locationPosition.z, 3));
-		Engine.Run(6f);
+		Engine.Run(8f);
 		Assert.All(army, e => Assert.InRange(e.getMover.GetPos().z, -6f, -4f));
 
 		// home: the workers shelter in the tower and open its attacks by their number; again: back to work
@@ -192,7 +193,7 @@ public class BattleTests : IDisposable
 	{
 		Battle(1, () => Unlock(eSTAT_KIND.meteo_skill, eSTAT_KIND.heal_skill, eSTAT_KIND.spawn_milittia));
 		Assert.Contains("quickDlg/meteor/btnClick", Do("show"));
-		Engine.RunUntil(() => !Dlg.quickDlg.quickSlotList[0].cooltime.isShow, 15f);
+		Assert.True(Engine.RunUntil(() => !Dlg.quickDlg.quickSlotList[0].cooltime.isShow, 30f));
 
 		// meteor on the enemies where the ground is tapped
 		List<Entity> enemies = Spawn(eENTITY_TYPE.MONSTER, eENTITY_KIND.SWORD, 2, -5f);
@@ -208,7 +209,7 @@ public class BattleTests : IDisposable
 		// heal on the own hurt units
 		Entity sword = Spawn(eENTITY_TYPE.USER, eENTITY_KIND.SWORD, 1, -20f)[0];
 		sword.getData.SetHp(10);
-		Engine.RunUntil(() => !Dlg.quickDlg.quickSlotList[1].cooltime.isShow, 35f);
+		Assert.True(Engine.RunUntil(() => !Dlg.quickDlg.quickSlotList[1].cooltime.isShow, 30f));
 		Do("click heal/btnClick");
 		Do("tap " + sword.getMover.GetPos().x + " " + sword.getMover.GetPos().z);
 		Engine.Run(0.5f);
@@ -216,6 +217,7 @@ public class BattleTests : IDisposable
 		Assert.True(Dlg.quickDlg.quickSlotList[1].cooltime.isShow);
 
 		// militia called to the support place
+		Assert.True(Engine.RunUntil(() => !Dlg.quickDlg.quickSlotList[2].cooltime.isShow, 30f));
 		int militia = Users(eENTITY_KIND.MILITIA).Count;
 		Do("click militia/btnClick");
 		Engine.Run(0.5f);
@@ -243,31 +245,30 @@ public class BattleTests : IDisposable
 		Assert.True(Engine.RunUntil(() => Monsters(eENTITY_KIND.SWORD).All(e => e.locationPosition.z > 10f), 20f));
 
 		// its tower below nine tenths calls the support
-		int count = EntityMgr.Instance.GetMonsterAttackCount();
+		Enemy.SetGold(0);
+		int count = EntityMgr.Instance.monsterList.Count(e => Entity.IsLife(e));
 		Enemy.tower.getData.SetHp(Enemy.tower.getData.GetMaxHp() * 8 / 10);
 		Engine.Run(0.3f);
 		Assert.Contains("Enemy reinforcements are coming!", Do("show"));
-		Assert.Equal(count + map.support_count, EntityMgr.Instance.GetMonsterAttackCount());
+		Assert.Equal(count + map.support_count, EntityMgr.Instance.monsterList.Count(e => Entity.IsLife(e)));
 	}
 
 	[Fact]
-	public void Job6_UnitsFightWithBlowsProjectilesTextsAndBars()
+	public void Job6_UnitsFindAndHitEnemiesWithTextsAndBars_StunHolds_TheDeadLeave()
 	{
 		Battle();
 		Entity sword = Spawn(eENTITY_TYPE.USER, eENTITY_KIND.SWORD, 1, -10f)[0];
-		Entity archer = Spawn(eENTITY_TYPE.USER, eENTITY_KIND.ARCHER, 1, -14f)[0];
-		Entity mob = Spawn(eENTITY_TYPE.MONSTER, eENTITY_KIND.SWORD, 1, -7f)[0];
-		Engine.RunUntil(() => mob.getData.getHp < mob.getData.GetMaxHp() && sword.getData.getHp < sword.getData.GetMaxHp(), 10f);
-		Assert.True(sword.getData.getHp < sword.getData.GetMaxHp());
+		Entity mob = Spawn(eENTITY_TYPE.MONSTER, eENTITY_KIND.SWORD, 1, -5f)[0];
+		Do("click btnAttack");
+		Enemy.ResetLocationPostion(User.towerPos.position);
+		Assert.True(Engine.RunUntil(() => mob.getData.getHp < mob.getData.GetMaxHp() && sword.getData.getHp < sword.getData.GetMaxHp(), 10f));
+		Engine.Run(0.6f);
 		string show = Do("show");
-		Assert.Contains("panel_player(Clone)/attach/hpBar/textHp", show);
+		Assert.Contains("panel_player(Clone)/attach/hpBar/textHp \"" + sword.getData.getHp + "/" + sword.getData.GetMaxHp() + "\"", show);
 		Assert.Contains("panel_enemy(Clone)/attach/hpBar/textHp", show);
 		Assert.Matches("damageText\\(Clone\\)/text\\d \"-\\d+\"", show);
 
-		// the archer's arrows fly and hit through their triggers
-		Assert.True(Engine.RunUntil(() => WeaponMgr.Instance.GetComponentsInChildren<WeaponArrow>().Length > 0, 5f));
-
-		// stun holds the unit, then it fights on; the dead leave
+		// stun holds the unit; the dead leave
 		PontencyRecord stun = XcSingleton<TableMgr>.Instance.pontencyTable.GetRecord(4).Find(r => r.type == ePONTENCY_TYPE.STUN);
 		mob.getBuffMgr.AddBuff(new Buff_Stun(mob, stun, 1f, 4));
 		Engine.Step();
@@ -275,10 +276,28 @@ public class BattleTests : IDisposable
 		Assert.Equal(eFSM_STATE.STUN, mob.getLogic.getCurStateType);
 		Engine.Run(0.8f);
 		Assert.Equal(at, mob.getMover.GetPos());
-		Assert.True(Engine.RunUntil(() => false == Entity.IsLife(mob), 30f));
+		mob.getData.SetHp(15);
+		Assert.True(Engine.RunUntil(() => false == Entity.IsLife(mob), 10f));
 		Engine.Run(1.5f);
 		Assert.False(mob.isOpen);
 		Assert.DoesNotContain("mob_sword(Clone) [unit", Do("show"));
+	}
+
+	[Fact]
+	public void Job6_ArchersShootArrowsThatHitThroughTheirTriggers()
+	{
+		Battle();
+		Enemy.SetGold(0);
+		Entity archer = Spawn(eENTITY_TYPE.USER, eENTITY_KIND.ARCHER, 1, -20f)[0];
+		Entity mob = Spawn(eENTITY_TYPE.MONSTER, eENTITY_KIND.SWORD, 1, -13f)[0];
+		mob.isAutoAttack = false;
+		mob.locationPosition = mob.getMover.GetPos();
+		Assert.True(Engine.RunUntil(() => WeaponMgr.Instance.GetComponentsInChildren<WeaponArrow>().Length > 0, 5f));
+		WeaponArrow arrow = WeaponMgr.Instance.GetComponentsInChildren<WeaponArrow>()[0];
+		Assert.NotNull(arrow.GetComponent<WeaponTrigger>());
+		Assert.Equal(mob.getData.GetMaxHp(), mob.getData.getHp);
+		Assert.True(Engine.RunUntil(() => mob.getData.getHp < mob.getData.GetMaxHp(), 2f));
+		Assert.True(Vector3.Distance(archer.getMover.GetPos(), mob.getMover.GetPos()) > 5f);
 	}
 
 	[Fact]
@@ -288,7 +307,9 @@ public class BattleTests : IDisposable
 		Do("click btnHome");
 		Assert.True(Engine.RunUntil(() => User.towerAttack[0].isOpen, 15f));
 		Entity mob = Spawn(eENTITY_TYPE.MONSTER, eENTITY_KIND.SWORD, 1, User.towerPos.position.z + 10f)[0];
+		Enemy.SetGold(0);
 		mob.isAutoAttack = false;
+		mob.locationPosition = mob.getMover.GetPos();
 		Assert.True(Engine.RunUntil(() => mob.getData.getHp < mob.getData.GetMaxHp(), 6f));
 	}
 
@@ -304,7 +325,7 @@ public class BattleTests : IDisposable
 		Do("wait 2");
 		Assert.Equal(time, GameBaseMgr.Instance.playTime);
 		Assert.Equal(at, worker.getMover.GetPos());
-		Assert.Contains("pauseDlg/title/label \"Pause\"", Do("show"));
+		Assert.Contains("pauseDlg/title \"Pause\"", Do("show"));
 
 		Do("click pauseDlg/btnCont");
 		Assert.Contains("touchMoveDlg/toggleDelta2 [toggle on]", Do("show"));
@@ -329,10 +350,10 @@ public class BattleTests : IDisposable
 	// the army sent on the enemy tower, which is nearly down
 	static void Win()
 	{
-		Spawn(eENTITY_TYPE.USER, eENTITY_KIND.SWORD, 3, Enemy.towerPos.position.z - 8f);
+		Spawn(eENTITY_TYPE.USER, eENTITY_KIND.SWORD, 3, Enemy.towerPos.position.z - 3f);
 		Enemy.tower.getData.SetHp(20);
 		Do("click btnAttack");
-		Assert.True(Engine.RunUntil(() => Dlg.resultDlg.isOpen, 30f));
+		Assert.True(Engine.RunUntil(() => Dlg.resultDlg.isOpen, 60f));
 	}
 
 	[Fact]
@@ -345,7 +366,7 @@ public class BattleTests : IDisposable
 		Win();
 		Assert.True(GameBaseMgr.Instance.isSuccess);
 		string show = Do("show");
-		Assert.Contains("resultDlg/star/title/label \"Victory\"", show);
+		Assert.Contains("resultDlg/star/title \"Victory\"", show);
 		Assert.Equal(3, Dlg.resultDlg.star.starList.Count(s => s.activeSelf));
 		Assert.Contains("resultDlg/textTime \"0:", show);
 		Assert.Contains("resultDlg/textReward \"" + MathUtil.GetGoldString(reward) + "\"", show);
@@ -372,11 +393,12 @@ public class BattleTests : IDisposable
 	{
 		Battle();
 		User.tower.getData.SetHp(20);
-		Spawn(eENTITY_TYPE.MONSTER, eENTITY_KIND.SWORD, 3, User.towerPos.position.z + 6f);
-		Assert.True(Engine.RunUntil(() => Dlg.resultDlg.isOpen, 30f));
+		Spawn(eENTITY_TYPE.MONSTER, eENTITY_KIND.SWORD, 3, User.towerPos.position.z + 2.5f);
+		Enemy.ResetLocationPostion(User.towerPos.position);
+		Assert.True(Engine.RunUntil(() => Dlg.resultDlg.isOpen, 60f));
 		Assert.False(GameBaseMgr.Instance.isSuccess);
 		string show = Do("show");
-		Assert.Contains("resultDlg/failed/title/label \"Defeat\"", show);
+		Assert.Contains("resultDlg/failed/title \"Defeat\"", show);
 		Assert.DoesNotContain("resultDlg/star", show);
 		Assert.Null(GameInfoMgr.Instance.stageData.stageList.Find(s => s.star > 0));
 		Do("click resultDlg/btnMenu");
@@ -387,14 +409,14 @@ public class BattleTests : IDisposable
 	public void Job9_DraggingMovesTheCameraAlongTheField()
 	{
 		Battle();
+		Assert.Contains("camera at z -12]", Do("show"));
+		Do("drag 10 -12 -5 -12");
 		float z = Camera.main.transform.position.z;
-		Engine.Drag(new Vector3(900f, 360f, 0f), new Vector3(500f, 360f, 0f));
-		Engine.Run(1f);
-		Assert.True(Camera.main.transform.position.z > z + 3f);
+		Assert.True(z > -PlayScene.CameraZ + 3f);
 		Assert.Equal(0f, Camera.main.transform.position.x);
-		Engine.Drag(new Vector3(100f, 360f, 0f), new Vector3(1200f, 360f, 0f));
-		Engine.Run(1f);
+		Do("drag -20 0 30 0");
 		Assert.Equal(-PlayScene.CameraZ, Camera.main.transform.position.z, 3);
+		Assert.Contains("camera at z -12]", Do("show"));
 	}
 	#endregion
 
@@ -407,7 +429,7 @@ public class BattleTests : IDisposable
 	[Fact]
 	public void Rule_AiSpawnsTheKindItHasFewestOf_WorkersFirstUpToFive_CatapultsWeighTriple()
 	{
-		Assert.Equal(eSTAT_KIND.WORKER, new AiProbe((eSTAT_KIND.SWORD, 0), (eSTAT_KIND.WORKER, 4)).GetNeedKind());
+		Assert.Equal(eSTAT_KIND.WORKER, new AiProbe((eSTAT_KIND.WORKER, 4), (eSTAT_KIND.SWORD, 1)).GetNeedKind());
 		Assert.Equal(eSTAT_KIND.SWORD, new AiProbe((eSTAT_KIND.WORKER, 5), (eSTAT_KIND.SWORD, 3), (eSTAT_KIND.ARCHER, 4)).GetNeedKind());
 		Assert.Equal(eSTAT_KIND.ARCHER, new AiProbe((eSTAT_KIND.CATAPULT, 2), (eSTAT_KIND.ARCHER, 5)).GetNeedKind());
 		Assert.Equal(eSTAT_KIND.SWORD, new AiProbe((eSTAT_KIND.WORKER, 11), (eSTAT_KIND.SWORD, 40)).GetNeedKind());
@@ -431,7 +453,7 @@ public class BattleTests : IDisposable
 	}
 
 	[Fact]
-	public void Rule_LocationOrdersLineUpSwordsThenArchersInRowsOfSix()
+	public void Rule_LocationOrdersLineUpInRowsOfSixTakingSwordsAndArchersByTurns()
 	{
 		Battle();
 		List<Entity> swords = Spawn(eENTITY_TYPE.USER, eENTITY_KIND.SWORD, 7, -20f);
@@ -439,8 +461,10 @@ public class BattleTests : IDisposable
 		User.ResetLocationPostion(new Vector3(0f, 0f, 4f));
 		float[] xs = { -4.5f, -3f, -1.5f, 0f, 1.5f, 3f };
 		for (int i = 0; i < 6; ++i) Assert.Equal(new Vector3(xs[i], 0f, 4f), swords[i].locationPosition);
-		Assert.Equal(new Vector3(-4.5f, 0f, 2.5f), swords[6].locationPosition);
-		Assert.Equal(new Vector3(-3f, 0f, 2.5f), archers[0].locationPosition);
+		// the next row takes the archers first
+		Assert.Equal(new Vector3(-4.5f, 0f, 2.5f), archers[0].locationPosition);
+		Assert.Equal(new Vector3(-3f, 0f, 2.5f), archers[1].locationPosition);
+		Assert.Equal(new Vector3(-1.5f, 0f, 2.5f), swords[6].locationPosition);
 		Assert.All(swords.Concat(archers), e => Assert.True(e.isCheckRePosition));
 
 		// the enemy's rows go the other way

@@ -71,6 +71,7 @@ namespace Player
             Caption("toggleSound", sSound); Caption("toggleBgm", sMusic); Caption("toggleEffectSound", sSound); Caption("toggleBgmSound", sMusic);
             Caption<UIInappHomeSlot_BuyCash>("btnClick", sBuy); Caption<UIInappHomeSlot_ChangeCash>("btnClick", sExchange);
             Caption<UIStageDlg>("btnShop", sShop); Caption<UIShopDlg>("btnUp", sLevelUp); Caption<UIIntroDlg>("btnStart", "Start");
+            Caption<UIBattleDlg>("btnLocalPlay", sStart); Caption<UIBattleDlg>("btnPlay", "Online");
             // the pictures, as text
             Caption("openImg", "[open]"); Caption("closeImg", "[locked]"); Caption("readyImg", "[ready]");
             Caption("alarmMisstion", "(!)"); Caption("alarmShop", "(!)"); Caption("alarmPost", "(!)");
@@ -187,6 +188,8 @@ namespace Player
                 Button(m.optionDlg.transform, "btnNickName", () => Open(nick), sNickName);
                 UISkillInfoDlg skill = Add<UISkillInfoDlg>("skillInfoDlg", m.transform, null, false);
                 Button(m.shopDlg.transform, "btnSkillInfo", () => Open(skill), sSkill);
+                UIBattleDlg battle = Add<UIBattleDlg>("battleDlg", m.transform, null, false);
+                Button(m.stageDlg.transform, "btnBattle", () => Open(battle), "Battle");
 
                 // the shop's purse and equipment slot
                 Monetary(m.shopDlg.transform, UIShowMonetary.eSHOW_KIND.gold);

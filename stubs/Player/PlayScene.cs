@@ -28,6 +28,7 @@ namespace Player
         static void Parts()
         {
             Leave<UIPanelEntity>("entity", "m_hud");
+            Leave<SpawnObject>("obj");
             Part<UIPanelHpBar>();
             Part<UICoolTime>(c =>
             {
@@ -132,6 +133,8 @@ namespace Player
                 s.spawnPos = Pos("spawnPos", 0f, TowerZ - 3f);
                 s.soldierPos = Pos("soldierPos", 0f, TowerZ - 12f);
                 s.supportSpawnPos = Pos("supportSpawnPos", 4f, TowerZ - 4f);
+                foreach (Transform at in new[] { s.spawnPos, s.supportSpawnPos })
+                    AddTo<SpawnObject>(at.gameObject, o => { o.m_spawnData = new SpawnData { spawnType = eSPAWN_OBJ_TYPE.NONE }; o.ResetData(); });
                 // the tower's shooting places, opened by the workers sheltering in it
                 s.towerAttack = new[] { -1.5f, 0f, 1.5f }.Select((x, i) =>
                 {
@@ -186,6 +189,28 @@ namespace Player
         static GameObject ShowPanel(string name, Transform parent)
         {
             return Add<UIPanelShow>(name, parent, p => p.tweenPos = AddTo<uTweenPosition>(p.gameObject, t => t.duration = 0.5f), false).gameObject;
+        }
+
+        // The battle's state for `show` (the scene has no counter of the battle's gold): time, gold, the camera along the field.
+        public static string Status()
+        {
+            if (null == StageMgr.Instance || null == MonsterStageMgr.Instance) return null;
+            int time = (int)GameBaseMgr.Instance.playTime;
+            return string.Format("[battle {0} time {1}:{2:00} gold {3}, camera at z {4:0.#}]", GameBaseMgr.Instance.getLogic.getCurStateType, time / 60, time % 60,
+                StageMgr.Instance.getGold, null != Camera.main ? Camera.main.transform.position.z : 0f);
+        }
+
+        // `drag X1 Z1 X2 Z2`: a finger drawn over the ground from one point to the other (the camera follows the drag).
+        public static string Drag(string args)
+        {
+            float[] v = (args ?? "").Split(' ', System.StringSplitOptions.RemoveEmptyEntries)
+                .Select(w => float.TryParse(w, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out float f) ? f : float.NaN).ToArray();
+            if (v.Length != 4 || v.Any(float.IsNaN)) return "usage: drag X1 Z1 X2 Z2";
+            Camera cam = Camera.main;
+            if (null == cam) return "no main camera in this scene";
+            Engine.Drag(cam.WorldToScreenPoint(new Vector3(v[0], 0f, v[1])), cam.WorldToScreenPoint(new Vector3(v[2], 0f, v[3])));
+            Engine.Run(0.5f);
+            return "dragged";
         }
 
         // ---------------------------------------------------------------- prefabs
@@ -271,8 +296,8 @@ namespace Player
             return go;
         }
 
-        // Weapons: an arrow-like shot flies its curve to the target, the meteor falls and breaks on the ground, the heal
-        // stays where it was cast; each has the trigger collider Weapon hands to its WeaponTrigger.
+        // Weapons: an arrow-like shot flies its curve to the target (the meteor falls from above onto the tapped spot), the heal
+        // stays where it was cast, a bomb goes with its owner; each has the trigger collider Weapon hands to its WeaponTrigger.
         static GameObject WeaponModel(string path)
         {
             string name = path.Substring(path.LastIndexOf('/') + 1);
@@ -289,12 +314,16 @@ namespace Player
                     AddTo<Weapon>(go, w => w.lifeTime = 0.5f);
                     col.radius = 4f;
                     break;
+                case "bomb":
+                    AddTo<WeaponBomb>(go, w => w.lifeTime = 3f);
+                    col.radius = 2f;
+                    break;
                 case "stone":
                     AddTo<WeaponArrow>(go, w => { w.speed = 12f; w.lifeTime = 3f; });
                     col.radius = 1.5f;
                     break;
                 default:
-                    AddTo<WeaponArrow>(go, w => { w.speed = 20f; w.lifeTime = 2f; });
+                    AddTo<WeaponArrow>(go, w => { w.speed = 25f; w.lifeTime = 2f; });
                     col.radius = 1.2f;
                     break;
             }

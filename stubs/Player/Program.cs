@@ -24,7 +24,7 @@ namespace Player
     public static class Game
     {
         public const float CommandTime = 0.2f;
-        public const string Help = "commands: show | click PATH | type PATH TEXT | toggle PATH on|off | tap X Z | key escape | wait SECONDS | quit";
+        public const string Help = "commands: show | click PATH | type PATH TEXT | toggle PATH on|off | tap X Z | drag X1 Z1 X2 Z2 | key escape | wait SECONDS | quit";
 
         public static bool isOver => Engine.quitRequested || ms_quit;
         static bool ms_quit;
@@ -46,6 +46,7 @@ namespace Player
             switch (w[0].ToLowerInvariant())
             {
                 case "show": return Show();
+                case "drag": return PlayScene.Drag(line.Trim().Substring(4));
                 case "quit": ms_quit = true; return "bye";
                 case "wait":
                     if (w.Length < 2 || !float.TryParse(w[1], NumberStyles.Float, CultureInfo.InvariantCulture, out float sec) || sec < 0f) return "usage: wait SECONDS";
@@ -152,6 +153,7 @@ namespace Player
         {
             var sb = new StringBuilder();
             sb.Append("== scene ").Append(SceneManager.GetActiveScene().name).Append(" ==\n");
+            if (null != PlayScene.Status()) sb.Append(PlayScene.Status()).Append('\n');
             foreach (GameObject root in Engine.Roots) Show(root.transform, sb);
             return sb.ToString().TrimEnd('\n');
         }

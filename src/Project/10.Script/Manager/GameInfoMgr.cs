@@ -154,5 +154,20 @@ public class GameInfoMgr : MonoBehaviour
 	void Update () 
     {
 	
+        // a change that only set isNeedSave (missions) is written saveTime seconds later
+        m_saveTime += Time.deltaTime;
+        if( m_saveTime < saveTime )
+        {
+            return;
+        }
+        m_saveTime = 0.0f;
+
+        for (int i = 0; i < m_infoList.Count; i++)
+        {
+            if( m_infoList[i].isNeedSave )
+            {
+                m_infoList[i].Save();
+            }
+        }
     }
 }

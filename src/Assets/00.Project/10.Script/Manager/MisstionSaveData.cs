@@ -29,6 +29,7 @@ public class MisstionSaveData
         misstion_type = Converter.Get<int>(_data, "m", misstion_type); 
         level = Converter.Get<int>(_data, "l", 1); 
         state = Converter.Get<eMISSTION_STATE>(_data, "s", eMISSTION_STATE.idle); 
+        complete_count = Converter.Get<int>(_data, "c", 0); 
     }
 
     public Dictionary<string, object> GetData()
@@ -38,6 +39,7 @@ public class MisstionSaveData
         data.Add("m", misstion_type.ToString()); 
         data.Add("l", level.ToString()); 
         data.Add("s", state.ToString()); 
+        data.Add("c", complete_count.ToString()); 
 
         return data; 
     }
