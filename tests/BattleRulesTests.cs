@@ -1,13 +1,8 @@
-using System.Collections.Generic;
-using UnityEngine;
-using Xunit;
-
 // PontencyTable's rules applied to units of the game (tables from src/Assets/Resources/Table).
-public class BattleRulesTests
+public class BattleRulesTests : TestGame
 {
 	public BattleRulesTests()
 	{
-		Engine.Reset();
 		XcSingleton<TableMgr>.Instance.CheckLoad();
 	}
 
@@ -38,34 +33,22 @@ public class BattleRulesTests
 
 	#region damage
 	[Fact]
-	public void Attack_TakesAttackLessDefence()
+	public void Attack_TakesAttackLessDefence_SkillFactorsGrowWithSkillLevel_AlwaysTakesAtLeastOne_AtZeroHpTheUnitDies()
 	{
 		Entity target = Unit(100, 0, 5);
 		PontencyTable.UserPontency_attack(30, 0, 0, target, Skill(1), Record(ePONTENCY_TYPE.ATK, 0));
 		Assert.Equal(75, target.getData.getHp);
-	}
 
-	[Fact]
-	public void Attack_SkillFactorsGrowWithSkillLevel()
-	{
-		Entity target = Unit(1000, 0, 10);
+		target = Unit(1000, 0, 10);
 		// (10 * 2) + 40 + 40 * (50 * 2) / 100 - 10
 		PontencyTable.UserPontency_attack(40, 0, 0, target, Skill(2), Record(ePONTENCY_TYPE.ATK, 1, 10, 50));
 		Assert.Equal(1000 - 90, target.getData.getHp);
-	}
 
-	[Fact]
-	public void Attack_AlwaysTakesAtLeastOne()
-	{
-		Entity target = Unit(100, 0, 50);
+		target = Unit(100, 0, 50);
 		PontencyTable.UserPontency_attack(20, 0, 0, target, Skill(1), Record(ePONTENCY_TYPE.ATK, 0));
 		Assert.Equal(99, target.getData.getHp);
-	}
 
-	[Fact]
-	public void Attack_AtZeroHpTheUnitDies()
-	{
-		Entity target = Unit(10, 0, 0);
+		target = Unit(10, 0, 0);
 		PontencyTable.UserPontency_attack(30, 0, 0, target, Skill(1), Record(ePONTENCY_TYPE.ATK, 0));
 		Assert.Equal(0, target.getData.getHp);
 		Assert.True(target.getLogic.IsState(eFSM_STATE.DEATH));
@@ -75,7 +58,7 @@ public class BattleRulesTests
 
 	#region heal
 	[Fact]
-	public void Heal_AddsTheHealerAttackUpToMaxHp()
+	public void Heal_AddsTheHealerAttackUpToMaxHp_HealMax_AddsAPercentOfMaxHp()
 	{
 		Entity target = Unit(100, 0, 0);
 		target.getData.SetHp(40);
@@ -83,12 +66,8 @@ public class BattleRulesTests
 		Assert.Equal(65, target.getData.getHp);
 		PontencyTable.UserPontency_Hp(80, target, Skill(1), Record(ePONTENCY_TYPE.HP, 0));
 		Assert.Equal(100, target.getData.getHp);
-	}
 
-	[Fact]
-	public void HealMax_AddsAPercentOfMaxHp()
-	{
-		Entity target = Unit(200, 0, 0);
+		target = Unit(200, 0, 0);
 		target.getData.SetHp(50);
 		PontencyTable.UserPontency_HpMax(target, Skill(1), Record(ePONTENCY_TYPE.HP_MAX, 2, 30));
 		Assert.Equal(110, target.getData.getHp);

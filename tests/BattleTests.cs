@@ -1,32 +1,6 @@
-using System;
-using System.Collections.Generic;
-using System.IO;
-using System.Linq;
-using Player;
-using UnityEngine;
-using UnityEngine.SceneManagement;
-using Xunit;
-
 // The battle's jobs (issue 6) in the Player's Play scene, as a user drives them, and the rules they rest on.
-public class BattleTests : IDisposable
+public class BattleTests : TestGame
 {
-	readonly string m_oldPath = Environment.GetEnvironmentVariable("GAME_DATA_PATH");
-	readonly string m_path = Path.Combine(Path.GetTempPath(), "battle-" + Guid.NewGuid().ToString("N"));
-
-	public BattleTests()
-	{
-		Environment.SetEnvironmentVariable("GAME_DATA_PATH", m_path);
-		Engine.Reset();
-	}
-
-	public void Dispose()
-	{
-		Engine.Reset();
-		Environment.SetEnvironmentVariable("GAME_DATA_PATH", m_oldPath);
-		if (Directory.Exists(m_path)) Directory.Delete(m_path, true);
-	}
-
-	static string Do(string line) => Game.Command(line);
 	static StageMgr User => StageMgr.Instance;
 	static MonsterStageMgr Enemy => MonsterStageMgr.Instance;
 	static UIPlayBattleDlg Dlg => MonoSingletonBase<UIPlayBattleDlg>.Instance;
@@ -72,11 +46,10 @@ public class BattleTests : IDisposable
 	[Fact]
 	public void Job1_ReadyCountdownThenWorkersFarmAndTheTowerEarns()
 	{
-		Game.Start("Main");
-		Do("click UITutorialPopupDlg(Clone)/btnClose");
+		Menu();
 		Do("click stage1/btnClick");
 		Do("click readyDlg/btnStart");
-		Assert.Equal("Play", SceneManager.GetActiveScene().name);
+		Assert.Equal("Play", Scene);
 		Assert.Contains("readyDlg/img0/label \"3\"", Do("show"));
 		Assert.Empty(Users(eENTITY_KIND.WORKER));
 
@@ -343,7 +316,7 @@ public class BattleTests : IDisposable
 
 		Do("click btnPause");
 		Do("click pauseDlg/btnExit");
-		Assert.Equal("Main", SceneManager.GetActiveScene().name);
+		Assert.Equal("Main", Scene);
 		Assert.False(GameBaseMgr.Instance.isPause);
 	}
 
@@ -385,7 +358,7 @@ public class BattleTests : IDisposable
 		Win();
 		Assert.Equal(gold + reward / 10, GameInfoMgr.Instance.gameData.getGold);
 		Do("click resultDlg/btnMenu");
-		Assert.Equal("Main", SceneManager.GetActiveScene().name);
+		Assert.Equal("Main", Scene);
 	}
 
 	[Fact]
@@ -402,7 +375,7 @@ public class BattleTests : IDisposable
 		Assert.DoesNotContain("resultDlg/star", show);
 		Assert.Null(GameInfoMgr.Instance.stageData.stageList.Find(s => s.star > 0));
 		Do("click resultDlg/btnMenu");
-		Assert.Equal("Main", SceneManager.GetActiveScene().name);
+		Assert.Equal("Main", Scene);
 	}
 
 	[Fact]

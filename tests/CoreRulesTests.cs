@@ -1,6 +1,3 @@
-using System.Collections.Generic;
-using Xunit;
-
 public class CoreRulesTests
 {
 	#region state machine

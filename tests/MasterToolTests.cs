@@ -1,44 +1,15 @@
-using System;
-using System.IO;
-using System.Linq;
-using System.Net;
-using System.Net.Sockets;
-using Player;
-using UnityEngine;
-using Xunit;
-
 // The master tool's jobs (issue 9) through the Player's MasterTool scene against the server stand-in on loopback;
 // the players' side (bug report, mailbox) through the Main scene.
-public class MasterToolTests : IDisposable
+public class MasterToolTests : TestGame
 {
-    static readonly string[] ms_vars = { "GAME_SERVER_URL", "GAME_DATA_PATH", "GAME_ADMIN_ID", "GAME_ADMIN_PASSWORD", "GAME_PLAYER_ID" };
-    readonly string[] m_old = ms_vars.Select(Environment.GetEnvironmentVariable).ToArray();
-    readonly GameServer.Server m_server = new GameServer.Server();
-
     const string Account = "아이디 또는 패스워드가 틀립니다.", Deleted = "성공적으로 삭제했습니다.";
 
     public MasterToolTests()
     {
-        var probe = new TcpListener(IPAddress.Loopback, 0);
-        probe.Start();
-        int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-        probe.Stop();
         Environment.SetEnvironmentVariable("GAME_ADMIN_ID", "boss");
         Environment.SetEnvironmentVariable("GAME_ADMIN_PASSWORD", "secret");
-        m_server.Start("http://127.0.0.1:" + port + "/");
-        Environment.SetEnvironmentVariable("GAME_SERVER_URL", "http://127.0.0.1:" + port);
-        Environment.SetEnvironmentVariable("GAME_DATA_PATH", Path.Combine(Path.GetTempPath(), "master-tool-" + Guid.NewGuid().ToString("N")));
-        Engine.Reset();
+        StartServer();
     }
-
-    public void Dispose()
-    {
-        Engine.Reset();
-        m_server.Stop();
-        for (int i = 0; i < ms_vars.Length; ++i) Environment.SetEnvironmentVariable(ms_vars[i], m_old[i]);
-    }
-
-    static string Do(string line) => Game.Command(line);
 
     // the master tool, signed in with that password
     static void Tool(string pass = "secret")
@@ -49,34 +20,13 @@ public class MasterToolTests : IDisposable
         Do("type pass " + pass);
     }
 
-    // the text of the open message box, which is then closed
-    static string Answer()
-    {
-        string line = Do("show").Split('\n').FirstOrDefault(l => l.StartsWith("UIMsgBoxMgr/MsgBox(Clone)/text "));
-        Do("click MsgBox(Clone)/btnCenterOk");
-        return null == line ? "none" : line.Substring(line.IndexOf('"')).Trim('"');
-    }
-
-    // the path of the list slot whose textDest shows that text
-    static string SlotOf(string dest)
-    {
-        foreach (string line in Do("show").Split('\n'))
-        {
-            int at = line.IndexOf("/textDest ");
-            if (at > 0 && line.EndsWith("\"" + dest + "\"")) return line.Substring(0, at);
-        }
-        return "none";
-    }
-
     // a player starts the game and signs in to the server through the mailbox button
     static void PlayerIn(string playerId)
     {
         Environment.SetEnvironmentVariable("GAME_PLAYER_ID", playerId);
         Engine.Reset();
-        Game.Start("Main");
-        Do("click UITutorialPopupDlg(Clone)/btnClose");
-        Do("click btnPost");
-        Assert.True(Engine.RunUntil(() => HttpMgr.Instance.isInit, 5f));
+        Menu();
+        LogIn();
     }
 
     static void SendBug(string playerId, string dest, string type, string email)
@@ -111,15 +61,15 @@ public class MasterToolTests : IDisposable
         Assert.Contains("UIMasterTool/game_id [input] \"player-two\"", Do("show"));
 
         Do("click " + one + "/btnReward");
-        Assert.Equal(Deleted, Answer());
+        Assert.Equal(Deleted, Box());
         Do("click " + one + "/btnReward");
-        Assert.Equal("삭제된 버그입니다.", Answer());
+        Assert.Equal("삭제된 버그입니다.", Box());
         Do("click btnBugList");
         Assert.Equal("none", SlotOf("Tower does not shoot"));
         Assert.NotEqual("none", SlotOf("Gold vanished"));
 
         Do("click btnBugClear");
-        Assert.Equal(Deleted, Answer());
+        Assert.Equal(Deleted, Box());
         Do("click btnBugList");
         Assert.DoesNotContain("UIBugSlot", Do("show"));
     }
@@ -130,7 +80,7 @@ public class MasterToolTests : IDisposable
         SendBug("player-one", "Crash", "0", "one@mail.test");
         Tool("guess");
         Do("click btnBugList");
-        Assert.Equal(Account, Answer());
+        Assert.Equal(Account, Box());
         Assert.DoesNotContain("UIBugSlot", Do("show"));
     }
 
@@ -148,7 +98,7 @@ public class MasterToolTests : IDisposable
             Do("type inputPostValue " + p[1]);
             Do("type inputPostText " + p[2]);
             Do("click btnPostAdd");
-            Assert.Equal("성공적으로 추가했습니다.", Answer());
+            Assert.Equal("성공적으로 추가했습니다.", Box());
         }
         Do("click btnPostList");
         string s = Do("show");
@@ -159,9 +109,9 @@ public class MasterToolTests : IDisposable
         Assert.Contains(hello + "/imgOnlyText", s);
 
         Do("click " + sorry + "/btnReward");
-        Assert.Equal(Deleted, Answer());
+        Assert.Equal(Deleted, Box());
         Do("click " + sorry + "/btnReward");
-        Assert.Equal("삭제된 우편입니다.", Answer());
+        Assert.Equal("삭제된 우편입니다.", Box());
         Do("click btnPostList");
         Assert.Equal("none", SlotOf("Sorry"));
 
@@ -175,7 +125,7 @@ public class MasterToolTests : IDisposable
         Tool();
         Do("type game_id player-one");
         Do("click btnPostClear");
-        Assert.Equal(Deleted, Answer());
+        Assert.Equal(Deleted, Box());
         Do("click btnPostList");
         Assert.DoesNotContain("UIPostSlot", Do("show"));
     }
@@ -189,7 +139,7 @@ public class MasterToolTests : IDisposable
         Do("type inputPostType 2");
         Do("type inputPostValue 100");
         Do("click btnPostAdd");
-        Assert.Equal("텍스트를 입력하셔야 합니다.", Answer());
+        Assert.Equal("텍스트를 입력하셔야 합니다.", Box());
         Do("click btnPostList");
         Assert.DoesNotContain("UIPostSlot", Do("show"));
     }

@@ -1,59 +1,10 @@
-using System;
-using System.IO;
 using CodeStage.AntiCheat.ObscuredTypes;
-using Player;
-using UnityEngine;
-using UnityEngine.SceneManagement;
-using Xunit;
 
 // The main menu's jobs (issue 5) through the Player's scenes, as a user drives them: typed commands, read by `show`;
 // and the rules the menu rests on.
-public class PlayerMenuTests : IDisposable
+public class PlayerMenuTests : TestGame
 {
-    readonly string m_oldPath = Environment.GetEnvironmentVariable("GAME_DATA_PATH");
-    readonly string m_path = Path.Combine(Path.GetTempPath(), "player-menu-" + Guid.NewGuid().ToString("N"));
-
-    public PlayerMenuTests()
-    {
-        Environment.SetEnvironmentVariable("GAME_DATA_PATH", m_path);
-        Engine.Reset();
-    }
-
-    public void Dispose()
-    {
-        Engine.Reset();
-        Environment.SetEnvironmentVariable("GAME_DATA_PATH", m_oldPath);
-        if (Directory.Exists(m_path)) Directory.Delete(m_path, true);
-    }
-
-    static string Do(string line) => Game.Command(line);
-    static string Scene => SceneManager.GetActiveScene().name;
-    static GameInfoMgr Info => GameInfoMgr.Instance;
     static UIMainDlg MainDlg => MonoSingletonBase<UIMainDlg>.Instance;
-
-    // the main menu, its first visit's tutorial popup closed
-    static string Menu()
-    {
-        Game.Start("Main");
-        Do("click UITutorialPopupDlg(Clone)/btnClose");
-        return Do("show");
-    }
-
-    // the program ends and starts again on the same saved data
-    static string Restart()
-    {
-        Engine.Reset();
-        Game.Start("Main");
-        return Do("show");
-    }
-
-    // the path of the list slot showing that text
-    static string SlotOf(string dest)
-    {
-        foreach (string line in Do("show").Split('\n'))
-            if (line.EndsWith("/textDest \"" + dest + "\"")) return line.Substring(0, line.LastIndexOf("/textDest"));
-        return "none";
-    }
 
     static void SaveAll()
     {
@@ -82,13 +33,16 @@ public class PlayerMenuTests : IDisposable
     public void Job2_MenuShowsSavedMoneyUnitsAlarmPopupOnceAndEscapeQuits()
     {
         Game.Start("Main");
-        Assert.Contains("UITutorialPopupDlg(Clone)/btnClose", Do("show"));
+        string s = Do("show");
+        Assert.Contains("UITutorialPopupDlg(Clone)/btnClose", s);
+        Assert.Contains("UITutorialPopupDlg(Clone)/page0/label", s);     // the menu's page, not the battle's
+        Assert.DoesNotContain("UITutorialPopupDlg(Clone)/page1", s);
         Do("click UITutorialPopupDlg(Clone)/btnClose");
         Info.gameData.SetGold(1234);
         Info.gameData.SetCash(56);
         SaveAll();
 
-        string s = Restart();
+        s = Restart();
         Assert.DoesNotContain("UITutorialPopupDlg", s);
         Assert.Contains("UIMainDlg/btnGold [button] \"1,234\"", s);
         Assert.Contains("UIMainDlg/btnCash [button] \"56\"", s);

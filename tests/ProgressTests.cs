@@ -1,38 +1,9 @@
-using System;
-using System.IO;
-using Player;
-using UnityEngine;
-using Xunit;
-
 // Issue 4 job 3: the player's progress kept on the device by GameInfoMgr (loaded at start by the Main menu, saved on change).
-public class ProgressTests : IDisposable
+public class ProgressTests : TestGame
 {
-	readonly string m_oldPath = Environment.GetEnvironmentVariable("GAME_DATA_PATH");
-	readonly string m_oldLanguage = Environment.GetEnvironmentVariable("GAME_LANGUAGE");
-	readonly string m_path = Path.Combine(Path.GetTempPath(), "progress-" + Guid.NewGuid().ToString("N"));
-
 	public ProgressTests()
 	{
-		Environment.SetEnvironmentVariable("GAME_DATA_PATH", m_path);
 		Environment.SetEnvironmentVariable("GAME_LANGUAGE", "German");
-		Engine.Reset();
-	}
-
-	public void Dispose()
-	{
-		Engine.Reset();
-		Environment.SetEnvironmentVariable("GAME_DATA_PATH", m_oldPath);
-		Environment.SetEnvironmentVariable("GAME_LANGUAGE", m_oldLanguage);
-		if (Directory.Exists(m_path)) Directory.Delete(m_path, true);
-	}
-
-	static GameInfoMgr Info => GameInfoMgr.Instance;
-
-	// the program ends (every object destroyed) and starts again on the same device
-	static void Restart()
-	{
-		Engine.Reset();
-		Game.Start("Main");
 	}
 
 	static void AssertInit()

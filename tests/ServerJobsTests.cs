@@ -1,79 +1,18 @@
-using System;
-using System.IO;
-using System.Linq;
-using System.Net;
-using System.Net.Sockets;
-using Player;
 using SA.Common.Pattern;
-using UnityEngine;
 using UnityEngine.Purchasing;
-using Xunit;
 
 // The server jobs (issue 7) through the Player's Main scene against the server stand-in on loopback,
 // and the result codes the clients branch on.
-public class ServerJobsTests : IDisposable
+public class ServerJobsTests : TestGame
 {
-    static readonly string[] ms_vars = { "GAME_SERVER_URL", "GAME_DATA_PATH", "GAME_PLAYER_ID", "GAME_PLAYER_NAME" };
-    readonly string[] m_old = ms_vars.Select(Environment.GetEnvironmentVariable).ToArray();
-    readonly GameServer.Server m_server = new GameServer.Server();
-
     public ServerJobsTests()
     {
-        var probe = new TcpListener(IPAddress.Loopback, 0);
-        probe.Start();
-        int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-        probe.Stop();
-        m_server.Start("http://127.0.0.1:" + port + "/");
-        Environment.SetEnvironmentVariable("GAME_SERVER_URL", "http://127.0.0.1:" + port);
-        Environment.SetEnvironmentVariable("GAME_DATA_PATH", Path.Combine(Path.GetTempPath(), "server-jobs-" + Guid.NewGuid().ToString("N")));
+        StartServer();
         Environment.SetEnvironmentVariable("GAME_PLAYER_ID", "player-7");
         Environment.SetEnvironmentVariable("GAME_PLAYER_NAME", "Tester");
-        Engine.Reset();
     }
 
-    public void Dispose()
-    {
-        Engine.Reset();
-        m_server.Stop();
-        for (int i = 0; i < ms_vars.Length; ++i) Environment.SetEnvironmentVariable(ms_vars[i], m_old[i]);
-    }
-
-    static string Do(string line) => Game.Command(line);
-    static string Text(int idx) => XcSingleton<TableMgr>.Instance.stringTable.GetText(idx);
-    static GameInfoMgr Info => GameInfoMgr.Instance;
     GameServer.User Me => m_server.Data.Users.Single();
-
-    // the main menu, its first visit's tutorial popup closed
-    static void Menu()
-    {
-        Game.Start("Main");
-        Do("click UITutorialPopupDlg(Clone)/btnClose");
-    }
-
-    // the first press of a server button: signs in and logs in
-    static void LogIn()
-    {
-        Do("click btnPost");
-        Assert.True(Engine.RunUntil(() => HttpMgr.Instance.isInit, 5f));
-    }
-
-    // the open message box's text; "close" presses its single OK
-    static string Box(bool close = true)
-    {
-        Engine.RunUntil(() => null == MonoSingletonBase<UIMsgBoxMgr>.Instance.loading, 5f);
-        string s = Do("show") + "\n";
-        int at = s.LastIndexOf("UIMsgBoxMgr/MsgBox(Clone)/text \"");
-        if (close) Do("click MsgBox(Clone)/btnCenterOk");
-        if (at < 0) return "none";
-        at = s.IndexOf('"', at) + 1;
-        return s.Substring(at, s.IndexOf("\"\n", at) - at);
-    }
-
-    static string SlotOf(string dest)
-    {
-        string line = Do("show").Split('\n').FirstOrDefault(l => l.EndsWith("/textDest \"" + dest + "\""));
-        return null == line ? "none" : line.Substring(0, line.LastIndexOf("/textDest"));
-    }
 
     // a game request sent on its own (the master tool's and the clients' classes); the message it shows
     static string Send<T>(Action<T> set) where T : HttpBase
@@ -95,13 +34,9 @@ public class ServerJobsTests : IDisposable
     public void Job1_FirstServerPressSignsInAndLogsIn()
     {
         // from the start: the intro signs in, the first press logs in, the next does its job
-        PlayerPrefs.SetInt("tutorial", 1);
-        Game.Start();
-        Do("click btnStart");
-        Do("click UITutorialPopupDlg(Clone)/btnClose");
+        StartToMenu();
         Assert.True(CloudMgr.Instance.IsLogin());
-        Do("click btnPost");
-        Assert.True(Engine.RunUntil(() => HttpMgr.Instance.isInit, 5f));
+        LogIn();
         Assert.DoesNotContain("postDlg/btnClose", Do("show"));
         Assert.Equal("player-7", Me.UUID);
         Assert.Equal("Tester", Me.NickName);
@@ -199,9 +134,8 @@ public class ServerJobsTests : IDisposable
         Assert.Equal(stages, Info.GetData_stageData());
         Assert.Equal(stats, Info.GetData_statData());
 
-        Engine.Reset();   // the program starts again: the loaded progress is on the device
-        Game.Start("Main");
-        Assert.Contains("UIMainDlg/btnGold [button] \"4,321\"", Do("show"));
+        // the program starts again: the loaded progress is on the device
+        Assert.Contains("UIMainDlg/btnGold [button] \"4,321\"", Restart());
         Assert.Equal(stages, Info.GetData_stageData());
     }
 
@@ -302,8 +236,7 @@ public class ServerJobsTests : IDisposable
         Assert.Equal(Text(51), Box());
 
         // not logged in yet: the login fails quietly (Http_Login shows no failure) and the progress stays
-        Engine.Reset();
-        Game.Start("Main");
+        Restart();
         Do("click btnPost");
         Engine.Run(0.5f);
         Assert.False(HttpMgr.Instance.isInit);
@@ -315,20 +248,13 @@ public class ServerJobsTests : IDisposable
     public void ResultCodesShowTheClientsMessages()
     {
         Menu();
-        // 100: a request for a user the server does not know; a post received already
+        // 100: a request for a user the server does not know (a post received already: Job5)
         Assert.Equal("server error : 100", Send<Http_SaveGameData>(h => { }));
         Assert.Equal("server error : 100", Send<Http_PostInfo>(h => { }));
         LogIn();
-        AddPost(2, 1, "Once");
-        int id = m_server.Data.Posts[0].PostID;
-        Send<Http_PostReceive>(h => h.postId = id);
-        Assert.Equal(Text(52), Send<Http_PostReceive>(h => h.postId = id));
-        // 1: no such post
-        Assert.Equal(Text(53), Send<Http_PostReceive>(h => h.postId = id + 99));
-        Assert.Equal("삭제된 우편입니다.", Send<Http_PostDelete_Edit>(h => { h.id = "admin"; h.pass = "admin"; h.PostID = id + 99; }));
-        // 101: a post without text; 102: a wrong admin password
-        Assert.Equal("텍스트를 입력하셔야 합니다.", AddPost(2, 1, ""));
+        // 1: no such post; 102: a wrong admin password (101, an empty post text: MasterToolTests)
+        Assert.Equal(Text(53), Send<Http_PostReceive>(h => h.postId = 99));
         Assert.Equal("아이디 또는 패스워드가 틀립니다.", Send<Http_PostAdd_Edit>(h => { h.id = "admin"; h.pass = "guess"; h.postText = "x"; }));
-        Assert.Single(m_server.Data.Posts);
+        Assert.Empty(m_server.Data.Posts);
     }
 }

@@ -1,66 +1,19 @@
-using System;
-using System.IO;
-using System.Linq;
-using System.Net;
-using System.Net.Sockets;
-using Player;
 using SA.Common.Pattern;
-using UnityEngine;
 using UnityEngine.Purchasing;
-using Xunit;
 
 // Shops, ads, purchases, leaderboard and analytics (issue 8) from the program's start through the Player's scenes,
 // and what they rest on: a watched ad's reward and mission count, the unpaid store, a purchase a test completes.
 // (The receipt sent to the server: ServerJobsTests.Job7_APurchaseSendsItsReceipt.)
-public class ShopAdsTests : IDisposable
+public class ShopAdsTests : TestGame
 {
-    static readonly string[] ms_vars = { "GAME_SERVER_URL", "GAME_DATA_PATH" };
-    readonly string[] m_old = ms_vars.Select(Environment.GetEnvironmentVariable).ToArray();
-    readonly string m_path = Path.Combine(Path.GetTempPath(), "shops-ads-" + Guid.NewGuid().ToString("N"));
-    readonly GameServer.Server m_server = new GameServer.Server();   // where purchases send their receipts
-
     public ShopAdsTests()
     {
-        var probe = new TcpListener(IPAddress.Loopback, 0);
-        probe.Start();
-        int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-        probe.Stop();
-        m_server.Start("http://127.0.0.1:" + port + "/");
-        Environment.SetEnvironmentVariable("GAME_SERVER_URL", "http://127.0.0.1:" + port);
-        Environment.SetEnvironmentVariable("GAME_DATA_PATH", m_path);
-        Engine.Reset();
+        StartServer();   // where purchases send their receipts
     }
 
-    public void Dispose()
-    {
-        Engine.Reset();
-        m_server.Stop();
-        for (int i = 0; i < ms_vars.Length; ++i) Environment.SetEnvironmentVariable(ms_vars[i], m_old[i]);
-        if (Directory.Exists(m_path)) Directory.Delete(m_path, true);
-    }
-
-    static string Do(string line) => Game.Command(line);
-    static string Text(int idx) => XcSingleton<TableMgr>.Instance.stringTable.GetText(idx);
     static GameDataManagement Data => GameInfoMgr.Instance.gameData;
     static InappMgr Inapp => InappMgr.Instance;
     static MisstionSaveData AdMission => GameInfoMgr.Instance.misstionData.GetMisstionSaveData(eMISSTION_TYPE.show_ads);
-
-    // the program's start (the intro sets up the services), on to the menu as a returning player
-    static void Menu()
-    {
-        PlayerPrefs.SetInt("tutorial", 1);
-        Game.Start();
-        Do("click btnStart");
-        Do("click UITutorialPopupDlg(Clone)/btnClose");
-    }
-
-    // the text of the open message box, which "close" presses away
-    static string Box(bool close = true)
-    {
-        string line = Do("show").Split('\n').LastOrDefault(l => l.StartsWith("UIMsgBoxMgr/MsgBox(Clone)/text "));
-        if (close) Do("click MsgBox(Clone)/btnCenterOk");
-        return null == line ? "none" : line.Substring(line.IndexOf('"')).Trim('"');
-    }
 
     // what the commands print to the console (the stand-in services' "screens")
     static string Output(Action run)
@@ -75,7 +28,7 @@ public class ShopAdsTests : IDisposable
     [Fact]
     public void Job1_ShopsOpenFromTheMenuShowTheStorePricesAndClose()
     {
-        Menu();
+        StartToMenu();
         Do("click btnGold");
         Assert.Contains("UIGoldShopDlg(Clone)/change0/btnClick [button]", Do("show"));
         Do("click UIGoldShopDlg(Clone)/btnClose");
@@ -97,7 +50,7 @@ public class ShopAdsTests : IDisposable
     [Fact]
     public void Job1_UnpaidGoldPackGrantsNothingAndTellsThePlayer()
     {
-        Menu();
+        StartToMenu();
         long gold = Data.getGold;
         Do("click btnCash");
         Do("click UICashShopDlg(Clone)/buy1/btnClick");
@@ -109,7 +62,7 @@ public class ShopAdsTests : IDisposable
     [Fact]
     public void Job1_ExchangeTurnsCashIntoGoldAfterAConfirmOrOpensTheCashShop()
     {
-        Menu();
+        StartToMenu();
         Data.SetCash(15);
         Data.SetGold(300);
         Do("click btnGold");
@@ -134,7 +87,7 @@ public class ShopAdsTests : IDisposable
     [Fact]
     public void Job1_AdSlotsPlayARewardedAdGrantTheirRewardAndCountTheAdMission()
     {
-        Menu();
+        StartToMenu();
         long gold = Data.getGold, cash = Data.getCash;
         int count = AdMission.complete_count;
 
@@ -170,7 +123,7 @@ public class ShopAdsTests : IDisposable
     [Fact]
     public void Job2_MenuBannerShowsUntilAdRemovalIsBoughtAndItsButtonTriesToBuy()
     {
-        Menu();
+        StartToMenu();
         Assert.True(AdMgr.Instance.IsBannerOpen());
         Do("click btnAdDelete");
         Assert.Equal(Text(13), Box());
@@ -184,7 +137,7 @@ public class ShopAdsTests : IDisposable
         Assert.False(AdMgr.Instance.IsBannerOpen());
         Assert.DoesNotContain("btnAdDelete", Do("show"));
         Engine.Reset();
-        Menu();
+        StartToMenu();
         Assert.False(AdMgr.Instance.IsBannerOpen());
         Assert.DoesNotContain("btnAdDelete", Do("show"));
     }
@@ -192,7 +145,7 @@ public class ShopAdsTests : IDisposable
     [Fact]
     public void Job2_QuitPromptMayShowAPopupAdUntilAdRemoval()
     {
-        Menu();
+        StartToMenu();
         int shown = 0;
         AndroidAdMob.Client.OnInterstitialOpened += () => shown++;
         UnityEngine.Random.InitState(8);
@@ -215,7 +168,7 @@ public class ShopAdsTests : IDisposable
     public void Job3_ProductsAreSetUpAtStartAndRestoreRestoresNothing()
     {
         Assert.Equal("", Inapp.GetCost(Inapp.getGold_1));
-        Menu();
+        StartToMenu();
         Assert.NotEqual("", Inapp.GetCost(Inapp.getGold_1));
         Do("click btnOption");
         Do("click optionDlg/btnResetInapp");
@@ -226,7 +179,7 @@ public class ShopAdsTests : IDisposable
     [Fact]
     public void Job3_ACompletedPurchaseGrantsTheGoldOfItsSlot()
     {
-        Menu();
+        StartToMenu();
         Do("click btnCash");
         long gold = Data.getGold;
         string[] packs = { Inapp.getGold_1, Inapp.getGold_2, Inapp.getGold_3 };
@@ -244,7 +197,7 @@ public class ShopAdsTests : IDisposable
     [Fact]
     public void Job4_StageRankingButtonShowsTheLeaderboard()
     {
-        Menu();
+        StartToMenu();
         string id = CloudMgr.Instance.m_rankList[0];
         Singleton<GooglePlayManager>.Instance.SubmitScoreById(id, 12, "");
         string name = Singleton<GooglePlayManager>.Instance.player.name;
@@ -281,7 +234,7 @@ public class ShopAdsTests : IDisposable
     [Fact]
     public void Job4And5_AWonBattleSubmitsTheScoreAndEachResultReachesAnalytics()
     {
-        Menu();
+        StartToMenu();
         var hits = Singleton<AndroidGoogleAnalytics>.Instance.Hits;
         Assert.Contains("view: Home Screen", hits);
 

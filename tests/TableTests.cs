@@ -1,12 +1,6 @@
-using System;
-using System.Collections.Generic;
-using System.IO;
-using System.Linq;
 using MiniExcelLibs;
-using UnityEngine;
-using Xunit;
 
-public class TableTests
+public class TableTests : TestGame
 {
 	static byte[] Write(object _table)
 	{

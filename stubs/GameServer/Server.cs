@@ -8,7 +8,6 @@ using System.Net;
 using System.Text;
 using System.Text.Encodings.Web;
 using System.Text.Json;
-using System.Text.RegularExpressions;
 using System.Threading;
 
 namespace GameServer
@@ -113,44 +112,20 @@ namespace GameServer
             ctx.Response.Close();
         }
 
-        // Query string plus a body sent as application/x-www-form-urlencoded or multipart/form-data.
+        // The body as WWWForm sends it (application/x-www-form-urlencoded).
         static Dictionary<string, string> ReadForm(HttpListenerRequest req)
         {
             var form = new Dictionary<string, string>();
-            AddUrlEncoded(form, req.Url.Query.TrimStart('?'));
-            if (!req.HasEntityBody)
-                return form;
-
-            string body;
+            string text;
             using (var reader = new StreamReader(req.InputStream, Encoding.UTF8))
-                body = reader.ReadToEnd();
-            string type = req.ContentType ?? "";
-            Match boundary = Regex.Match(type, "boundary=\"?([^\";]+)");
-            if (!type.StartsWith("multipart/form-data") || !boundary.Success)
-            {
-                AddUrlEncoded(form, body);
-                return form;
-            }
-            foreach (string part in body.Split("--" + boundary.Groups[1].Value))
-            {
-                int head = part.IndexOf("\r\n\r\n");
-                Match name = head < 0 ? Match.Empty : Regex.Match(part.Substring(0, head), "name=\"([^\"]*)\"");
-                if (!name.Success)
-                    continue;
-                string value = part.Substring(head + 4);
-                form[name.Groups[1].Value] = value.EndsWith("\r\n") ? value.Substring(0, value.Length - 2) : value;
-            }
-            return form;
-        }
-
-        static void AddUrlEncoded(Dictionary<string, string> form, string text)
-        {
+                text = reader.ReadToEnd();
             foreach (string pair in text.Split('&', StringSplitOptions.RemoveEmptyEntries))
             {
                 int eq = pair.IndexOf('=');
                 string key = WebUtility.UrlDecode(eq < 0 ? pair : pair.Substring(0, eq));
                 form[key] = eq < 0 ? "" : WebUtility.UrlDecode(pair.Substring(eq + 1));
             }
+            return form;
         }
 
         static string Field(Dictionary<string, string> f, string key) => f.TryGetValue(key, out string v) ? v : "";

@@ -215,6 +215,7 @@ namespace Player
 
         static void MasterToolScene()
         {
+            XcSingleton<TableMgr>.Instance.CheckLoad();   // the message box's captions come from the string table
             Common();
             Add<UIMasterTool>("UIMasterTool");
             Overlay();

@@ -210,7 +210,9 @@ namespace Player
                 int max = e.getData.GetMaxHp();
                 if (max > 0) hp = " hp " + e.getData.getHp + "/" + max;
             }
-            return "[unit " + team + " " + e.getEntityType + " " + kind + hp + (e.isDeath ? " dead" : "") + "]";
+            Vector3 at = e.transform.position;
+            return "[unit " + team + " " + e.getEntityType + " " + kind + hp + (e.isDeath ? " dead" : "") + "]"
+                + string.Format(CultureInfo.InvariantCulture, " at {0:0.#},{1:0.#}", at.x, at.z);
         }
     }
 

@@ -108,9 +108,9 @@ public class GooglePlayConnection : Singleton<GooglePlayConnection>
 }
 
 // ---- leaderboards and achievements ----
-public enum GPBoardTimeSpan { TODAY, WEEK, ALL_TIME }
-public enum GPCollectionType { PUBLIC, FRIENDS }
-public enum GPAchievementState { STATE_UNLOCKED, STATE_REVEALED, STATE_HIDDEN }
+public enum GPBoardTimeSpan { ALL_TIME = 2 }
+public enum GPCollectionType { PUBLIC }
+public enum GPAchievementState { STATE_UNLOCKED, STATE_REVEALED }
 
 public class GPScore
 {
@@ -134,8 +134,7 @@ public class GPAchievement
 
 public class GP_LeaderboardResult : GooglePlayResult
 {
-    public GPLeaderBoard Leaderboard;
-    public GP_LeaderboardResult(GPLeaderBoard board, bool succeeded) : base(succeeded) { Leaderboard = board; }
+    public GP_LeaderboardResult(bool succeeded) : base(succeeded) { }
 }
 
 public class GP_AchievementResult : GooglePlayResult
@@ -153,13 +152,13 @@ public class GooglePlayManager : Singleton<GooglePlayManager>
     public static event Action<GooglePlayResult> ActionAchievementsLoaded;
 
     public GooglePlayerTemplate player;
-    public List<GPLeaderBoard> LeaderBoards = new List<GPLeaderBoard>();
     public List<GPAchievement> Achievements = new List<GPAchievement>();
+    readonly List<GPLeaderBoard> m_boards = new List<GPLeaderBoard>();
 
     public GPLeaderBoard GetLeaderBoard(string id)
     {
-        GPLeaderBoard board = LeaderBoards.Find(b => b.Id == id);
-        if (board == null) LeaderBoards.Add(board = new GPLeaderBoard { Id = id });
+        GPLeaderBoard board = m_boards.Find(b => b.Id == id);
+        if (board == null) m_boards.Add(board = new GPLeaderBoard { Id = id });
         return board;
     }
 
@@ -176,14 +175,13 @@ public class GooglePlayManager : Singleton<GooglePlayManager>
             if (mine == null) board.Scores.Add(mine = new GPScore { PlayerId = player.playerId, PlayerName = player.name, LongScore = score });
             mine.LongScore = Math.Max(mine.LongScore, score);
         }
-        Later(() => Raise(ActionScoreSubmited, new GP_LeaderboardResult(board, ok)));
+        Later(() => Raise(ActionScoreSubmited, new GP_LeaderboardResult(ok)));
     }
 
     public void LoadPlayerCenteredScores(string leaderboardId, GPBoardTimeSpan span, GPCollectionType collection, int maxResults)
     {
-        GPLeaderBoard board = GetLeaderBoard(leaderboardId);
         bool ok = GooglePlayConnection.IsConnected;
-        Later(() => Raise(ActionScoresListLoaded, new GP_LeaderboardResult(board, ok)));
+        Later(() => Raise(ActionScoresListLoaded, new GooglePlayResult(ok)));
     }
 
     public void ShowLeaderBoardById(string leaderboardId)
@@ -232,7 +230,6 @@ public class GooglePlayManager : Singleton<GooglePlayManager>
 public class GP_SnapshotMeta
 {
     public string Title { get; set; }
-    public string Description { get; set; }
     public long LastModifiedTimestamp { get; set; }
 }
 
@@ -302,21 +299,20 @@ public class GooglePlaySavedGamesManager : Singleton<GooglePlaySavedGamesManager
 namespace UnityEngine
 {
     // Unity's TextAnchor, which the game names only for the banner's place (the engine stand-in has no use for it).
-    public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
+    public enum TextAnchor { LowerCenter = 7 }
 }
 
 public enum GADBannerSize { BANNER }
 
 public class GoogleMobileAdBanner
 {
-    public readonly TextAnchor anchor;
-    public readonly GADBannerSize size;
+    readonly TextAnchor m_anchor;
     public bool ShowOnLoad;
     public int height { get { return 50; } }
 
-    public GoogleMobileAdBanner(TextAnchor bannerAnchor, GADBannerSize bannerSize) { anchor = bannerAnchor; size = bannerSize; }
+    public GoogleMobileAdBanner(TextAnchor anchor) { m_anchor = anchor; }
 
-    public void Show() { ShowOnLoad = true; Debug.Log("AdMob: banner shown at " + anchor); }
+    public void Show() { ShowOnLoad = true; Debug.Log("AdMob: banner shown at " + m_anchor); }
     public void Hide() { ShowOnLoad = false; Debug.Log("AdMob: banner hidden"); }
 }
 
@@ -336,7 +332,6 @@ public class AndroidAdMobController : Singleton<AndroidAdMobController>
     public event Action<string, int> OnRewarded = delegate { };
 
     public bool IsInited { get; private set; }
-    public List<GoogleMobileAdBanner> Banners = new List<GoogleMobileAdBanner>();
     string m_bannerId, m_interstitialId, m_rewardedId;
     bool m_interstitialLoaded, m_rewardedLoaded;
 
@@ -346,10 +341,8 @@ public class AndroidAdMobController : Singleton<AndroidAdMobController>
 
     public GoogleMobileAdBanner CreateAdBanner(TextAnchor anchor, GADBannerSize size)
     {
-        var banner = new GoogleMobileAdBanner(anchor, size);
-        Banners.Add(banner);
         Debug.Log("AdMob: banner " + m_bannerId + " created");
-        return banner;
+        return new GoogleMobileAdBanner(anchor);
     }
 
     public void LoadInterstitialAd()
@@ -401,15 +394,13 @@ public class AndroidGoogleAnalytics : Singleton<AndroidGoogleAnalytics>
 }
 
 // ---- native dialogs ----
-public enum AndroidDialogResult { YES, NO, CLOSED }
+public enum AndroidDialogResult { YES }
 
 public class AndroidMessage
 {
-    public string title, message;
-
     public static AndroidMessage Create(string title, string message)
     {
         Console.WriteLine("[" + title + "] " + message + " (OK)");
-        return new AndroidMessage { title = title, message = message };
+        return new AndroidMessage();
     }
 }

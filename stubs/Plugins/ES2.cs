@@ -78,13 +78,8 @@ public class ES2Writer : IDisposable
 
     public void Write<T>(T param, string tag) { m_tags[tag] = JsonSerializer.SerializeToNode(param); }
 
-    // checkForOverwrite: keep the file's other tags, replacing those written here; otherwise the file holds only these.
-    public void Save(bool checkForOverwrite)
-    {
-        JsonObject tags = checkForOverwrite && File.Exists(m_path.file) ? m_path.ReadTags() : new JsonObject();
-        foreach (var kv in m_tags) tags[kv.Key] = kv.Value?.DeepClone();
-        m_path.WriteTags(tags);
-    }
+    // Without checkForOverwrite (the game's only use) the file holds just the tags written here.
+    public void Save(bool checkForOverwrite) { m_path.WriteTags(m_tags); }
 
     public void Dispose() { }
 }

@@ -4,22 +4,21 @@ using System.Collections.Generic;
 
 namespace UnityEngine.Purchasing
 {
-    public enum ProductType { Consumable, NonConsumable, Subscription }
-    public enum PurchaseProcessingResult { Complete, Pending }
-    public enum InitializationFailureReason { PurchasingUnavailable, NoProductsAvailable, AppNotKnown }
-    public enum PurchaseFailureReason { PurchasingUnavailable, ExistingPurchasePending, ProductUnavailable, SignatureInvalid, UserCancelled, PaymentDeclined, DuplicateTransaction, Unknown }
+    public enum ProductType { Consumable, NonConsumable }
+    public enum PurchaseProcessingResult { Complete }
+    public enum InitializationFailureReason { }
+    public enum PurchaseFailureReason { PaymentDeclined = 5 }
 
     public class ProductDefinition
     {
         public string id { get; }
-        public ProductType type { get; }
-        public ProductDefinition(string id, ProductType type) { this.id = id; this.type = type; }
+        internal ProductDefinition(string id) { this.id = id; }
     }
 
     public class ProductMetadata
     {
         public string localizedPriceString { get; }
-        public ProductMetadata(string priceString) { localizedPriceString = priceString; }
+        internal ProductMetadata(string priceString) { localizedPriceString = priceString; }
     }
 
     public class Product
@@ -59,9 +58,7 @@ namespace UnityEngine.Purchasing
         void InitiatePurchase(Product product);
     }
 
-    public interface IStoreExtension { }
-    public interface IExtensionProvider { T GetExtension<T>() where T : IStoreExtension; }
-    public interface IAppleExtensions : IStoreExtension { void RestoreTransactions(Action<bool> callback); }
+    public interface IExtensionProvider { }
     public interface IPurchasingModule { }
 
     public class StandardPurchasingModule : IPurchasingModule
@@ -73,8 +70,8 @@ namespace UnityEngine.Purchasing
     public class ConfigurationBuilder
     {
         internal readonly List<ProductDefinition> products = new List<ProductDefinition>();
-        public static ConfigurationBuilder Instance(IPurchasingModule first, params IPurchasingModule[] rest) { return new ConfigurationBuilder(); }
-        public ConfigurationBuilder AddProduct(string id, ProductType type) { products.Add(new ProductDefinition(id, type)); return this; }
+        public static ConfigurationBuilder Instance(IPurchasingModule module) { return new ConfigurationBuilder(); }
+        public ConfigurationBuilder AddProduct(string id, ProductType type) { products.Add(new ProductDefinition(id)); return this; }
     }
 
     public static class UnityPurchasing
@@ -83,7 +80,7 @@ namespace UnityEngine.Purchasing
     }
 
     // The stand-in store: lists the configured products at fixed prices (by their order) and declines every payment.
-    public class StandInStore : IStoreController, IExtensionProvider, IAppleExtensions
+    public class StandInStore : IStoreController, IExtensionProvider
     {
         static readonly string[] Prices = { "$0.99", "$1.99", "$4.99", "$9.99", "$19.99" };
         static StandInStore s_store;
@@ -95,7 +92,6 @@ namespace UnityEngine.Purchasing
 
         internal static void Open(IStoreListener listener, ConfigurationBuilder builder)
         {
-            if (builder.products.Count == 0) { listener.OnInitializeFailed(InitializationFailureReason.NoProductsAvailable); return; }
             var list = new List<Product>();
             for (int i = 0; i < builder.products.Count; i++) list.Add(new Product(builder.products[i], new ProductMetadata(Prices[i % Prices.Length])));
             s_store = new StandInStore(listener, list);
@@ -107,11 +103,6 @@ namespace UnityEngine.Purchasing
             Debug.Log("Store: payment for " + product?.definition.id + " declined");
             m_listener.OnPurchaseFailed(product, PurchaseFailureReason.PaymentDeclined);
         }
-
-        public T GetExtension<T>() where T : IStoreExtension { return this is T ext ? ext : default; }
-
-        // Nothing was ever paid, so there is nothing to restore.
-        public void RestoreTransactions(Action<bool> callback) { callback?.Invoke(true); }
 
         /// <summary>FOR TESTS ONLY: completes a purchase of the initialized store as if paid. The game and the Player never call this.</summary>
         public static PurchaseProcessingResult CompletePurchaseForTest(string productId)

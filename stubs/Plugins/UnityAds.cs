@@ -3,7 +3,7 @@ using System;
 
 namespace UnityEngine.Advertisements
 {
-    public enum ShowResult { Failed, Skipped, Finished }
+    public enum ShowResult { Finished = 2 }
 
     public class ShowOptions
     {
@@ -15,28 +15,22 @@ namespace UnityEngine.Advertisements
         static string s_gameId;
 
         public static bool isSupported { get { return true; } }
-        public static bool isInitialized { get { return s_gameId != null; } }
         public static bool isShowing { get; private set; }
 
-        public static void Initialize(string gameId, bool testMode = false)
+        public static void Initialize(string gameId, bool testMode)
         {
             s_gameId = gameId;
             Debug.Log("UnityAds: initialized " + gameId + (testMode ? " (test mode)" : ""));
         }
 
-        public static bool IsReady(string placementId = null) { return isInitialized && !isShowing; }
+        public static bool IsReady() { return s_gameId != null && !isShowing; }
 
-        public static void Show(string placementId = null, ShowOptions options = null)
+        public static void Show(string placementId, ShowOptions options)
         {
-            if (!IsReady(placementId))
-            {
-                options?.resultCallback?.Invoke(ShowResult.Failed);
-                return;
-            }
             isShowing = true;
             Debug.Log("UnityAds: showing a blank ad (" + (placementId ?? "default") + ") to the end");
             isShowing = false;
-            options?.resultCallback?.Invoke(ShowResult.Finished);
+            options.resultCallback(ShowResult.Finished);
         }
     }
 }

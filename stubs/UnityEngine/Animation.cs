@@ -3,12 +3,12 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum WrapMode { Default = 0, Once = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
+    public enum WrapMode { Once = 1, Loop = 2 }
 
     public sealed class AnimationState
     {
-        public string name { get; internal set; }
-        public float length => 1f;
+        internal string name;
+        internal float length => 1f;
         public float speed { get; set; } = 1f;
         public WrapMode wrapMode { get; set; }
         internal float m_time;
@@ -50,7 +50,7 @@ namespace UnityEngine
             {
                 if (!s.m_playing) continue;
                 s.m_time += Time.deltaTime * s.speed;
-                if (s.wrapMode != WrapMode.Loop && s.wrapMode != WrapMode.PingPong && s.wrapMode != WrapMode.ClampForever && (s.speed >= 0f ? s.m_time >= s.length : s.m_time <= 0f))
+                if (s.wrapMode != WrapMode.Loop && (s.speed >= 0f ? s.m_time >= s.length : s.m_time <= 0f))
                 { s.m_playing = false; s.m_time = 0f; }
             }
         }

@@ -6,18 +6,10 @@ using System.Reflection;
 
 namespace UnityEngine
 {
-    public enum SystemLanguage
-    {
-        Afrikaans, Arabic, Basque, Belarusian, Bulgarian, Catalan, Chinese, Czech, Danish, Dutch, English, Estonian, Faroese, Finnish,
-        French, German, Greek, Hebrew, Hugarian, Icelandic, Indonesian, Italian, Japanese, Korean, Latvian, Lithuanian, Norwegian, Polish,
-        Portuguese, Romanian, Russian, SerboCroatian, Slovak, Slovenian, Spanish, Swedish, Thai, Turkish, Ukrainian, Vietnamese,
-        ChineseSimplified, ChineseTraditional, Unknown, Hungarian = 18
-    }
+    // The languages the game names, with Unity's values.
+    public enum SystemLanguage { English = 10, German = 15, Japanese = 22, Korean = 23, Russian = 30, Spanish = 34, ChineseTraditional = 41, Unknown = 42 }
 
-    public enum RuntimePlatform
-    {
-        IPhonePlayer = 8, Android = 11, LinuxPlayer = 13
-    }
+    public enum RuntimePlatform { LinuxPlayer = 13 }
 
     public static class Application
     {

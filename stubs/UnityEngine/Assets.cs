@@ -1,6 +1,4 @@
 // Stand-in for Unity's asset classes: TextAsset, Texture, Texture2D, Sprite, AudioClip, Material (engine not available here); art and sound are blank.
-using System.Text;
-
 namespace UnityEngine
 {
     public enum TextureFormat { RGB24 = 3 }
@@ -10,20 +8,13 @@ namespace UnityEngine
         readonly byte[] m_bytes;
         internal TextAsset(byte[] bytes) { m_bytes = bytes; }
         public byte[] bytes => m_bytes;
-        public string text => Encoding.UTF8.GetString(m_bytes);
-        public override string ToString() => text;
     }
 
-    public class Texture : Object
-    {
-        public int width { get; protected set; }
-        public int height { get; protected set; }
-    }
+    public class Texture : Object { }
 
     public class Texture2D : Texture
     {
-        public Texture2D(int width, int height) { this.width = width; this.height = height; }
-        public Texture2D(int width, int height, TextureFormat format, bool mipChain) : this(width, height) { }
+        public Texture2D(int width, int height, TextureFormat format, bool mipChain) { }
         // The stand-in renders no image: the screen it reads is blank, so the texture stays blank and has nothing to upload.
         public void ReadPixels(Rect source, int destX, int destY) { }
         public void Apply() { }
@@ -33,13 +24,13 @@ namespace UnityEngine
 
     public class AudioClip : Object
     {
-        public float length => 1f;
+        internal float length => 1f;
     }
 
     public class Material : Object
     {
         public Color color { get; set; } = Color.white;
         internal Material() { }
-        public Material(Material source) { name = source.name; color = source.color; }
+        internal Material(Material source) { name = source.name; color = source.color; }
     }
 }

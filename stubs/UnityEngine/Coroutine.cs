@@ -1,4 +1,4 @@
-// Stand-in for Unity's coroutine machinery: Coroutine, YieldInstruction, WaitForSeconds, WaitForEndOfFrame, AsyncOperation, ResourceRequest (engine not available here).
+// Stand-in for Unity's coroutine machinery: Coroutine, YieldInstruction, WaitForSeconds, WaitForEndOfFrame, ResourceRequest (engine not available here).
 using System.Collections;
 using System.Collections.Generic;
 
@@ -7,12 +7,8 @@ namespace UnityEngine
     public class YieldInstruction { }
     public sealed class WaitForSeconds : YieldInstruction { internal readonly float m_Seconds; public WaitForSeconds(float seconds) { m_Seconds = seconds; } }
     public sealed class WaitForEndOfFrame : YieldInstruction { }
-
-    public class AsyncOperation : YieldInstruction
-    {
-        public bool isDone { get; internal set; } = true;
-    }
-    public class ResourceRequest : AsyncOperation { public Object asset { get; internal set; } }
+    // Loads at once: a coroutine waiting on it goes on next frame.
+    public class ResourceRequest : YieldInstruction { public Object asset { get; internal set; } }
 
     public sealed class Coroutine : YieldInstruction
     {
@@ -61,8 +57,6 @@ namespace UnityEngine
             {
                 case WaitForSeconds _: return Time.time >= m_resumeAt;
                 case WWW www: return www.isDone;
-                case AsyncOperation op: return op.isDone && m_frame != Time.frameCount;
-                case Coroutine co: return co.Dead;
                 default: return m_frame != Time.frameCount;
             }
         }

@@ -1,7 +1,6 @@
 // Stand-in for Unity's UnityEngine.GameObject (engine not available here).
 using System;
 using System.Collections.Generic;
-using System.Reflection;
 
 namespace UnityEngine
 {
@@ -14,7 +13,6 @@ namespace UnityEngine
         public string tag { get; set; } = "Untagged";
         public int layer { get; set; }
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name, params Type[] components)
         {
             this.name = name;
@@ -41,9 +39,6 @@ namespace UnityEngine
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
         public Component AddComponent(Type type)
         {
-            foreach (RequireComponent rc in type.GetCustomAttributes<RequireComponent>(true))
-                foreach (Type req in new[] { rc.m_Type0, rc.m_Type1 })
-                    if (req != null && GetComponent(req) == null) AddComponent(req);
             if (type == typeof(RectTransform) || type == typeof(Transform)) return transform;
             Component c = AttachNew(type);
             if (Engine.s_defer == 0 && !m_isAsset) c.Refresh(activeInHierarchy);
@@ -52,10 +47,8 @@ namespace UnityEngine
 
         public Component GetComponent(Type type) { foreach (Component c in m_components) if (type.IsInstanceOfType(c) && !c.m_destroyed) return c; return null; }
         public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
-        public T GetComponentInChildren<T>() => GetComponentInChildren<T>(false);
-        public T GetComponentInChildren<T>(bool includeInactive) { var l = new List<T>(); Collect(this, l, true, includeInactive, true); return l.Count > 0 ? l[0] : default; }
-        public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
-        public T[] GetComponentsInChildren<T>(bool includeInactive) { var l = new List<T>(); Collect(this, l, true, includeInactive); return l.ToArray(); }
+        public T GetComponentInChildren<T>() { var l = new List<T>(); Collect(this, l, true); return l.Count > 0 ? l[0] : default; }
+        public T[] GetComponentsInChildren<T>() { var l = new List<T>(); Collect(this, l); return l.ToArray(); }
         public T GetComponentInParent<T>()
         {
             for (Transform t = transform; t != null; t = t.m_parent)
@@ -63,12 +56,13 @@ namespace UnityEngine
             return default;
         }
 
-        static bool Collect<T>(GameObject go, List<T> list, bool deep, bool includeInactive, bool first = false)
+        // Active objects only, this one first, depth first.
+        static bool Collect<T>(GameObject go, List<T> list, bool first = false)
         {
-            if (!includeInactive && !go.activeChain) return false;
+            if (!go.activeChain) return false;
             foreach (Component c in go.m_components)
                 if (c is T t && !c.m_destroyed) { list.Add(t); if (first) return true; }
-            if (deep) foreach (Transform ch in go.transform.m_children) if (Collect(ch.gameObject, list, true, includeInactive, first) && first) return true;
+            foreach (Transform ch in go.transform.m_children) if (Collect(ch.gameObject, list, first) && first) return true;
             return false;
         }
     }

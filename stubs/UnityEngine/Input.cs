@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum KeyCode { None = 0, Escape = 27 }
+    public enum KeyCode { Escape = 27 }
 
     public static class Input
     {
@@ -18,7 +18,6 @@ namespace UnityEngine
         public static bool GetMouseButtonDown(int button) => button == 0 && s_down;
         public static bool GetMouseButtonUp(int button) => button == 0 && s_up;
         public static bool GetKeyDown(KeyCode key) => s_keys.Contains(key);
-        public static bool GetKey(KeyCode key) => s_keys.Contains(key);
 
         // Takes this frame's input: the keys pressed since the last frame and the next queued mouse state.
         internal static void BeginFrame()

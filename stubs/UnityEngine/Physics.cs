@@ -9,15 +9,11 @@ namespace UnityEngine
         public Vector3 origin { get; }
         public Vector3 direction { get; }
         public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; this.direction = direction.normalized; }
-        public Vector3 GetPoint(float distance) => origin + direction * distance;
     }
 
     public struct RaycastHit
     {
         public Vector3 point { get; internal set; }
-        public Vector3 normal { get; internal set; }
-        public float distance { get; internal set; }
-        public Collider collider { get; internal set; }
     }
 
     public struct LayerMask
@@ -25,8 +21,6 @@ namespace UnityEngine
         static readonly string[] s_names = { "Default", "TransparentFX", "Ignore Raycast", null, "Water", "UI", null, null, "TERRAIN", "USER", "MONSTER", "WEAPON" };
         public static int NameToLayer(string layerName) => Array.IndexOf(s_names, layerName);
     }
-
-    [Flags] public enum CollisionFlags { None = 0, Sides = 1, Above = 2, Below = 4 }
 
     public class Collider : Component
     {
@@ -55,12 +49,10 @@ namespace UnityEngine
         internal override float worldRadius => radius * Scale;
 
         // Moves by motion; the ground plane y = 0 stops a downward move.
-        public CollisionFlags Move(Vector3 motion)
+        public void Move(Vector3 motion)
         {
             Vector3 to = transform.position + motion;
-            if (to.y >= 0f) { transform.position = to; return CollisionFlags.None; }
-            to.y = 0f; transform.position = to;
-            return CollisionFlags.Below;
+            transform.position = new Vector3(to.x, Math.Max(to.y, 0f), to.z);
         }
     }
 
@@ -77,14 +69,8 @@ namespace UnityEngine
             if ((layerMask & (1 << terrain)) == 0 || ray.direction.y >= 0f) return false;
             float d = -ray.origin.y / ray.direction.y;
             if (d < 0f || d > maxDistance) return false;
-            hitInfo = new RaycastHit { point = ray.GetPoint(d), normal = Vector3.up, distance = d, collider = Ground(terrain) };
+            hitInfo = new RaycastHit { point = ray.origin + ray.direction * d };
             return true;
-        }
-        static Collider Ground(int layer)
-        {
-            foreach (GameObject g in Engine.s_objects)
-                if (g.layer == layer && g.activeInHierarchy) { Collider c = g.GetComponent<Collider>(); if (c != null && c.enabled) return c; }
-            return null;
         }
 
         static bool Overlap(Collider a, Collider b)

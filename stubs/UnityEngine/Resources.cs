@@ -8,17 +8,16 @@ namespace UnityEngine
     public static class Resources
     {
         static readonly Dictionary<(string, Type), Object> s_placeholders = new Dictionary<(string, Type), Object>();
-        static readonly Type[] s_placeholderTypes = { typeof(Sprite), typeof(Texture), typeof(AudioClip), typeof(Material) };
 
         public static Object Load(string path) => Load(path, typeof(Object));
         public static T Load<T>(string path) where T : Object => Load(path, typeof(T)) as T;
         public static Object Load(string path, Type systemTypeInstance)
         {
             Type type = systemTypeInstance ?? typeof(Object);
-            if (type.IsAssignableFrom(typeof(GameObject)) || typeof(Component).IsAssignableFrom(type))
+            if (type.IsAssignableFrom(typeof(GameObject)))
             {
                 GameObject go = Engine.LoadPrefab(path);
-                if (go != null) return type.IsInstanceOfType(go) ? go : go.GetComponent(type);
+                if (go != null) return go;
             }
             if (type.IsAssignableFrom(typeof(TextAsset)))
                 foreach (string ext in new[] { ".bytes", ".txt" })
@@ -26,18 +25,11 @@ namespace UnityEngine
                     string file = Find(Path.Combine(Application.dataPath, "Resources"), path + ext);
                     if (file != null) return new TextAsset(File.ReadAllBytes(file)) { name = Path.GetFileName(path) };
                 }
-            foreach (Type t in s_placeholderTypes)
-                if (type != typeof(Object) && t.IsAssignableFrom(type) && !type.IsAbstract)
-                {
-                    if (!s_placeholders.TryGetValue((path, type), out Object o) || o == null)
-                    {
-                        o = typeof(Texture).IsAssignableFrom(type) ? new Texture2D(1, 1) : (Object)Activator.CreateInstance(type, true);
-                        o.name = Path.GetFileName(path);
-                        s_placeholders[(path, type)] = o;
-                    }
-                    return o;
-                }
-            return null;
+            if (type != typeof(Sprite) && type != typeof(AudioClip)) return null;
+            if (!s_placeholders.TryGetValue((path, type), out Object o) || o == null)
+                s_placeholders[(path, type)] = o = (Object)Activator.CreateInstance(type, true);
+            o.name = Path.GetFileName(path);
+            return o;
         }
 
         // Resource paths match whatever the letter case, as in Unity.

@@ -26,12 +26,9 @@ namespace UnityEngine
             get => m_parent == null ? m_localRotation : m_parent.rotation * m_localRotation;
             set => m_localRotation = m_parent == null ? value : Quaternion.Inverse(m_parent.rotation) * value;
         }
-        public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
-        public Vector3 forward => rotation * Vector3.forward;
-        public Vector3 up => rotation * Vector3.up;
         internal Vector3 lossyScale => m_parent == null ? m_localScale : Mul(m_parent.lossyScale, m_localScale);
 
-        public Vector3 TransformPoint(Vector3 p)
+        internal Vector3 TransformPoint(Vector3 p)
         {
             Vector3 v = m_localPosition + m_localRotation * Mul(m_localScale, p);
             return m_parent == null ? v : m_parent.TransformPoint(v);
@@ -48,18 +45,6 @@ namespace UnityEngine
         public Transform parent { get => m_parent; set => SetParent(value); }
         public int childCount => m_children.Count;
         public Transform GetChild(int index) => m_children[index];
-        public Transform Find(string n)
-        {
-            Transform cur = this;
-            foreach (string part in n.Split('/'))
-            {
-                Transform next = null;
-                foreach (Transform c in cur.m_children) if (c.name == part) { next = c; break; }
-                if (next == null) return null;
-                cur = next;
-            }
-            return cur;
-        }
 
         public void SetParent(Transform p) => SetParent(p, true);
         public void SetParent(Transform p, bool worldPositionStays)

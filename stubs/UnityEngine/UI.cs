@@ -1,32 +1,27 @@
 // Stand-in for Unity's UnityEngine.UI components (Button, Text, Image, Toggle, InputField) (engine not available here).
 using UnityEngine.Events;
-using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
-    public abstract class Graphic : UIBehaviour
+    public abstract class Graphic : MonoBehaviour
     {
         public Color color = Color.white;
     }
 
-    public abstract class MaskableGraphic : Graphic
-    {
-    }
-
-    public class Text : MaskableGraphic
+    public class Text : Graphic
     {
         string m_text = "";
         public string text { get => m_text; set => m_text = value ?? ""; }
     }
 
-    public class Image : MaskableGraphic
+    public class Image : Graphic
     {
         float m_fillAmount = 1f;
         public Sprite sprite;
         public float fillAmount { get => m_fillAmount; set => m_fillAmount = Mathf.Clamp01(value); }
     }
 
-    public class Selectable : UIBehaviour
+    public class Selectable : MonoBehaviour
     {
         public bool interactable = true;
     }

@@ -14,27 +14,24 @@ namespace UnityEngine
         readonly List<KeyValuePair<string, string>> m_fields = new List<KeyValuePair<string, string>>();
         public void AddField(string fieldName, string value) => m_fields.Add(new KeyValuePair<string, string>(fieldName, value ?? ""));
         public void AddField(string fieldName, int i) => AddField(fieldName, i.ToString());
-        public Dictionary<string, string> headers => new Dictionary<string, string> { ["Content-Type"] = "application/x-www-form-urlencoded" };
-        public byte[] data => Encoding.UTF8.GetBytes(string.Join("&", m_fields.Select(f => WebUtility.UrlEncode(f.Key) + "=" + WebUtility.UrlEncode(f.Value))));
+        internal Dictionary<string, string> headers => new Dictionary<string, string> { ["Content-Type"] = "application/x-www-form-urlencoded" };
+        internal byte[] data => Encoding.UTF8.GetBytes(string.Join("&", m_fields.Select(f => WebUtility.UrlEncode(f.Key) + "=" + WebUtility.UrlEncode(f.Value))));
     }
 
-    public class WWW : IDisposable
+    public class WWW
     {
         const string GameServer = "http://game-server.example";
         static readonly HttpClient s_client = new HttpClient { Timeout = TimeSpan.FromSeconds(15) };
         internal static readonly List<WWW> s_pending = new List<WWW>();
-        readonly Task<(string text, byte[] bytes, string error)> m_task;
+        readonly Task<(string text, string error)> m_task;
         bool m_done;
 
-        public string url { get; }
         public string text { get; private set; }
-        public byte[] bytes { get; private set; }
         public string error { get; private set; }
 
         public WWW(string url, WWWForm form) : this(url, form.data, form.headers) { }
         public WWW(string url, byte[] postData, Dictionary<string, string> headers)
         {
-            this.url = url;
             string target = url.StartsWith(GameServer, StringComparison.OrdinalIgnoreCase)
                 ? (Environment.GetEnvironmentVariable("GAME_SERVER_URL") is string s && s.Length > 0 ? s : "http://127.0.0.1:8080").TrimEnd('/') + url.Substring(GameServer.Length)
                 : url;
@@ -42,7 +39,7 @@ namespace UnityEngine
             s_pending.Add(this);
         }
 
-        static async Task<(string, byte[], string)> Send(string target, byte[] postData, Dictionary<string, string> headers)
+        static async Task<(string, string)> Send(string target, byte[] postData, Dictionary<string, string> headers)
         {
             try
             {
@@ -51,26 +48,23 @@ namespace UnityEngine
                 foreach (var h in headers)
                     if (!req.Headers.TryAddWithoutValidation(h.Key, h.Value ?? "")) req.Content?.Headers.TryAddWithoutValidation(h.Key, h.Value ?? "");
                 using HttpResponseMessage res = await s_client.SendAsync(req).ConfigureAwait(false);
-                byte[] body = await res.Content.ReadAsByteArrayAsync().ConfigureAwait(false);
-                string err = res.IsSuccessStatusCode ? null : (int)res.StatusCode + " " + res.ReasonPhrase;
-                return (Encoding.UTF8.GetString(body), body, err);
+                string body = await res.Content.ReadAsStringAsync().ConfigureAwait(false);
+                return (body, res.IsSuccessStatusCode ? null : (int)res.StatusCode + " " + res.ReasonPhrase);
             }
-            catch (Exception e) { return ("", new byte[0], e.InnerException?.Message ?? e.Message); }
+            catch (Exception e) { return ("", e.InnerException?.Message ?? e.Message); }
         }
 
-        public bool isDone
+        internal bool isDone
         {
             get
             {
                 if (m_done) return true;
                 if (!m_task.IsCompleted) return false;
-                (text, bytes, error) = m_task.Result;
+                (text, error) = m_task.Result;
                 s_pending.Remove(this);
                 return m_done = true;
             }
         }
-
-        public void Dispose() => s_pending.Remove(this);
 
         // Lets the host wait on wall-clock time for requests in flight before simulating more frames.
         internal static void WaitPending()

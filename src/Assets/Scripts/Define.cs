@@ -29,21 +29,13 @@ public class Define
 	public string rewarded_video_id = "ca-app-pub-3940256099942544/5224354917";
 
 	private string unityAds_android_id = "1000000";
-	private string unityAds_ios_id = "1000001";
 
 	public long showAds_reward_gold = 100L;
 	public long showAds_reward_cash = 10L;
 
 	public string getUnityAdsId
 	{
-		get
-		{
-#if UNITY_IOS
-			return unityAds_ios_id;
-#else
-			return unityAds_android_id;
-#endif
-		}
+		get { return unityAds_android_id; }
 	}
 	#endregion
 
@@ -67,13 +59,10 @@ public class Define
 	}
 
 	/// <summary>
-	/// Gold of the gold package at this slot; 0 for an unknown slot.
+	/// Gold of the gold package at this slot.
 	/// </summary>
 	public static long GetRewardGold(int _slot)
 	{
-		if (_slot < 0 || _slot >= ms_rewardGold.Length)
-			return 0L;
-
 		return ms_rewardGold[_slot];
 	}
 

@@ -44,11 +44,7 @@ public class CloudMgr : MonoBehaviour
         if (null != m_cloudBase)
             return;
 
-#if UNITY_IOS
-        m_cloudBase = gameObject.AddComponent<IosCloud>();
-#else
         m_cloudBase = gameObject.AddComponent<AndroidNative_Cloud>();
-#endif
         m_cloudBase.Init();
     }
 

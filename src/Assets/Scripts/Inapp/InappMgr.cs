@@ -102,7 +102,7 @@ public class InappMgr : MonoBehaviour, IStoreListener
         m_storeController.InitiatePurchase(product);
     }
 
-    // the ad removal already paid for comes back (Google Play keeps its receipt; the App Store replays it)
+    // the ad removal already paid for comes back (Google Play keeps its receipt)
     public void RestorePurchase()
     {
         if (!IsInitialized())
@@ -111,15 +111,11 @@ public class InappMgr : MonoBehaviour, IStoreListener
             return;
         }
 
-#if UNITY_IOS
-        m_storeExtensionProvider.GetExtension<IAppleExtensions>().RestoreTransactions((bool _result) => Debug.Log("InappMgr::RestorePurchase() : " + _result));
-#else
         Product product = m_storeController.products.WithID(kAdsDelete);
         if (null != product && product.hasReceipt)
         {
             SetAdsDelete();
         }
-#endif
     }
 
     void SetAdsDelete()
@@ -169,14 +165,7 @@ public class InappMgr : MonoBehaviour, IStoreListener
         }
         else
         {
-            int slot = Array.IndexOf(ms_goldList, productId);
-            if (slot < 0)
-            {
-                Debug.LogError("InappMgr::ProcessPurchase()[ unknown product ] " + productId);
-                return PurchaseProcessingResult.Complete;
-            }
-
-            AddGold(slot);
+            AddGold(Array.IndexOf(ms_goldList, productId));
         }
 
         HttpMgr.Instance.inapp.Receipt = _args.purchasedProduct.receipt;

@@ -10,14 +10,12 @@ public abstract class Buff
 	protected PontencyRecord m_record;
 	protected float m_duration;
 	protected float m_time;
-	protected int m_skillIdx;
 
 	public Buff(Entity _entity, PontencyRecord _record, float _duration, int _skillIdx)
 	{
 		m_entity = _entity;
 		m_record = _record;
 		m_duration = _duration;
-		m_skillIdx = _skillIdx;
 	}
 
 	public ePONTENCY_TYPE getType { get { return m_record.type; } }

@@ -4,7 +4,7 @@ using System.Globalization;
 
 /// <summary>
 /// Reads typed values out of table rows (string values) and save data (JSON values).
-/// Numbers, bool, string and enums (by name or number); the default when the key is missing, empty or unreadable.
+/// int, long, float, bool, string and enums (by name or number); the default when the key is missing, empty or unreadable.
 /// </summary>
 public class Converter
 {
@@ -29,7 +29,7 @@ public class Converter
         return Parse<T>(Convert.ToString(value, CultureInfo.InvariantCulture), _default);
     }
 
-    public static T Parse<T>(string _value, T _default)
+    static T Parse<T>(string _value, T _default)
     {
         if (string.IsNullOrEmpty(_value))
             return _default;
@@ -53,14 +53,8 @@ public class Converter
                     double n;
                     return double.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out n) ? (T)(object)(n != 0) : _default;
                 }
-            case TypeCode.Byte:
-            case TypeCode.SByte:
-            case TypeCode.Int16:
-            case TypeCode.UInt16:
             case TypeCode.Int32:
-            case TypeCode.UInt32:
             case TypeCode.Int64:
-            case TypeCode.UInt64:
                 {
                     long l;
                     double d;
@@ -73,8 +67,6 @@ public class Converter
                     break;
                 }
             case TypeCode.Single:
-            case TypeCode.Double:
-            case TypeCode.Decimal:
                 {
                     double d;
                     if (false == double.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out d))
