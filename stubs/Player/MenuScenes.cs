@@ -115,6 +115,7 @@ namespace Player
             Caption<UIMasterTool>("btnBugList", "Bug list"); Caption<UIMasterTool>("btnBugClear", "Clear bugs");
             Caption<UIMasterTool>("btnPostList", "Post list"); Caption<UIMasterTool>("btnPostAdd", "Add post");
             Caption<UIMasterTool>("btnPostClear", "Clear posts");
+            Caption<UIBugSlot>("btnClick", "Select"); Caption<UIBugSlot>("btnReward", "Delete");
         }
 
         // What every UI scene holds: the camera, the event system (with the drag threshold) and, over the rest,
@@ -215,7 +216,6 @@ namespace Player
 
         static void MasterToolScene()
         {
-            XcSingleton<TableMgr>.Instance.CheckLoad();   // the message box's captions come from the string table
             Common();
             Add<UIMasterTool>("UIMasterTool");
             Overlay();
