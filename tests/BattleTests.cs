@@ -55,6 +55,9 @@ public class BattleTests : TestGame
 
 		Do("wait 4");
 		Assert.False(Dlg.readyDlg.isOpen);
+		float time = GameBaseMgr.Instance.playTime;   // the first battle's how-to popup does not stop the battle
+		Do("wait 1");
+		Assert.True(GameBaseMgr.Instance.playTime > time);
 		Do("click UITutorialPopupDlg(Clone)/btnClose");
 		Assert.Equal(eGAME_FSM.PLAY, State);
 		Assert.Equal(2, Users(eENTITY_KIND.WORKER).Count);
@@ -359,6 +362,19 @@ public class BattleTests : TestGame
 		Assert.Equal(gold + reward / 10, GameInfoMgr.Instance.gameData.getGold);
 		Do("click resultDlg/btnMenu");
 		Assert.Equal("Main", Scene);
+	}
+
+	[Fact]
+	public void Job8_AfterAWinTheBattleDialogPlaysTheNextStage()
+	{
+		Battle();
+		Win();
+		Do("click resultDlg/btnMenu");
+		Do("click UITutorialPopupDlg(Clone)/btnClose");
+		Do("click stageDlg/btnBattle");
+		Do("click battleDlg/btnLocalPlay");
+		Assert.Equal("Play", Scene);
+		Assert.Equal(2, GameBaseMgr.Instance.getMapRecord.index);
 	}
 
 	[Fact]

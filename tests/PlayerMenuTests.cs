@@ -84,7 +84,6 @@ public class PlayerMenuTests : TestGame
         s = Do("show");
         MapRecord map = XcSingleton<TableMgr>.Instance.mapTable.GetRecord(2);
         Assert.Contains("readyDlg/textName \"" + map.getName + "\"", s);
-        Assert.Contains("readyDlg/textReward \"" + MathUtil.GetGoldString(map.reward) + "\"", s);
         Do("click readyDlg/btnStart");
         Assert.Equal("Play", Scene);
         Assert.Equal(2, GameBaseMgr.Instance.getMapRecord.index);
@@ -158,9 +157,8 @@ public class PlayerMenuTests : TestGame
         Assert.Equal(money + reward, Info.gameData.getGold + Info.gameData.getCash);
         Assert.Contains("MsgBox(Clone)/text \"You received " + reward, Do("show"));
         Assert.StartsWith("not interactable", Do("click " + slot + "/btnReward"));
-        bool last = XcSingleton<TableMgr>.Instance.misstionTable.GetMaxLevel(eMISSTION_TYPE.facebook) <= 1;
-        Assert.Equal(last ? eMISSTION_STATE.complete : eMISSTION_STATE.idle, fb.state);
-        Assert.Contains(last ? slot + "/biComplete \"[complete]\"" : slot + "/textReward \"" + MathUtil.GetGoldString(fb.getRecord.reward_amount) + "\"", Do("show"));
+        Assert.Equal(eMISSTION_STATE.complete, fb.state);   // a one-time mission
+        Assert.Contains(slot + "/biComplete \"[complete]\"", Do("show"));
 
         // the daily reward becomes claimable a day later
         Info.misstionData.day_reward_time = DateTime.Now.AddDays(-2).Ticks;
@@ -168,6 +166,15 @@ public class PlayerMenuTests : TestGame
         Restart();
         Do("click UIMainDlg/btnMisstion");
         Assert.Equal(eMISSTION_STATE.reward, Info.misstionData.GetMisstionSaveData(eMISSTION_TYPE.day_reward).state);
+    }
+
+    [Fact]
+    public void Job5_TheReviewButtonSetsTheReviewMission()
+    {
+        Menu();
+        Do("click UIMainDlg/btnReview");
+        Assert.Equal(eMISSTION_STATE.reward, Info.misstionData.GetMisstionSaveData(eMISSTION_TYPE.review).state);
+        Assert.DoesNotContain("btnReview", Do("show"));
     }
 
     [Fact]

@@ -45,11 +45,14 @@ public class ServerJobsTests : TestGame
         Do("click btnPost");
         Assert.Contains("postDlg/btnClose", Do("show"));
 
-        // not signed in yet: the press signs in and the sign-in hands on to the login
+        // not signed in yet: the press only signs in, the next logs in
         Engine.Reset();
         Menu();
         Assert.False(CloudMgr.Instance.IsLogin());
         Do("click btnOption");
+        Do("click optionDlg/btnSave");
+        Assert.True(Engine.RunUntil(() => CloudMgr.Instance.IsLogin(), 5f));
+        Assert.False(HttpMgr.Instance.isInit);
         Do("click optionDlg/btnSave");
         Assert.True(Engine.RunUntil(() => HttpMgr.Instance.isInit, 5f));
         Assert.Single(m_server.Data.Users);
@@ -176,6 +179,8 @@ public class ServerJobsTests : TestGame
     {
         Menu();
         Do("click btnOption");
+        Do("click optionDlg/btnBug");
+        Assert.True(Engine.RunUntil(() => CloudMgr.Instance.IsLogin(), 5f));
         Do("click optionDlg/btnBug");
         Assert.True(Engine.RunUntil(() => HttpMgr.Instance.isInit, 5f));
         Do("click optionDlg/btnBug");

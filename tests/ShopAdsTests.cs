@@ -177,20 +177,21 @@ public class ShopAdsTests : TestGame
     }
 
     [Fact]
-    public void Job3_ACompletedPurchaseGrantsTheGoldOfItsSlot()
+    public void Job3_ACompletedPurchaseGrantsTheCashOfItsSlot()
     {
         StartToMenu();
         Do("click btnCash");
-        long gold = Data.getGold;
+        long cash = Data.getCash, gold = Data.getGold;
         string[] packs = { Inapp.getGold_1, Inapp.getGold_2, Inapp.getGold_3 };
         for (int slot = 0; slot < packs.Length; ++slot)
         {
             StandInStore.CompletePurchaseForTest(packs[slot]);
             Engine.Run(0.2f);
-            gold += Define.GetRewardGold(slot);
-            Assert.Equal(gold, Data.getGold);
-            Assert.Equal(string.Format(Text(11), Define.GetRewardGold(slot)), Box());
+            cash += Define.GetRewardGold(slot);
+            Assert.Equal(cash, Data.getCash);
+            Assert.Equal(string.Format(Text(12), MathUtil.GetGoldString(Define.GetRewardGold(slot))), Box());
         }
+        Assert.Equal(gold, Data.getGold);
         Assert.False(Inapp.IsAdsHave());
     }
 

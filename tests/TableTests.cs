@@ -51,8 +51,13 @@ public class TableTests : TestGame
 		Assert.True(t.mapTable.getRecordList.Count >= 5);
 		foreach (eSTAT_KIND kind in Enum.GetValues(typeof(eSTAT_KIND)))
 			Assert.True(kind == eSTAT_KIND.NONE || t.upstatTable.GetRecord(kind) != null, kind.ToString());
+		// facebook and review are one-time missions; the game has no twitter link
 		foreach (eMISSTION_TYPE type in Enum.GetValues(typeof(eMISSTION_TYPE)))
-			Assert.True(type == eMISSTION_TYPE.NONE || t.misstionTable.GetMaxLevel(type) >= 2, type.ToString());
+		{
+			int level = t.misstionTable.GetMaxLevel(type);
+			Assert.True(type == eMISSTION_TYPE.NONE || type == eMISSTION_TYPE.twitter ? 0 == level
+				: type == eMISSTION_TYPE.facebook || type == eMISSTION_TYPE.review ? 1 == level : level >= 2, type.ToString());
+		}
 
 		int[][] items = { new[] { 1, 23 }, new[] { 100, 133 }, new[] { 200, 258 }, new[] { 300, 305 }, new[] { 400, 409 }, new[] { 500, 524 }, new[] { 600, 609 }, new[] { 700, 710 } };
 		foreach (int[] range in items)

@@ -79,9 +79,14 @@ public abstract class TestGame : IDisposable
         return Do("show");
     }
 
-    // the first press of a server button: signs in and logs in
+    // a server button as a player presses it: a press before sign-in only signs in, the next logs in
     protected static void LogIn()
     {
+        if (!CloudMgr.Instance.IsLogin())
+        {
+            Do("click btnPost");
+            Assert.True(Engine.RunUntil(() => CloudMgr.Instance.IsLogin(), 5f));
+        }
         Do("click btnPost");
         Assert.True(Engine.RunUntil(() => HttpMgr.Instance.isInit, 5f));
     }

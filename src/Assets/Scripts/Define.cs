@@ -19,8 +19,8 @@ public class Define
 	// each battle level above 1 adds 10% of the base stat
 	private const int levelUpAddRate = 10;
 
-	// gold of the three gold packages (InappMgr getGold_1..3)
-	private static readonly long[] ms_rewardGold = { 1000L, 5500L, 12000L };
+	// cash of the cash shop's three packs (InappMgr getGold_1..3); its files call the cash "gold"
+	private static readonly long[] ms_rewardGold = { 100L, 550L, 1200L };
 
 	#region ads
 	// AdMob units: Google's published sample ids until the game's own are set
@@ -59,7 +59,7 @@ public class Define
 	}
 
 	/// <summary>
-	/// Gold of the gold package at this slot.
+	/// Cash of the cash shop's pack at this slot.
 	/// </summary>
 	public static long GetRewardGold(int _slot)
 	{

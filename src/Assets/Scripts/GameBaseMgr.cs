@@ -69,27 +69,25 @@ public class GameBaseMgr : MonoBehaviour
         SceneManager.LoadScene( "Tutorial" );
     }
 
+    /// <summary>
+    /// plays the given stage (retry, ready dialog, pause)
+    /// </summary>
     public void OpenStage( int _mapIdx )
     {
         m_mapRecord = XcSingleton<TableMgr>.Instance.mapTable.GetRecord( _mapIdx );
-        OpenPlayScene();
-    }
-
-    /// <summary>
-    /// plays the chosen stage (the player's current stage when none is chosen)
-    /// </summary>
-    public void OpenPlayScene()
-    {
-        if( null == m_mapRecord )
-        {
-            m_mapRecord = XcSingleton<TableMgr>.Instance.mapTable.GetRecord( GameInfoMgr.Instance.stageData.stageIdx );
-        }
-
         playTime = 0f;
         isSuccess = false;
         m_isPause = false;
         m_logic.SetState( eGAME_FSM.READY );
         SceneManager.LoadScene( "Play" );
+    }
+
+    /// <summary>
+    /// plays the player's current stage
+    /// </summary>
+    public void OpenPlayScene()
+    {
+        OpenStage( GameInfoMgr.Instance.stageData.stageIdx );
     }
 
     public void CreateEntity( eENTITY_TYPE _type, eENTITY_KIND _kind, Vector3 _pos, Quaternion _rot )

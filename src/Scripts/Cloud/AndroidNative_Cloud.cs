@@ -207,7 +207,6 @@ public class AndroidNative_Cloud : CloudBase{
     {
         if (result.IsSuccess)
         {
-            if (null != MonoSingletonBase<UIMainDlg>.Instance) MonoSingletonBase<UIMainDlg>.Instance.CheckLogin();
         }
     }
 

@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.Purchasing;
 using CodeStage.AntiCheat.ObscuredTypes;
 
-// In-app purchases (Unity IAP): the gold packs of the cash shop and the ad removal.
+// In-app purchases (Unity IAP): the cash packs of the cash shop and the ad removal.
 // A processed purchase grants what the product sells and sends its receipt to the server;
 // the menu hides its banner and ad-removal button once the ad removal is had (UIMainDlg.Update).
 public class InappMgr : MonoBehaviour, IStoreListener
@@ -29,7 +29,7 @@ public class InappMgr : MonoBehaviour, IStoreListener
     const string kGold_2 = "gold_2";
     const string kGold_3 = "gold_3";
 
-    // the gold packs in the order of UIInappHomeSlot_BuyCash.rewardGold (0..2)
+    // the cash packs in the order of UIInappHomeSlot_BuyCash.rewardGold (0..2)
     static readonly string[] ms_goldList = { kGold_1, kGold_2, kGold_3 };
 
     private IStoreController m_storeController;
@@ -124,21 +124,16 @@ public class InappMgr : MonoBehaviour, IStoreListener
         ObscuredPrefs.Save();
     }
 
-    void AddGold(int _slot)
+    void AddCash(int _slot)
     {
-        long gold = Define.GetRewardGold(_slot);
+        long cash = Define.GetRewardGold(_slot);
 
-        GameInfoMgr.Instance.gameData.AddGold(gold);
+        GameInfoMgr.Instance.gameData.AddCash(cash);
         GameInfoMgr.Instance.gameData.Save();
 
         if (null != MonoSingletonBase<UIMsgBoxMgr>.Instance && null != XcSingleton<TableMgr>.Instance.stringTable)
         {
-            MonoSingletonBase<UIMsgBoxMgr>.Instance.OpenMsgBox(string.Format(XcSingleton<TableMgr>.Instance.stringTable.GetText(11), gold));
-        }
-
-        if ((null != MonoSingletonBase<UIMainDlg>.Instance) && MonoSingletonBase<UIMainDlg>.Instance.shopDlg.isOpen)
-        {
-            MonoSingletonBase<UIMainDlg>.Instance.shopDlg.statList.ResetData();
+            MonoSingletonBase<UIMsgBoxMgr>.Instance.OpenMsgBox(string.Format(XcSingleton<TableMgr>.Instance.stringTable.GetText(12), MathUtil.GetGoldString(cash)));
         }
     }
 
@@ -165,7 +160,7 @@ public class InappMgr : MonoBehaviour, IStoreListener
         }
         else
         {
-            AddGold(Array.IndexOf(ms_goldList, productId));
+            AddCash(Array.IndexOf(ms_goldList, productId));
         }
 
         HttpMgr.Instance.inapp.Receipt = _args.purchasedProduct.receipt;

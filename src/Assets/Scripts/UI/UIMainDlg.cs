@@ -270,6 +270,7 @@ public class UIMainDlg : MonoSingletonBase<UIMainDlg>
     {
         Application.OpenURL(Define.review_url);
         btnReview.gameObject.SetActive(false);
+        GameInfoMgr.Instance.misstionData.SetMisstion(eMISSTION_TYPE.review);
         CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.SetBool("review", true);
         CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.Save();
     }

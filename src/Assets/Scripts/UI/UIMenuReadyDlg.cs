@@ -1,15 +1,13 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-// Stage select's ready window: the chosen stage's name and reward, and the start button.
+// Stage select's ready window: the chosen stage's name and the start button.
 public class UIMenuReadyDlg : UIBaseDlg
 {
     public Button btnStart;
     public Button btnClose;
 
     public Text textName;
-    public Text textReward;
-    public UIStar star;
 
     private MapRecord m_mapRecord;
 
@@ -22,18 +20,6 @@ public class UIMenuReadyDlg : UIBaseDlg
         Open();
 
         textName.text = m_mapRecord.getName;
-
-        StageData stageData = GameInfoMgr.Instance.stageData.GetStage(m_mapRecord.index);
-        int starCount = (null == stageData) ? 0 : stageData.star;
-
-        // as UIResultDlg pays it: the whole reward the first clear, a tenth afterwards
-        int reward = (starCount <= 0) ? m_mapRecord.reward : m_mapRecord.reward * 10 / 100;
-        textReward.text = MathUtil.GetGoldString(reward);
-
-        if (null != star)
-        {
-            star.SetStar(starCount);
-        }
     }
 
     void OnClick_Start()

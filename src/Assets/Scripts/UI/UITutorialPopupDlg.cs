@@ -13,8 +13,6 @@ public class UITutorialPopupDlg : UIBaseDlg
     public Button btnClose;
     public GameObject[] pageList;   // one page per eSTAT
 
-    private eSTAT m_stat;
-
     public static void Checking(Transform _parent, eSTAT _stat)
     {
         string key = string.Format("tutorial_popup_{0}", _stat);
@@ -33,28 +31,16 @@ public class UITutorialPopupDlg : UIBaseDlg
 
     public void Open(eSTAT _stat)
     {
-        m_stat = _stat;
         Open();
 
         for (int i = 0; i < pageList.Length; ++i)
         {
             pageList[i].SetActive(i == (int)_stat);
         }
-
-        // the battle waits while the player reads
-        if (m_stat == eSTAT.PLAY)
-        {
-            GameBaseMgr.Instance.SetPause(true);
-        }
     }
 
     public override void Close()
     {
-        if (m_stat == eSTAT.PLAY)
-        {
-            GameBaseMgr.Instance.SetPause(false);
-        }
-
         base.Close();
         Destroy(gameObject);
     }

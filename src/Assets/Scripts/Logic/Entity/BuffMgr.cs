@@ -55,12 +55,10 @@ public abstract class Buff
 [System.Serializable]
 public class BuffMgr
 {
-	private Entity m_entity;
 	private List<Buff> m_buffList = new List<Buff>();
 
 	public BuffMgr(Entity _entity)
 	{
-		m_entity = _entity;
 	}
 
 	public void AddBuff(Buff _buff)
