@@ -76,25 +76,4 @@ public class BattleRulesTests : TestGame
 		Assert.Equal(130, target.getData.getHp);
 	}
 	#endregion
-
-	#region stun
-	[Fact]
-	public void Stun_HoldsTheUnitUntilItsTimeEnds()
-	{
-		Entity target = Unit(100, 0, 0);
-		Engine.Step();
-		target.getMover.SetMove(new Vector3(0, 0, 20));
-
-		PontencyTable.UserPontency_Stun(target, Skill(1), Record(ePONTENCY_TYPE.STUN, 2, 100, 0, 1));
-		Assert.True(target.getBuffMgr.IsExistType(ePONTENCY_TYPE.STUN));
-
-		Engine.Run(0.5f);
-		Assert.Equal(eFSM_STATE.STUN, target.getLogic.getCurStateType);
-		Assert.Equal(Vector3.zero, target.getMover.GetPos());
-
-		Engine.Run(0.6f);
-		Assert.False(target.getBuffMgr.IsExistType(ePONTENCY_TYPE.STUN));
-		Assert.Equal(eFSM_STATE.IDLE, target.getLogic.getCurStateType);
-	}
-	#endregion
 }

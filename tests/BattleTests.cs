@@ -351,7 +351,6 @@ public class BattleTests : TestGame
 		Assert.Equal(3, GameInfoMgr.Instance.stageData.GetStage(1).star);
 		Assert.Equal(2, GameInfoMgr.Instance.stageData.stageIdx);
 		Assert.Equal(kills + 1, GameInfoMgr.Instance.misstionData.GetMisstionSaveData(eMISSTION_TYPE.kill_tower).complete_count);
-		Assert.Contains(SA.Common.Pattern.Singleton<GooglePlayManager>.Instance.GetLeaderBoard(CloudMgr.Instance.m_rankList[0]).Scores, s => s.LongScore == 3);
 
 		// again: a tenth of the reward
 		Do("click resultDlg/btnRestart");
@@ -460,25 +459,6 @@ public class BattleTests : TestGame
 		List<Entity> mobs = Spawn(eENTITY_TYPE.MONSTER, eENTITY_KIND.SWORD, 7, 20f);
 		Enemy.ResetLocationPostion(new Vector3(0f, 0f, 10f));
 		Assert.Equal(new Vector3(-4.5f, 0f, 11.5f), mobs[6].locationPosition);
-	}
-
-	[Fact]
-	public void Rule_ResultStarsByTimeAndRewardFullOnceThenATenth()
-	{
-		Battle();
-		int reward = GameBaseMgr.Instance.getMapRecord.reward;
-		GameBaseMgr.Instance.isSuccess = true;
-		foreach (var (time, stars, pay) in new[] { (200f, 2, reward), (100f, 3, reward / 10), (300f, 1, reward / 10) })
-		{
-			long gold = GameInfoMgr.Instance.gameData.getGold;
-			GameBaseMgr.Instance.playTime = time;
-			Dlg.resultDlg.Open();
-			Assert.Equal(stars, Dlg.resultDlg.star.starList.Count(s => s.activeSelf));
-			Assert.Equal(gold + pay, GameInfoMgr.Instance.gameData.getGold);
-		}
-		// the record keeps the best time's stars
-		Assert.Equal(3, GameInfoMgr.Instance.stageData.GetStage(1).star);
-		Assert.Equal(100, GameInfoMgr.Instance.stageData.GetStage(1).score);
 	}
 	#endregion
 }

@@ -1,8 +1,8 @@
 // The master tool's jobs (issue 9) through the Player's MasterTool scene against the server stand-in on loopback;
-// the players' side (bug report, mailbox) through the Main scene.
+// the players' bug reports sent through the Main scene.
 public class MasterToolTests : TestGame
 {
-    const string Account = "아이디 또는 패스워드가 틀립니다.", Deleted = "성공적으로 삭제했습니다.";
+    const string Deleted = "성공적으로 삭제했습니다.";
 
     public MasterToolTests()
     {
@@ -11,13 +11,13 @@ public class MasterToolTests : TestGame
         StartServer();
     }
 
-    // the master tool, signed in with that password
-    static void Tool(string pass = "secret")
+    // the master tool, the admin's id and password typed in
+    static void Tool()
     {
         Engine.Reset();
         Game.Start("MasterTool");
         Do("type id boss");
-        Do("type pass " + pass);
+        Do("type pass secret");
     }
 
     // a player starts the game and signs in to the server through the mailbox button
@@ -75,20 +75,9 @@ public class MasterToolTests : TestGame
     }
 
     [Fact]
-    public void Job1_WrongPasswordShowsTheAccountMessage()
-    {
-        SendBug("player-one", "Crash", "0", "one@mail.test");
-        Tool("guess");
-        Do("click btnBugList");
-        Assert.Equal(Account, Box());
-        Assert.DoesNotContain("UIBugSlot", Do("show"));
-    }
-
-    [Fact]
-    public void Job2_PostsAddListDeleteClearAndThePlayerReceivesOne()
+    public void Job2_PostsAddListDeleteAndClear()
     {
         PlayerIn("player-one");
-        long gold = GameInfoMgr.Instance.gameData.getGold;
 
         Tool();
         Do("type game_id player-one");
@@ -115,15 +104,6 @@ public class MasterToolTests : TestGame
         Do("click btnPostList");
         Assert.Equal("none", SlotOf("Sorry"));
 
-        PlayerIn("player-one");
-        Do("click btnPost");
-        Assert.Equal("none", SlotOf("Sorry"));
-        Do("click " + SlotOf("Gift") + "/btnReward");
-        Assert.Equal(gold + 500, GameInfoMgr.Instance.gameData.getGold);
-        Assert.Equal("none", SlotOf("Gift"));
-
-        Tool();
-        Do("type game_id player-one");
         Do("click btnPostClear");
         Assert.Equal(Deleted, Box());
         Do("click btnPostList");

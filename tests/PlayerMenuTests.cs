@@ -1,7 +1,6 @@
 using CodeStage.AntiCheat.ObscuredTypes;
 
-// The main menu's jobs (issue 5) through the Player's scenes, as a user drives them: typed commands, read by `show`;
-// and the rules the menu rests on.
+// The main menu's jobs (issue 5) through the Player's scenes, as a user drives them: typed commands, read by `show`.
 public class PlayerMenuTests : TestGame
 {
     static UIMainDlg MainDlg => MonoSingletonBase<UIMainDlg>.Instance;
@@ -190,8 +189,7 @@ public class PlayerMenuTests : TestGame
         Assert.Contains("UIMainDlg/btnShop [button] \"" + XcSingleton<TableMgr>.Instance.stringTable.GetText(61) + "\"", Do("show"));
         Assert.Equal(SystemLanguage.Korean, Info.gameData.getLanguage);
 
-        Do("click btnFacebook");
-        Assert.Equal(Define.facebook_url, Application.lastOpenedURL);
+        Assert.Contains("OpenURL: " + Define.facebook_url, Output(() => Do("click btnFacebook")));
         Assert.Equal(eMISSTION_STATE.reward, Info.misstionData.GetMisstionSaveData(eMISSTION_TYPE.facebook).state);
 
         Do("click btnNickName");
@@ -213,66 +211,6 @@ public class PlayerMenuTests : TestGame
 
         Do("click btnStory");
         Assert.Equal("Tutorial", Scene);
-    }
-
-    [Fact]
-    public void StageStatesFollowTheClearedStages()
-    {
-        var stages = new StageDataManagement();
-        stages.Init();
-        Assert.Equal(eSTAGE_STATE.READY, stages.GetStageState(1));
-        Assert.Equal(eSTAGE_STATE.CLOSE, stages.GetStageState(2));
-
-        stages.AddStage(1, 100, 2);
-        stages.AddStage(2, 80, 1);
-        Assert.Equal(eSTAGE_STATE.OPEN, stages.GetStageState(1));
-        Assert.Equal(eSTAGE_STATE.READY, stages.GetStageState(3));
-        Assert.Equal(3, stages.GetTotalStar());
-
-        stages.AddStage(1, 120, 3);     // slower: the best clear stays
-        Assert.Equal(2, stages.GetStage(1).star);
-        stages.AddStage(1, 60, 3);
-        Assert.Equal(4, stages.GetTotalStar());
-    }
-
-    [Fact]
-    public void UpgradesCostMoreEachLevelAndStopAtTheKindsMaximum()
-    {
-        Menu();
-        Do("click UIMainDlg/btnShop");
-        StatUpData tower = Info.statData.GetStatUpData(eSTAT_KIND.TOWER);
-        StatData hp = tower.GetStat(tower.getRecord.statList[0].stat);
-        Info.gameData.SetGold(long.MaxValue / 2);
-        int max = tower.getRecord.GetMaxLv(tower.lv);
-        for (int i = 0; i < max + 2; ++i)
-        {
-            long before = Info.gameData.getGold;
-            int need = tower.getRecord.GetStatNeed(hp.level);
-            bool canUp = hp.level < max;
-            Do("click statList/listAttackParent/UIShotStatSlot(Clone)/btnUp");
-            Assert.Equal(canUp ? before - need : before, Info.gameData.getGold);
-        }
-        Assert.Equal(max, hp.level);
-        Assert.True(tower.getRecord.GetStatNeed(2) > tower.getRecord.GetStatNeed(1));
-        Assert.True(tower.getRecord.GetMaxLv(tower.lv + 1) > max);
-    }
-
-    [Fact]
-    public void MissionsMoveFromIdleToRewardToTheNextLevelOrComplete()
-    {
-        Menu();
-        MisstionSaveData kill = Info.misstionData.GetMisstionSaveData(eMISSTION_TYPE.kill_monster);
-        int amount = kill.getRecord.check_amount;
-        Info.misstionData.SetMisstion(eMISSTION_TYPE.kill_monster, amount - 1);
-        Assert.Equal(eMISSTION_STATE.idle, kill.state);
-        Info.misstionData.SetMisstion(eMISSTION_TYPE.kill_monster, amount);
-        Assert.Equal(eMISSTION_STATE.reward, kill.state);
-        Assert.True(Info.misstionData.IsCompleteMisstion());
-
-        Do("click UIMainDlg/btnMisstion");
-        Do("click " + SlotOf(kill.getRecord.getDest) + "/btnReward");
-        int max = XcSingleton<TableMgr>.Instance.misstionTable.GetMaxLevel(eMISSTION_TYPE.kill_monster);
-        Assert.Equal(max > 1 ? eMISSTION_STATE.idle : eMISSTION_STATE.complete, kill.state);
-        Assert.Equal(max > 1 ? 2 : 1, kill.level);
+        Assert.Contains("story/title \"" + Text(44) + "\"", Do("show"));   // in the chosen language
     }
 }

@@ -67,8 +67,7 @@ public class ServerJobsTests : TestGame
         GameBaseMgr.Instance.OpenMainScene();   // back to the menu (as from a battle)
         Engine.Run(0.5f);
         Assert.Contains("MsgBox(Clone)/text \"" + Text(10) + "\"", Do("show"));
-        Do("click MsgBox(Clone)/btnOk");
-        Assert.Equal(Define.review_url, Application.lastOpenedURL);
+        Assert.Contains("OpenURL: " + Define.review_url, Output(() => Do("click MsgBox(Clone)/btnOk")));
 
         Engine.Reset();
         m_server.Version = "1.0";
@@ -77,7 +76,6 @@ public class ServerJobsTests : TestGame
         GameBaseMgr.Instance.OpenMainScene();
         Engine.Run(0.5f);
         Assert.DoesNotContain("MsgBox(Clone)", Do("show"));
-        Assert.Null(Application.lastOpenedURL);
     }
 
     // progress a player made: gold, an upgrade, a won stage, a mission

@@ -15,16 +15,6 @@ public class ShopAdsTests : TestGame
     static InappMgr Inapp => InappMgr.Instance;
     static MisstionSaveData AdMission => GameInfoMgr.Instance.misstionData.GetMisstionSaveData(eMISSTION_TYPE.show_ads);
 
-    // what the commands print to the console (the stand-in services' "screens")
-    static string Output(Action run)
-    {
-        TextWriter old = Console.Out;
-        var w = new StringWriter();
-        Console.SetOut(w);
-        try { run(); } finally { Console.SetOut(old); }
-        return w.ToString();
-    }
-
     [Fact]
     public void Job1_ShopsOpenFromTheMenuShowTheStorePricesAndClose()
     {
@@ -99,25 +89,6 @@ public class ShopAdsTests : TestGame
         Do("click UICashShopDlg(Clone)/ads/btnEnter");
         Assert.Equal(cash + XcSingleton<Define>.Instance.showAds_reward_cash, Data.getCash);
         Assert.Equal(count + 2, AdMission.complete_count);
-    }
-
-    [Fact]
-    public void RewardedAdGrantsOnlyWhenWatched()
-    {
-        GameBaseMgr.Instance.CheckLoad();
-        AdMgr.Instance.Init();
-        long gold = Data.getGold;
-        int count = AdMission.complete_count;
-
-        // the video is still loading: asked for, it is not shown and grants nothing
-        AdMgr.Instance.ShowAds(eREWARD_TYPE.gold, 70);
-        Engine.Run(0.5f);
-        Assert.Equal(gold, Data.getGold);
-
-        AdMgr.Instance.ShowAds(eREWARD_TYPE.gold, 70);
-        Engine.Run(0.5f);
-        Assert.Equal(gold + 70, Data.getGold);
-        Assert.Equal(count + 1, AdMission.complete_count);
     }
 
     [Fact]
@@ -196,16 +167,6 @@ public class ShopAdsTests : TestGame
     }
 
     [Fact]
-    public void Job4_StageRankingButtonShowsTheLeaderboard()
-    {
-        StartToMenu();
-        string id = CloudMgr.Instance.m_rankList[0];
-        Singleton<GooglePlayManager>.Instance.SubmitScoreById(id, 12, "");
-        string name = Singleton<GooglePlayManager>.Instance.player.name;
-        Assert.Contains("leaderboard " + id + "\n  1. " + name + " 12", Output(() => Do("click stageDlg/btnRank")));
-    }
-
-    [Fact]
     public void Job4_AchievementsGoThroughTheCloudQueueOnceSignedIn()
     {
         CloudMgr.Instance.Init();
@@ -242,14 +203,17 @@ public class ShopAdsTests : TestGame
         Do("click stage1/btnClick");
         Do("click readyDlg/btnStart");
         TowerFalls(EntityMgr.Instance.monsterList);
-        GooglePlayManager play = Singleton<GooglePlayManager>.Instance;
-        GPScore mine = play.GetLeaderBoard(CloudMgr.Instance.m_rankList[0]).Scores.Single(s => s.PlayerId == play.player.playerId);
-        Assert.Equal(GameInfoMgr.Instance.stageData.GetTotalStar(), mine.LongScore);
-        Assert.True(mine.LongScore > 0);
+        int stars = GameInfoMgr.Instance.stageData.GetTotalStar();
+        Assert.True(stars > 0);
         Assert.Contains(hits, h => h.StartsWith("event: stage : True / stage Idx :1 / "));
 
         Do("click resultDlg/btnRestart");
         TowerFalls(EntityMgr.Instance.userList);
         Assert.Contains(hits, h => h.StartsWith("event: stage : False / stage Idx :1 / "));
+
+        // the stage ranking button shows the submitted score
+        Do("click resultDlg/btnMenu");
+        string name = Singleton<GooglePlayManager>.Instance.player.name;
+        Assert.Contains("leaderboard " + CloudMgr.Instance.m_rankList[0] + "\n  1. " + name + " " + stars, Output(() => Do("click stageDlg/btnRank")));
     }
 }

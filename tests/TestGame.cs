@@ -91,6 +91,16 @@ public abstract class TestGame : IDisposable
         Assert.True(Engine.RunUntil(() => HttpMgr.Instance.isInit, 5f));
     }
 
+    // what the commands print to the console (the stand-in services' "screens", the browser's OpenURL line)
+    protected static string Output(Action run)
+    {
+        TextWriter old = Console.Out;
+        var w = new StringWriter();
+        Console.SetOut(w);
+        try { run(); } finally { Console.SetOut(old); }
+        return w.ToString();
+    }
+
     // the open message box's text (once the loading box is gone); "close" presses its single OK
     protected static string Box(bool close = true)
     {

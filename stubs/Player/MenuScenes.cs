@@ -148,8 +148,8 @@ namespace Player
         {
             Common();
             Transform story = Obj("story").transform;
-            Label(story, "Tower Defence", "title");
-            Label(story, "Guard your tower, take theirs.", "dest");
+            LocalLabel(story, sGameTitle, "title");
+            LocalLabel(story, sGameDest, "dest");
             Button(story, "btnNext", GameBaseMgr.Instance.OpenMainScene, "Next");
             Overlay();
         }

@@ -121,8 +121,6 @@ public class GPScore
 
 public class GPLeaderBoard
 {
-    public string Id;
-    public List<GPScore> Scores = new List<GPScore>();
 }
 
 public class GPAchievement
@@ -153,13 +151,12 @@ public class GooglePlayManager : Singleton<GooglePlayManager>
 
     public GooglePlayerTemplate player;
     public List<GPAchievement> Achievements = new List<GPAchievement>();
-    readonly List<GPLeaderBoard> m_boards = new List<GPLeaderBoard>();
+    readonly Dictionary<string, List<GPScore>> m_boards = new Dictionary<string, List<GPScore>>();
 
-    public GPLeaderBoard GetLeaderBoard(string id)
+    List<GPScore> Scores(string leaderboardId)
     {
-        GPLeaderBoard board = m_boards.Find(b => b.Id == id);
-        if (board == null) m_boards.Add(board = new GPLeaderBoard { Id = id });
-        return board;
+        if (!m_boards.TryGetValue(leaderboardId, out List<GPScore> scores)) m_boards[leaderboardId] = scores = new List<GPScore>();
+        return scores;
     }
 
     public GPAchievement GetAchievement(string id) { return Achievements.Find(a => a.Id == id); }
@@ -167,12 +164,12 @@ public class GooglePlayManager : Singleton<GooglePlayManager>
     // Google Play keeps a player's best score.
     public void SubmitScoreById(string leaderboardId, long score, string scoreTag)
     {
-        GPLeaderBoard board = GetLeaderBoard(leaderboardId);
+        List<GPScore> scores = Scores(leaderboardId);
         bool ok = GooglePlayConnection.IsConnected;
         if (ok)
         {
-            GPScore mine = board.Scores.Find(s => s.PlayerId == player.playerId);
-            if (mine == null) board.Scores.Add(mine = new GPScore { PlayerId = player.playerId, PlayerName = player.name, LongScore = score });
+            GPScore mine = scores.Find(s => s.PlayerId == player.playerId);
+            if (mine == null) scores.Add(mine = new GPScore { PlayerId = player.playerId, PlayerName = player.name, LongScore = score });
             mine.LongScore = Math.Max(mine.LongScore, score);
         }
         Later(() => Raise(ActionScoreSubmited, new GP_LeaderboardResult(ok)));
@@ -188,7 +185,7 @@ public class GooglePlayManager : Singleton<GooglePlayManager>
     {
         if (!GooglePlayConnection.IsConnected) { Debug.Log("GooglePlay: leaderboard " + leaderboardId + ": not signed in"); return; }
         int rank = 0;
-        Debug.Log("GooglePlay: leaderboard " + leaderboardId + string.Concat(GetLeaderBoard(leaderboardId).Scores
+        Debug.Log("GooglePlay: leaderboard " + leaderboardId + string.Concat(Scores(leaderboardId)
             .OrderByDescending(s => s.LongScore).Select(s => string.Format("\n  {0}. {1} {2}", ++rank, s.PlayerName, s.LongScore))));
     }
 
@@ -296,12 +293,6 @@ public class GooglePlaySavedGamesManager : Singleton<GooglePlaySavedGamesManager
 }
 
 // ---- AdMob: blank ads that load at once and are watched to the end ----
-namespace UnityEngine
-{
-    // Unity's TextAnchor, which the game names only for the banner's place (the engine stand-in has no use for it).
-    public enum TextAnchor { LowerCenter = 7 }
-}
-
 public enum GADBannerSize { BANNER }
 
 public class GoogleMobileAdBanner

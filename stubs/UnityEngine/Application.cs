@@ -14,8 +14,6 @@ namespace UnityEngine
     public static class Application
     {
         static string s_dataPath;
-        // The last URL given to OpenURL (the stand-in has no browser; tests read it).
-        public static string lastOpenedURL { get; internal set; }
 
         public static string persistentDataPath
         {
@@ -50,7 +48,7 @@ namespace UnityEngine
         public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
         public static string version => "1.0";
 
-        public static void OpenURL(string url) { lastOpenedURL = url; Console.Out.WriteLine("OpenURL: " + url); }
+        public static void OpenURL(string url) { Console.Out.WriteLine("OpenURL: " + url); }
         public static void Quit() => Engine.quitRequested = true;
     }
 }

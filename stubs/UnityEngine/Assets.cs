@@ -1,7 +1,10 @@
-// Stand-in for Unity's asset classes: TextAsset, Texture, Texture2D, Sprite, AudioClip, Material (engine not available here); art and sound are blank.
+// Stand-in for Unity's asset classes: TextAsset, Texture, Texture2D, Sprite, AudioClip, Material, and TextAnchor (engine not available here); art and sound are blank.
 namespace UnityEngine
 {
     public enum TextureFormat { RGB24 = 3 }
+
+    // where a text or a banner is anchored; the game names it only for the banner's place
+    public enum TextAnchor { LowerCenter = 7 }
 
     public class TextAsset : Object
     {

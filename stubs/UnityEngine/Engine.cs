@@ -27,7 +27,7 @@ namespace UnityEngine
             foreach (GameObject g in s_prefabs.Values) g.m_destroyed = true;
             s_objects.Clear(); s_destroyQueue.Clear(); s_prefabs.Clear(); Coroutine.s_all.Clear(); Physics.s_overlaps.Clear();
             s_defer = s_buildingAsset = 0; s_pendingScene = null; s_sceneName = ""; s_inStep = s_loading = false; quitRequested = false;
-            Time.Reset(); Input.Reset(); WWW.s_pending.Clear(); PlayerPrefs.Unload(); Application.lastOpenedURL = null;
+            Time.Reset(); Input.Reset(); WWW.s_pending.Clear(); PlayerPrefs.Unload();
         }
 
         public static void RegisterScene(string name, Action build) => s_scenes[name] = build;

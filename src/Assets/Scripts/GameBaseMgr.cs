@@ -62,9 +62,10 @@ public class GameBaseMgr : MonoBehaviour
 
     public void OpenTutorialScene()
     {
-        // the story is shown the first time only (UIIntroDlg)
+        // the story is shown the first time only (UIIntroDlg), in the saved language
         PlayerPrefs.SetInt( "tutorial", 1 );
         PlayerPrefs.Save();
+        CheckLoad();
         m_logic.SetState( eGAME_FSM.INTRO );
         SceneManager.LoadScene( "Tutorial" );
     }
