@@ -19,11 +19,11 @@ public class BattleRulesTests : TestGame
 		return unit;
 	}
 
-	static PontencyRecord Record(ePONTENCY_TYPE _type, int _calcType, int _factor1 = 0, int _factor2 = 0, int _duration = 0)
+	static PontencyRecord Record(ePONTENCY_TYPE _type, int _calcType, int _factor1 = 0, int _factor2 = 0)
 	{
 		return new PontencyRecord(new Dictionary<string, string> {
 			{ "index", "1" }, { "Type", _type.ToString() }, { "Calc_Type", _calcType.ToString() },
-			{ "Calc_Factor1", _factor1.ToString() }, { "Calc_Factor2", _factor2.ToString() }, { "Duration", _duration.ToString() } });
+			{ "Calc_Factor1", _factor1.ToString() }, { "Calc_Factor2", _factor2.ToString() }, { "Duration", "0" } });
 	}
 
 	static SkillData Skill(int _level)

@@ -55,8 +55,9 @@ public class TableTests : TestGame
 		foreach (eMISSTION_TYPE type in Enum.GetValues(typeof(eMISSTION_TYPE)))
 		{
 			int level = t.misstionTable.GetMaxLevel(type);
-			Assert.True(type == eMISSTION_TYPE.NONE || type == eMISSTION_TYPE.twitter ? 0 == level
-				: type == eMISSTION_TYPE.facebook || type == eMISSTION_TYPE.review ? 1 == level : level >= 2, type.ToString());
+			if (type == eMISSTION_TYPE.NONE || type == eMISSTION_TYPE.twitter) Assert.Equal(0, level);
+			else if (type == eMISSTION_TYPE.facebook || type == eMISSTION_TYPE.review) Assert.Equal(1, level);
+			else Assert.True(level >= 2, type.ToString());
 		}
 
 		int[][] items = { new[] { 1, 23 }, new[] { 100, 133 }, new[] { 200, 258 }, new[] { 300, 305 }, new[] { 400, 409 }, new[] { 500, 524 }, new[] { 600, 609 }, new[] { 700, 710 } };
