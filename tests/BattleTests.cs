@@ -377,6 +377,20 @@ public class BattleTests : TestGame
 	}
 
 	[Fact]
+	public void Job8_WithEveryStageWonTheBattleDialogPlaysTheLastStage()
+	{
+		Menu();
+		int last = XcSingleton<TableMgr>.Instance.mapTable.getRecordList.Keys.Last();
+		for (int idx = 1; idx <= last; idx++)
+			Info.stageData.AddStage(idx, 60, 3);
+		Do("click stageDlg/btnBattle");
+		Do("click battleDlg/btnLocalPlay");
+		Assert.Equal(last, GameBaseMgr.Instance.getMapRecord.index);
+		Assert.True(Engine.RunUntil(() => State == eGAME_FSM.PLAY, 10f));
+		Assert.NotNull(Enemy.tower);
+	}
+
+	[Fact]
 	public void Job8_LosingTheTowerShowsTheFailedResult()
 	{
 		Battle();

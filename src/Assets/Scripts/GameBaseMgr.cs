@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
@@ -84,11 +86,13 @@ public class GameBaseMgr : MonoBehaviour
     }
 
     /// <summary>
-    /// plays the player's current stage
+    /// plays the player's current stage; once every stage is won, the last one
     /// </summary>
     public void OpenPlayScene()
     {
-        OpenStage( GameInfoMgr.Instance.stageData.stageIdx );
+        int stageIdx = GameInfoMgr.Instance.stageData.stageIdx;
+        SortedDictionary<int, MapRecord> maps = XcSingleton<TableMgr>.Instance.mapTable.getRecordList;
+        OpenStage( maps.ContainsKey( stageIdx ) ? stageIdx : maps.Keys.Last() );
     }
 
     public void CreateEntity( eENTITY_TYPE _type, eENTITY_KIND _kind, Vector3 _pos, Quaternion _rot )
