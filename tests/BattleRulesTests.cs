@@ -53,6 +53,14 @@ public class BattleRulesTests : TestGame
 		Assert.Equal(0, target.getData.getHp);
 		Assert.True(target.getLogic.IsState(eFSM_STATE.DEATH));
 		Assert.False(Entity.IsLife(target));
+
+		// a unit's hit gives it 1 exp, and the kill the target's level once; a later hit on the dead target gives no kill exp
+		Entity owner = Unit(100, 30, 0);
+		target = Unit(10, 0, 0);
+		PontencyTable.UserPontency(owner, target, new SkillData(2));
+		Assert.Equal(2, owner.getData.getExp);
+		PontencyTable.UserPontency(owner, target, new SkillData(2));
+		Assert.Equal(3, owner.getData.getExp);
 	}
 	#endregion
 

@@ -210,6 +210,11 @@ public class BattleTests : TestGame
 		Assert.Equal(map.worker_count, Monsters(eENTITY_KIND.WORKER).Count);
 		Assert.IsType<MobAi_2>(Enemy.getAi);
 
+		// its tower's gold comes on the player's clock
+		var rewardTime = typeof(StageBase).GetField("m_rewardGoldTime", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+		Engine.Run(1f);
+		Assert.Equal((float)rewardTime.GetValue(User), (float)rewardTime.GetValue(Enemy), 3);
+
 		// it spends its own gold on units, and sends them on when it outnumbers the player
 		long gold = Enemy.getGold;
 		Assert.True(Engine.RunUntil(() => EntityMgr.Instance.GetMonsterAttackCount() >= 3, 40f));
@@ -252,6 +257,21 @@ public class BattleTests : TestGame
 		Assert.Equal(eFSM_STATE.STUN, mob.getLogic.getCurStateType);
 		Engine.Run(0.8f);
 		Assert.Equal(at, mob.getMover.GetPos());
+		// a stun skill lasts its record's duration
+		mob.getBuffMgr.ClearBuffList();
+		Engine.Step();
+		PontencyRecord stun15 = new PontencyRecord(new Dictionary<string, string> { { "Type", "STUN" }, { "Calc_Type", "2" }, { "Calc_Factor1", "100" }, { "Duration", "1.5" } });
+		PontencyTable.UserPontency_Stun(mob, new SkillData(4) { level = 1 }, stun15);
+		Engine.Run(1.2f);
+		Assert.Equal(eFSM_STATE.STUN, mob.getLogic.getCurStateType);
+		Engine.Run(0.5f);
+		Assert.NotEqual(eFSM_STATE.STUN, mob.getLogic.getCurStateType);
+
+		// a hit with no skill ends at once
+		sword.getAttack.SetSkill(null);
+		sword.getLogic.SetState(eFSM_STATE.HIT);
+		Engine.Run(0.2f);
+		Assert.NotEqual(eFSM_STATE.HIT, sword.getLogic.getCurStateType);
 		mob.getData.SetHp(15);
 		Assert.True(Engine.RunUntil(() => false == Entity.IsLife(mob), 10f));
 		Engine.Run(1.5f);
@@ -452,6 +472,11 @@ public class BattleTests : TestGame
 		Assert.True(Engine.RunUntil(() => worker.getData.getPoint == 0, 10f));
 		Assert.True(User.getGold >= gold + load);
 		Assert.True(Vector3.Distance(worker.getMover.GetPos(), User.towerPos.position) < 2.5f);
+
+		// with no farm to go to, a new worker waits
+		User.farmList.Clear();
+		Spawn(eENTITY_TYPE.USER, eENTITY_KIND.WORKER, 1, -20f);
+		Assert.DoesNotContain("Exception", Output(() => Engine.Run(0.5f)));
 	}
 
 	[Fact]

@@ -205,6 +205,7 @@ public class PlayerMenuTests : TestGame
         Assert.Equal(4, ObscuredPrefs.GetInt("movedelta", 2));
 
         Restart();
+        Assert.Equal("Hero", Info.gameData.getNickName);
         Assert.Contains("optionDlg/toggleBgm [toggle off]", Do("click btnOption") + Do("show"));
         Assert.Equal(0f, SoundMgr.Instance.getVolume_bgm);
         Assert.Equal(SystemLanguage.Korean, Info.gameData.getLanguage);

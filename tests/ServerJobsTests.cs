@@ -61,21 +61,23 @@ public class ServerJobsTests : TestGame
     [Fact]
     public void Job2_NewerServerVersionPromptsTheUpdate()
     {
-        m_server.Version = "1.1";
-        Menu();
-        LogIn();
-        GameBaseMgr.Instance.OpenMainScene();   // back to the menu (as from a battle)
-        Engine.Run(0.5f);
-        Assert.Contains("MsgBox(Clone)/text \"" + Text(10) + "\"", Do("show"));
-        Assert.Contains("OpenURL: " + Define.review_url, Output(() => Do("click MsgBox(Clone)/btnOk")));
+        // the menu after a login to a server of that version, back from a battle
+        string MenuOf(string _version)
+        {
+            Engine.Reset();
+            m_server.Version = _version;
+            Menu();
+            LogIn();
+            GameBaseMgr.Instance.OpenMainScene();
+            Engine.Run(0.5f);
+            return Do("show");
+        }
 
-        Engine.Reset();
-        m_server.Version = "1.0";
-        Menu();
-        LogIn();
-        GameBaseMgr.Instance.OpenMainScene();
-        Engine.Run(0.5f);
-        Assert.DoesNotContain("MsgBox(Clone)", Do("show"));
+        string show = MenuOf("1.1");
+        Assert.Contains("MsgBox(Clone)/text \"" + Text(10) + "\"", show);
+        Assert.Contains("OpenURL: " + Define.review_url, Output(() => Do("click MsgBox(Clone)/btnOk")));
+        Assert.DoesNotContain("MsgBox(Clone)", MenuOf("1.0"));
+        Assert.Contains("MsgBox(Clone)/text \"" + Text(10) + "\"", MenuOf("1.0.1"));   // compared part by part
     }
 
     // progress a player made: gold, an upgrade, a won stage, a mission

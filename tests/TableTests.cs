@@ -29,6 +29,9 @@ public class TableTests : TestGame
 
 			int count = sheet == "PontencyTable" ? rows.Select(r => r["index"]).Distinct().Count() : rows.Count;
 			Assert.True(count > 0 && count == BitConverter.ToInt32(written, 0), sheet);
+
+			// a row that leaves its text cells empty is written too
+			Write(Activator.CreateInstance(type, new List<Dictionary<string, string>> { new() { { "index", "1" }, { "type", "STRING" } } }));
 		}
 	}
 
@@ -46,6 +49,9 @@ public class TableTests : TestGame
 			Assert.True(t.skillTable.GetRecord(i).getActionRecord.attackTime.Count > 0, "skill " + i);
 			Assert.NotEmpty(t.pontencyTable.GetRecord(i));
 		}
+
+		// a unit's stats grow with its level
+		Assert.True(t.entityTable.GetRecord(2).GetStatValue(eSTAT.max_hp, 2) > t.entityTable.GetRecord(2).GetStatValue(eSTAT.max_hp, 1));
 
 		Assert.Equal(new[] { 1, 2, 3 }, t.mapTable.getRecordList.Values.Select(m => m.ai).Distinct().OrderBy(a => a));
 		Assert.True(t.mapTable.getRecordList.Count >= 5);

@@ -91,13 +91,14 @@ public abstract class TestGame : IDisposable
         Assert.True(Engine.RunUntil(() => HttpMgr.Instance.isInit, 5f));
     }
 
-    // what the commands print to the console (the stand-in services' "screens", the browser's OpenURL line)
+    // what the commands print to the console (the stand-in services' "screens", the browser's OpenURL line, the errors logged)
     protected static string Output(Action run)
     {
-        TextWriter old = Console.Out;
+        TextWriter old = Console.Out, oldError = Console.Error;
         var w = new StringWriter();
         Console.SetOut(w);
-        try { run(); } finally { Console.SetOut(old); }
+        Console.SetError(w);
+        try { run(); } finally { Console.SetOut(old); Console.SetError(oldError); }
         return w.ToString();
     }
 

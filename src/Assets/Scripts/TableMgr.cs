@@ -160,9 +160,10 @@ public class PontencyTable
 
 				_owner.getData.AddExp(1);
 
+				bool isLife = _target.getData.getHp > 0;
 				UserPontency_attack( _owner.getData.GetAttackValue() + Random.Range( 0, _owner.getData.GetMaxAttack() ), _owner.getData.GetCriRate(), _owner.getData.GetCriValue(), _target, _skillData, _record );
 
-				if (_target.getData.getHp <= 0)
+				if (isLife && _target.getData.getHp <= 0)
 				{
 					_owner.getData.AddExp(_target.getData.getLevel);
 				}
@@ -864,7 +865,7 @@ public class ShopRecord
 		destIdx			= Converter.Get<int>			( _data, "destIdx", 0 );
 		shape_type		= Converter.Get<eSHAPE_TYPE>	( _data, "shape_type", eSHAPE_TYPE.none );
 		shape_index		= Converter.Get<int>			( _data, "shape_index", 0 );
-		icon			= Converter.Get<string>			( _data, "icon", null );
+		icon			= Converter.Get<string>			( _data, "icon", string.Empty );
 		stat_type		= Converter.Get<eSTAT_TYPE>		( _data, "stat_type", eSTAT_TYPE.none );
 		stat_amount		= Converter.Get<int>			( _data, "stat_amount", 0 );
 		buyType			= Converter.Get<eBUY_TYPE>		( _data, "buyType", eBUY_TYPE.none );

@@ -31,7 +31,7 @@ public class UIQuickSlotDlg : UIBaseDlg
     {
         for ( int i=0; i < quickSlotList.Length; ++i )
         {
-            quickSlotList[i].SetActiveSkill(false);
+            quickSlotList[i].SetActiveSkill(_isActive);
         }
     }
 

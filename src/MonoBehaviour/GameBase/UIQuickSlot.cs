@@ -113,7 +113,7 @@ public class UIQuickSlot : MonoBehaviour
         {
             btnClick.onClick.AddListener(OnClick_Enter);
         }
-        activeImg.SetActive(false);
+        SetActiveSkill(false);
     }
 
     void Start()

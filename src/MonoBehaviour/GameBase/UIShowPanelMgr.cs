@@ -54,7 +54,7 @@ public class UIShowPanelMgr : MonoSingletonBase<UIShowPanelMgr>
             Vector3 startPos = _pos;
             if ( i != 0 )
             {
-                startPos = Quaternion.AngleAxis(Random.Range(0f, 360f), Vector3.forward) * Vector3.left * Random.Range(10f, 150f);
+                startPos = _pos + Quaternion.AngleAxis(Random.Range(0f, 360f), Vector3.forward) * Vector3.left * Random.Range(10f, 150f);
             }
 
             ShowPanel(startPos, targetPos, _kind);

@@ -83,6 +83,7 @@ public class AndAdMob : AdMobBase {
         }else{
             //새로운 비디오 광고 생성
             Singleton<AndroidAdMobController>.Instance.LoadRewardedVideo();
+            return false;
         }
 
         return true;

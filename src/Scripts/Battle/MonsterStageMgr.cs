@@ -72,7 +72,5 @@ public class MonsterStageMgr : StageBase
 		base.UpdateLogic();
 		
 		m_ai.UpdateLogic();
-		UpdateRewardGold();
-		UpdateWorkerReposition();
 	}
 }

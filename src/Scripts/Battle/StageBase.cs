@@ -53,8 +53,6 @@ public class StageBase : MonoBehaviour
 			m_needWorkerRePositionTime = 0;
 			m_needWorkerRePosition = false;
 		}
-		
-		m_needWorkerRePosition = true;
 	}
 	
 	public virtual void ResapwnWorker()

@@ -180,9 +180,12 @@ public class AndroidNative_Cloud : CloudBase{
                     cloud.state = achievement.State == GPAchievementState.STATE_UNLOCKED ? AchievementCloud.eSTATE.on : AchievementCloud.eSTATE.off;
                 }
             }
+            CloudMgr.Instance.UpdateAction_Success();
         }
-
-        CloudMgr.Instance.UpdateAction_Success();
+        else
+        {
+            CloudMgr.Instance.UpdateAction_Failed();
+        }
     }
 
     public override void SetAchievement(string _achievement, float _percent = 100.0f)
@@ -212,11 +215,17 @@ public class AndroidNative_Cloud : CloudBase{
 
     private void ActionScoreRequestReceived(GooglePlayResult obj)
     {
-        CloudMgr.Instance.UpdateAction_Success();
+        if (obj.IsSucceeded)
+            CloudMgr.Instance.UpdateAction_Success();
+        else
+            CloudMgr.Instance.UpdateAction_Failed();
     }
 
     void OnScoreSbumitted(GP_LeaderboardResult result)
     {
-        CloudMgr.Instance.UpdateAction_Success();
+        if (result.IsSucceeded)
+            CloudMgr.Instance.UpdateAction_Success();
+        else
+            CloudMgr.Instance.UpdateAction_Failed();
     }
 }

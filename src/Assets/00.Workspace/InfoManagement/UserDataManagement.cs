@@ -24,7 +24,7 @@ public class UserData
     public StatData GetStatData(eSTAT _stat, bool _isCreate = false)
     {
         StatData stat = statList.Find((_search) => { return _search.type == _stat; });
-        if (null == stat)
+        if (null == stat && _isCreate)
         {
             stat = new StatData(_stat, 0);
             statList.Add(stat);
@@ -242,7 +242,7 @@ public class UserData
             {
                 inven.tableIdx = _tableIdx;
                 inven.count = _count;
-                return null;
+                return inven;
             }
         }
 

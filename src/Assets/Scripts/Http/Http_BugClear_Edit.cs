@@ -25,7 +25,16 @@ public class Http_BugClear_Edit : HttpBase
             MonoSingletonBase<UIMsgBoxMgr>.Instance.OpenMsgBox("성공적으로 삭제했습니다.");
 
         }
-        
+        else if (result == 102)
+        {
+            // 계정 오류.
+            MonoSingletonBase<UIMsgBoxMgr>.Instance.OpenMsgBox("아이디 또는 패스워드가 틀립니다.");
+        }
+        else
+        {
+            // 삭제 실패.
+            MonoSingletonBase<UIMsgBoxMgr>.Instance.OpenMsgBox("실패했습니다.");
+        }
     }
     
     // 통신 다 하고도.. 로딩 판넬이 있는경우.. 있으면 닫는다!

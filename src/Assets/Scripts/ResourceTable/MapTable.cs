@@ -45,7 +45,7 @@ public class MapRecord
 	{
 		index = Converter.Get<int>( _data, "index", 0 );
 		nameIdx = Converter.Get<int>( _data, "nameIdx", 0 );
-		path = Converter.Get< string >( _data, "path", null );
+		path = Converter.Get< string >( _data, "path", string.Empty );
 		type_kind = Converter.Get<eMAP_KIND>( _data, "type_kind", eMAP_KIND.normal );
 		reward = Converter.Get<int>( _data, "reward", 0 );
 		tower_lv = Converter.Get<int>( _data, "tower_lv", 0 );

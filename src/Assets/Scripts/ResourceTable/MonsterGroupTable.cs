@@ -42,7 +42,7 @@ public class MonsterGroupRecord
 
 			MonsterGroupData groupData = new MonsterGroupData();
 			groupData.tableIdx = tableIdx;
-			groupData.aniname = Converter.Get<string>( _data, string.Format("aniname{0}", i ), null );
+			groupData.aniname = Converter.Get<string>( _data, string.Format("aniname{0}", i ), string.Empty );
 			groupData.rate = Converter.Get<int>( _data, string.Format("rate{0}", i), 0 );
 			monsterList.Add( groupData );
 		}

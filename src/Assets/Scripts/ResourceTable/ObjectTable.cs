@@ -20,7 +20,7 @@ public class ObjectRecord
 	public ObjectRecord( Dictionary<string, string> _data )
 	{
 		index = Converter.Get<int>( _data, "index", 0 );
-		path = Converter.Get<string>( _data, "path", null);
+		path = Converter.Get<string>( _data, "path", string.Empty);
 	}
 
 	public void Write( BinaryWriter bw )

@@ -48,7 +48,7 @@ public class PontencyRecord
 		Calc_Factor1 = Converter.Get< int >( _data, "Calc_Factor1", 0 );
 		Calc_Factor2 = Converter.Get< int >( _data, "Calc_Factor2", 0 );
 		Calc_Factor3 = Converter.Get< int >( _data, "Calc_Factor3", 0 );
-		Duration = Converter.Get< int >( _data, "Duration", 0 );
+		Duration = Converter.Get< float >( _data, "Duration", 0f );
 		Skl_Lv_Duration = Converter.Get<float>( _data, "Skl_Lv_Duration", 0f );
 		Calc_Fluc = Converter.Get<eCALC_TYPE>( _data, "Calc_Fluc", eCALC_TYPE.NONE );
 	}
@@ -158,9 +158,10 @@ public class PontencyRecord
 
 	public float GetCalc_6( float _entity_attack, int _skill_level, float _target_defence, int _char_lev, int _enemy_lev ) 
 	{ 
-		if ( 0 >= Calc_Factor3 ) 
+		if ( 0 >= Calc_Factor2 || 0 >= Calc_Factor3 ) 
 		{
-			Debug.LogError( "GetCalc_2[0 >= GetCalc_4] : " + Calc_Factor3  );
+			Debug.LogError( "GetCalc_2[0 >= GetCalc_4] : " + Calc_Factor2 + ", " + Calc_Factor3  );
+			return 0f;
 		}
 		
 		return Calc_Factor1 + ( _skill_level / Calc_Factor2 ) + ( _entity_attack / Calc_Factor3 );

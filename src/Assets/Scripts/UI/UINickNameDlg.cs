@@ -26,6 +26,7 @@ public class UINickNameDlg : UIBaseDlg
             return;
         }
 
+        GameInfoMgr.Instance.gameData.SetNickName(nickName.text);
         GameInfoMgr.Instance.gameData.Save();
         Close();
     }

@@ -11,6 +11,8 @@ public class GameDataManagement : InfoManagement
 
     private SystemLanguage m_languageType = SystemLanguage.Unknown;
 
+    private string m_nickName = string.Empty;
+
     public GameDataManagement() : base("gd_12")
     {}
 
@@ -21,6 +23,7 @@ public class GameDataManagement : InfoManagement
         m_jsonData.Add("gold", m_gold.ToString()); 
         m_jsonData.Add("cash", m_cash.ToString());
         m_jsonData.Add("lt", m_languageType.ToString()); 
+        m_jsonData.Add("nn", m_nickName);
 
         return m_jsonData; 
     }
@@ -35,6 +38,7 @@ public class GameDataManagement : InfoManagement
         SetGold(Converter.Get<long>(_data, "gold", 300L));
         SetCash(Converter.Get<long>(_data, "cash", 5L));
         m_languageType = Converter.Get<SystemLanguage>(_data, "lt", SystemLanguage.English); 
+        m_nickName = Converter.Get<string>(_data, "nn", string.Empty);
     }
 
     public override void Init()
@@ -111,6 +115,22 @@ public class GameDataManagement : InfoManagement
     public void SetLanguage(SystemLanguage _type)
     {
         m_languageType = _type; 
+    }
+    #endregion
+
+    #region nickname
+
+    public string getNickName
+    {
+        get
+        {
+            return m_nickName;
+        }
+    }
+
+    public void SetNickName(string _name)
+    {
+        m_nickName = _name;
     }
     #endregion
 }

@@ -24,8 +24,8 @@ public class Http_VersionCheck : HttpBase
         {
             var version = GetData(jsonData, "version"); 
 
-            float versionValue = float.Parse(version); 
-            float currentVersion = float.Parse(Application.version); 
+            System.Version versionValue = System.Version.Parse(version); 
+            System.Version currentVersion = System.Version.Parse(Application.version); 
 
             if( versionValue > currentVersion ) 
             {

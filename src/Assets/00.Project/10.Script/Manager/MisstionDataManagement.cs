@@ -62,7 +62,7 @@ public class MisstionDataManagement : InfoManagement
             return;
         }
 
-        if (data.complete_count >= data.getRecord.check_amount)
+        if (null != data.getRecord && data.complete_count >= data.getRecord.check_amount)
         {
             data.state = eMISSTION_STATE.reward;
         }
@@ -87,7 +87,7 @@ public class MisstionDataManagement : InfoManagement
             return; 
         }
 
-        if (data.complete_count >= data.getRecord.check_amount)
+        if (null != data.getRecord && data.complete_count >= data.getRecord.check_amount)
         {
             data.state = eMISSTION_STATE.reward;
         }
@@ -112,7 +112,7 @@ public class MisstionDataManagement : InfoManagement
             return;
         }
 
-        if (data.complete_count >= data.getRecord.check_amount)
+        if (null != data.getRecord && data.complete_count >= data.getRecord.check_amount)
         {
             data.state = eMISSTION_STATE.reward;
         }

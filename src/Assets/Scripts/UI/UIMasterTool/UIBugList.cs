@@ -26,6 +26,8 @@ public class UIBugList : UIList
     {
         gameObject.SetActive(true);
 
+        Clear();
+
         for (int i = 0; i < MonoSingletonBase<UIMasterTool>.Instance.bugList.bugList.Count; ++i)
         {
             BugData postData = MonoSingletonBase<UIMasterTool>.Instance.bugList.bugList[i];

@@ -178,12 +178,13 @@ public class EntityFsm : FsmState<eFSM_STATE>
 			else
 				_followFam = MonsterStageMgr.Instance.GetFollowFarm();
 			
-			_followFam.lookWorker.Add(getEntity);
+			if(null != _followFam)
+				_followFam.lookWorker.Add(getEntity);
 
 			m_entity.getAttack.SetFollowEntity(_followFam);
 		}
 	
-		if(Entity.IsLife(_followFam.worker))
+		if(null != _followFam && Entity.IsLife(_followFam.worker))
 		{
 			if(_followFam.worker != getEntity)
 			{

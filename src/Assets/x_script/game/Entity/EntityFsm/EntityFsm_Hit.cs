@@ -101,7 +101,7 @@ public class EntityFsm_Hit : EntityFsm
 
 	public override void End()
 	{
-		if( m_skillData.getSkillRecord.teleportDistance > 0 )
+		if( null != m_skillData && m_skillData.getSkillRecord.teleportDistance > 0 )
 		{
 			getEntity.getMover.Stop();
 		}

@@ -76,7 +76,7 @@ public class SkillRecord
         index = Converter.Get<int>(_data, "index", 0);
         nameIdx = Converter.Get<int>(_data, "nameIdx", 0);
         destIdx = Converter.Get<int>(_data, "destIdx", 0);
-        icon = Converter.Get<string>(_data, "icon");
+        icon = Converter.Get<string>(_data, "icon", string.Empty);
         skillKind = Converter.Get<eSKILL_KIND>(_data, "skillKind", eSKILL_KIND.normal);
         skillTarget = Converter.Get<eSKILL_TARGET>(_data, "skillTarget", eSKILL_TARGET.me);
         skillTargetState = Converter.Get<eSKILL_TARGET_STATE>(_data, "skillTargetState", eSKILL_TARGET_STATE.self);

@@ -23,7 +23,7 @@ public class StoneAgeRecord
     public StoneAgeRecord(Dictionary<string, string> _data)
     {
         index = Converter.Get<int>(_data, "index", 0);
-        icon = Converter.Get<string>(_data, "icon");
+        icon = Converter.Get<string>(_data, "icon", string.Empty);
         nameIdx = Converter.Get<int>(_data, "nameIdx", 0);
         stat = new StatRecord(Converter.Get<eSTAT>(_data, "stat", eSTAT.none),
             Converter.Get<int>(_data, "stat_value", 0));

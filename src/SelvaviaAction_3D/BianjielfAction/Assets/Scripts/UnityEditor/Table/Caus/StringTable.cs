@@ -26,12 +26,12 @@ public class StringRecord
     public StringRecord(Dictionary<string, string> _data)
     {
         index = Converter.Get<int>(_data, "index", 0);
-        English = Converter.Get<string>(_data, "English");
-        Japanese = Converter.Get<string>(_data, "Japanese");
-        Korean = Converter.Get<string>(_data, "Korean");
-        ChineseTraditional = Converter.Get<string>(_data, "ChineseTraditional");
-        Russian = Converter.Get<string>(_data, "Russian");
-        Spanish = Converter.Get<string>(_data, "Spanish");
+        English = Converter.Get<string>(_data, "English", string.Empty);
+        Japanese = Converter.Get<string>(_data, "Japanese", string.Empty);
+        Korean = Converter.Get<string>(_data, "Korean", string.Empty);
+        ChineseTraditional = Converter.Get<string>(_data, "ChineseTraditional", string.Empty);
+        Russian = Converter.Get<string>(_data, "Russian", string.Empty);
+        Spanish = Converter.Get<string>(_data, "Spanish", string.Empty);
     }
 
     public void Write(BinaryWriter bw)

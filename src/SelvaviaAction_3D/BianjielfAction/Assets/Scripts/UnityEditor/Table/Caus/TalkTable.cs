@@ -41,6 +41,8 @@ public class TalkRecord
 
     public string GetText()
     {
+        if (0 == talkList.Count)
+            return null;
         int _index = UnityEngine.Random.Range(0, talkList.Count);
         return TableMgr.Instance.stringTable.GetText(talkList[_index]);
     }

@@ -214,6 +214,7 @@ public class TargetNavPathMover : Mover
         if (UnityEngine.NavMesh.CalculatePath(getPos, m_target, 1, m_NaviPath) == false)
         {
             Debug.LogError("con't find path : " + m_target);
+            Stop();
             return;
         }
 

@@ -53,7 +53,7 @@ public class ActionEffectData
 			}
 			else if(dummy == eDUMMY.middle_arround)
 			{
-				if(null != _owner)
+				if(null != _owner && null != _target)
 				{
 					Vector3							v_dir = MathUtil.GetDirection(_owner.getMover.GetPos(), _target.getMover.GetPos()).normalized;
 					v_dir								= _target.getMover.GetPos() + v_dir * _target.getModel.GetColliderWidth();

@@ -46,7 +46,7 @@ public class EntityRecord
 		int stat_count = br.ReadInt32();
 		for(int i=0 ; i<stat_count ; i++)
 		{
-			statList.Add(new StatRecord((eSTAT)br.ReadInt32(), br.ReadInt32()));
+			statList.Add(new StatRecord((eSTAT)br.ReadInt32(), br.ReadInt32(), br.ReadInt32()));
 		}
 		stat_count = br.ReadInt32();
 		for(int i=0 ; i<stat_count ; i++)
@@ -59,7 +59,7 @@ public class EntityRecord
 		index = Converter.Get<int>(_data, "index", 0);
 		nameIdx = Converter.Get<int>(_data, "nameIdx", 0);
 		destIdx = Converter.Get<int>(_data, "destIdx", 0);
-		path = Converter.Get<string>(_data, "path", null);
+		path = Converter.Get<string>(_data, "path", string.Empty);
 		entityKind = Converter.Get<eENTITY_KIND>(_data, "entityKind", eENTITY_KIND.NONE);
 		scale = Converter.Get<float>(_data, "scale", 0);
 		baseWeapon = Converter.Get<int>(_data, "baseWeapon", 0);
@@ -115,6 +115,7 @@ public class EntityRecord
 		{
 			bw.Write((int)statList[i].stat);
 			bw.Write(statList[i].stat_value);
+			bw.Write(statList[i].stat_lv);
 		}
 		bw.Write(skillList.Count);
 		for(int i = 0; i < skillList.Count; i++)

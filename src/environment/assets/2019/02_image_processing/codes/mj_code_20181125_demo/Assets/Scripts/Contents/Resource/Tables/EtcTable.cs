@@ -43,7 +43,7 @@ public class EtcRecord
 			}break;
 			case eTYPE.STRING :
 			{
-				data_str = Converter.Get<string>(_data, "data", null);
+				data_str = Converter.Get<string>(_data, "data", string.Empty);
 			}break;
 		}
 	}

@@ -144,8 +144,8 @@ public class ItemRecord
 				break;
 			}
 		}
-		path = Converter.Get<string>(_data, "path", null);
-		icon = Converter.Get<string>(_data, "icon", null);
+		path = Converter.Get<string>(_data, "path", string.Empty);
+		icon = Converter.Get<string>(_data, "icon", string.Empty);
 		sellCost = Converter.Get<long>(_data, "sellCost", 0);
 		needCost = Converter.Get<long>(_data, "needCost", 0);
 		for(int i=0 ; i<2 ; i++)

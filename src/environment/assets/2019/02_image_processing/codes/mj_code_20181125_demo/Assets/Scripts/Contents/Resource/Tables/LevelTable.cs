@@ -51,7 +51,7 @@ public class LevelRecord
 
 public class LevelTable
 {
-	private SortedDictionary<int, RewardRecord> m_recordList = new SortedDictionary<int, RewardRecord>();
+	private SortedDictionary<int, LevelRecord> m_recordList = new SortedDictionary<int, LevelRecord>();
 
 
 	public LevelTable(string _filename)
@@ -62,7 +62,7 @@ public class LevelTable
 	{	
 		foreach(var item in _data)
 		{
-			var data = new RewardRecord(item);
+			var data = new LevelRecord(item);
 			if(m_recordList.ContainsKey(data.index))
 			{
 				Debug.LogError(GetType() + "::StringTable()[ exist key : " + data.index);
@@ -73,7 +73,7 @@ public class LevelTable
 		}
 	}
 
-	public SortedDictionary<int, RewardRecord> getRecordList
+	public SortedDictionary<int, LevelRecord> getRecordList
 	{
 		get {return m_recordList;}
 	}
@@ -88,7 +88,7 @@ public class LevelTable
 		int count = br.ReadInt32();
 		for(int i=0 ; i<count ; i++)
 		{
-			var data = new RewardRecord(br);
+			var data = new LevelRecord(br);
 
 			if(m_recordList.ContainsKey(data.index))
 			{
@@ -109,7 +109,7 @@ public class LevelTable
 		}
 	}
 
-	public RewardRecord GetRecord(int iIndex)
+	public LevelRecord GetRecord(int iIndex)
 	{
 		if(m_recordList.ContainsKey(iIndex) == false)
 		{
