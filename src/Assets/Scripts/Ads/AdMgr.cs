@@ -8,7 +8,7 @@ public class AdMgr : MonoBehaviour {
     AdMobMgr admob;
     eREWARD_TYPE m_rewardType;
     ObscuredLong m_rewardAmount;
-    bool m_isShoowUnity = false;
+    bool m_isShowUnity = false;
 
     public static AdMgr Instance {
         get

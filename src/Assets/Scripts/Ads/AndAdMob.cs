@@ -3,7 +3,7 @@ using SA.Common.Pattern;
 
 
 public class AndAdMob : AdMobBase {
-    GoogleMobileAdBanner banner1;
+    GoogleMobileAdBanner m_banner;
     private bool m_IsInterstisialsAdReady;
     private bool m_isReadyVideo = false;
 
@@ -33,38 +33,38 @@ public class AndAdMob : AdMobBase {
 
     public override void Open()
     {
-        if (null == banner1)
+        if (null == m_banner)
         {
             if (Singleton<AndroidAdMobController>.Instance.IsInited == false)
             {
                 Init();
             }
 
-            banner1 = Singleton<AndroidAdMobController>.Instance.CreateAdBanner(TextAnchor.LowerCenter, GADBannerSize.BANNER);
+            m_banner = Singleton<AndroidAdMobController>.Instance.CreateAdBanner(TextAnchor.LowerCenter, GADBannerSize.BANNER);
         }
 
-        if (null != banner1)
-            banner1.Show();
+        if (null != m_banner)
+            m_banner.Show();
     }
 
     public override float GetHeight()
     {
-        if (null == banner1)
+        if (null == m_banner)
             return 0;
-        return banner1.height/2;
+        return m_banner.height/2;
     }
 
     public override bool IsShow()
     {
-        if (null == banner1)
+        if (null == m_banner)
             return false;
-        return banner1.ShowOnLoad;
+        return m_banner.ShowOnLoad;
     }
 
     public override void Close()
     {
-        if(null != banner1)
-            banner1.Hide();
+        if(null != m_banner)
+            m_banner.Hide();
     }
 
     public override bool ShowVideo()

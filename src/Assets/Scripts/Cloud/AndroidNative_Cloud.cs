@@ -14,7 +14,7 @@ public class AndroidNative_Cloud : CloudBase{
         GooglePlayConnection.ActionPlayerDisconnected += OnPlayerDisconnected;
         GooglePlayConnection.ActionConnectionResultReceived += OnConnectionResult;
 
-        GooglePlayManager.ActionScoreSubmited += OnScoreSbumitted;
+        GooglePlayManager.ActionScoreSubmited += OnScoreSubmitted;
         GooglePlayManager.ActionScoresListLoaded += ActionScoreRequestReceived;
 
         GooglePlaySavedGamesManager.ActionNewGameSaveRequest += ActionNewGameSaveRequest;
@@ -24,7 +24,7 @@ public class AndroidNative_Cloud : CloudBase{
         GooglePlayManager.ActionAchievementUpdated += OnAchievementUpdated;
         GooglePlayManager.ActionAchievementsLoaded += OnAchievementsLoaded;
 
-        CloudMgr.Instance.getAcheveCloudList.Clear();
+        CloudMgr.Instance.getAchieveCloudList.Clear();
 
         
     }
@@ -141,7 +141,7 @@ public class AndroidNative_Cloud : CloudBase{
         if (result.IsSucceeded)
         {
             CloudMgr.Instance.UpdateAction_Success();
-            AchievementCloud cloud = CloudMgr.Instance.getAcheveCloudList.Find(_search => _search.id == result.achievementId);
+            AchievementCloud cloud = CloudMgr.Instance.getAchieveCloudList.Find(_search => _search.id == result.achievementId);
             if (null != cloud)
             {
                 cloud.state = AchievementCloud.eSTATE.on;
@@ -155,11 +155,11 @@ public class AndroidNative_Cloud : CloudBase{
 
     public override float GetAchievement(string _achievement)
     {
-        GPAchievement achive = Singleton<GooglePlayManager>.Instance.GetAchievement(_achievement);
-        if(null == achive)
+        GPAchievement achievement = Singleton<GooglePlayManager>.Instance.GetAchievement(_achievement);
+        if(null == achievement)
             return 0;
 
-        return achive.State == GPAchievementState.STATE_UNLOCKED ? 1.0f : 0.0f;
+        return achievement.State == GPAchievementState.STATE_UNLOCKED ? 1.0f : 0.0f;
     }
 
     public override void LoadAchievements()
@@ -174,7 +174,7 @@ public class AndroidNative_Cloud : CloudBase{
         {
             foreach (GPAchievement achievement in Singleton<GooglePlayManager>.Instance.Achievements)
             {
-                AchievementCloud cloud = CloudMgr.Instance.getAcheveCloudList.Find(_search => _search.id == achievement.Id);
+                AchievementCloud cloud = CloudMgr.Instance.getAchieveCloudList.Find(_search => _search.id == achievement.Id);
                 if (null != cloud)
                 {
                     cloud.state = achievement.State == GPAchievementState.STATE_UNLOCKED ? AchievementCloud.eSTATE.on : AchievementCloud.eSTATE.off;
@@ -221,7 +221,7 @@ public class AndroidNative_Cloud : CloudBase{
             CloudMgr.Instance.UpdateAction_Failed();
     }
 
-    void OnScoreSbumitted(GP_LeaderboardResult result)
+    void OnScoreSubmitted(GP_LeaderboardResult result)
     {
         if (result.IsSucceeded)
             CloudMgr.Instance.UpdateAction_Success();

@@ -24,7 +24,7 @@ public class CloudMgr : MonoBehaviour
 
     public List<string> m_rankList = new List<string>() { "leaderboard_total_star" };
 
-    private List<AchievementCloud> m_acheveCloudList = new List<AchievementCloud>();
+    private List<AchievementCloud> m_achieveCloudList = new List<AchievementCloud>();
     private List<CloudState> m_actionList = new List<CloudState>();
     private CloudState m_curAction;
     private CloudBase m_cloudBase;
@@ -34,9 +34,9 @@ public class CloudMgr : MonoBehaviour
         get { return m_cloudBase; }
     }
 
-    public List<AchievementCloud> getAcheveCloudList
+    public List<AchievementCloud> getAchieveCloudList
     {
-        get { return m_acheveCloudList; }
+        get { return m_achieveCloudList; }
     }
 
     public void Init()
@@ -94,9 +94,9 @@ public class CloudMgr : MonoBehaviour
         AddAction(new Cloud_SetScore(GameInfoMgr.Instance.stageData.GetTotalStar()));
     }
 
-    public void SetAchievemt(string _key, float _percent)
+    public void SetAchievement(string _key, float _percent)
     {
-        AchievementCloud cloud = m_acheveCloudList.Find(_search => _search.id == _key);
+        AchievementCloud cloud = m_achieveCloudList.Find(_search => _search.id == _key);
         if (null != cloud && cloud.state == AchievementCloud.eSTATE.on)
         {
             EndAction();

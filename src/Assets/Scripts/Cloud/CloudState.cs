@@ -67,7 +67,7 @@ public class Cloud_SetAchievement : CloudState
 
     public override void ActionLogic()
     {
-        CloudMgr.Instance.SetAchievemt(key, m_percent);
+        CloudMgr.Instance.SetAchievement(key, m_percent);
     }
 }
 

@@ -6,7 +6,7 @@ public class BugData
 {
     public int BugID;
     public string UUID;
-    public int BuyType;
+    public int BugType;
     public string email;
     public string dest;
     public string date;
@@ -15,7 +15,7 @@ public class BugData
     public BugData(Dictionary<string, object> _data)
     {
         BugID = (int)HttpBase.GetData(_data, "BugID", -1);
-        BuyType = (int)HttpBase.GetData(_data, "BugType", -1);
+        BugType = (int)HttpBase.GetData(_data, "BugType", -1);
         UUID = HttpBase.GetData(_data, "UUID");
         email = HttpBase.GetData(_data, "email");
         dest = HttpBase.GetData(_data, "dest");

@@ -30,8 +30,8 @@ public class UIBugList : UIList
 
         for (int i = 0; i < MonoSingletonBase<UIMasterTool>.Instance.bugList.bugList.Count; ++i)
         {
-            BugData postData = MonoSingletonBase<UIMasterTool>.Instance.bugList.bugList[i];
-            CreateItem(postData);
+            BugData bugData = MonoSingletonBase<UIMasterTool>.Instance.bugList.bugList[i];
+            CreateItem(bugData);
         }
 
         ResetList();

@@ -12,35 +12,35 @@ public class UIBugSlot : UIListItem
 	public Button btnReward;
 	public Button btnClick;
 
-    public BugData postData;
+    public BugData bugData;
 
-    public void Open(BugData _saveData)
+    public void Open(BugData _bugData)
     {
-        postData = _saveData;
+        bugData = _bugData;
         ResetData();
     }
 
 	void OnClick_select()
 	{
-		MonoSingletonBase<UIMasterTool>.Instance.game_id.text = postData.UUID;
+		MonoSingletonBase<UIMasterTool>.Instance.game_id.text = bugData.UUID;
 	}
 
 	override public void ResetData()
 	{
 		base.ResetData();
 
-        if (null == postData) return;
+        if (null == bugData) return;
 		
-		textDest.text  		  = postData.dest;
-		textDate.text         = postData.date;
-        textType.text         = postData.BuyType.ToString();
-        textEmail.text        = postData.email;
-		textUUID.text 		  = postData.UUID;
+		textDest.text  		  = bugData.dest;
+		textDate.text         = bugData.date;
+        textType.text         = bugData.BugType.ToString();
+        textEmail.text        = bugData.email;
+		textUUID.text 		  = bugData.UUID;
 	}
 
 	void OnClick_Reward()
 	{
-        if (null == postData)
+        if (null == bugData)
             return;
 
         if (null != MonoSingletonBase<UIMasterTool>.Instance)
@@ -51,7 +51,7 @@ public class UIBugSlot : UIListItem
 
             MonoSingletonBase<UIMasterTool>.Instance.bugDelete.id = MonoSingletonBase<UIMasterTool>.Instance.id.text;
             MonoSingletonBase<UIMasterTool>.Instance.bugDelete.pass = MonoSingletonBase<UIMasterTool>.Instance.pass.text;
-            MonoSingletonBase<UIMasterTool>.Instance.bugDelete.BugID = postData.BugID;
+            MonoSingletonBase<UIMasterTool>.Instance.bugDelete.BugID = bugData.BugID;
             
             StartCoroutine(MonoSingletonBase<UIMasterTool>.Instance.bugDelete.Send());
         }
