@@ -51,7 +51,7 @@ public class AdMgr : MonoBehaviour {
             return;        
 
         m_rewardType = _rewardType;
-        m_rewardAmount = (ObscuredLong)_reward;
+        m_rewardAmount = _reward;
 
         admob.ShowAds();
     }

@@ -37,8 +37,7 @@ public class Http_Inapp : HttpBase
         form.AddField("Receipt", Receipt);
         form.AddField("ProductName", ProductName);
 
-        WWW www = new WWW(query, form);
-        return www;
+        return new WWW(query, form);
     }
 
     #endregion

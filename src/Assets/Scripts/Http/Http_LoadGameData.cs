@@ -78,8 +78,7 @@ public class Http_LoadGameData : HttpBase
         WWWForm form = new WWWForm();
         form.AddField("GameUserID", HttpMgr.Instance.GameUserID.ToString());
 
-        WWW www = new WWW(query, form);
-        return www;
+        return new WWW(query, form);
     }
 
     #endregion

@@ -83,8 +83,7 @@ public class Http_Login : HttpBase
         // 디바이스 아이디
         form.AddField("UUID", HttpMgr.Instance.uuid);
 
-        WWW www = new WWW(query, form);
-        return www;
+        return new WWW(query, form);
     }
 
     #endregion

@@ -77,8 +77,7 @@ public class Http_PostAdd_Edit : HttpBase
         form.AddField("postValue", postValue);
         form.AddField("postText", postText);
 
-        WWW www = new WWW(query, form);
-        return www;
+        return new WWW(query, form);
     }
 
     #endregion

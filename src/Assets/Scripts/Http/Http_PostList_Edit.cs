@@ -94,8 +94,7 @@ public class Http_PostList_Edit : HttpBase
         form.AddField("id", id);
         form.AddField("pass", pass);
 
-        WWW www = new WWW(query, form);
-        return www;
+        return new WWW(query, form);
     }
 
     #endregion
