@@ -1,4 +1,4 @@
-// The master tool's jobs (issue 9) through the Player's MasterTool scene against the server stand-in on loopback;
+// The master tool's jobs through the Player's MasterTool scene against the server stand-in on loopback;
 // the players' bug reports sent through the Main scene.
 public class MasterToolTests : TestGame
 {
@@ -41,7 +41,7 @@ public class MasterToolTests : TestGame
     }
 
     [Fact]
-    public void Job1_BugReportsListSelectDeleteAndClear()
+    public void BugReportsListSelectDeleteAndClear()
     {
         SendBug("player-one", "Tower does not shoot", "2", "one@mail.test");
         SendBug("player-two", "Gold vanished", "1", "two@mail.test");
@@ -75,7 +75,7 @@ public class MasterToolTests : TestGame
     }
 
     [Fact]
-    public void Job2_PostsAddListDeleteAndClear()
+    public void PostsAddListDeleteAndClear()
     {
         PlayerIn("player-one");
 
@@ -111,7 +111,7 @@ public class MasterToolTests : TestGame
     }
 
     [Fact]
-    public void Job2_EmptyPostTextShowsTheServersMessage()
+    public void EmptyPostTextShowsTheServersMessage()
     {
         PlayerIn("player-one");
         Tool();

@@ -1,7 +1,7 @@
 using SA.Common.Pattern;
 using UnityEngine.Purchasing;
 
-// The server jobs (issue 7) through the Player's Main scene against the server stand-in on loopback,
+// The server jobs through the Player's Main scene against the server stand-in on loopback,
 // and the result codes the clients branch on.
 public class ServerJobsTests : TestGame
 {
@@ -31,7 +31,7 @@ public class ServerJobsTests : TestGame
     });
 
     [Fact]
-    public void Job1_FirstServerPressSignsInAndLogsIn()
+    public void FirstServerPressSignsInAndLogsIn()
     {
         // from the start: the intro signs in, the first press logs in, the next does its job
         StartToMenu();
@@ -59,7 +59,7 @@ public class ServerJobsTests : TestGame
     }
 
     [Fact]
-    public void Job2_NewerServerVersionPromptsTheUpdate()
+    public void NewerServerVersionPromptsTheUpdate()
     {
         // the menu after a login to a server of that version, back from a battle
         string MenuOf(string _version)
@@ -100,7 +100,7 @@ public class ServerJobsTests : TestGame
     }
 
     [Fact]
-    public void Job3_SaveSendsTheProgressAndTheServerKeepsIt()
+    public void SaveSendsTheProgressAndTheServerKeepsIt()
     {
         Menu();
         LogIn();
@@ -117,7 +117,7 @@ public class ServerJobsTests : TestGame
     }
 
     [Fact]
-    public void Job4_LoadShowsTheSaveTimeAndReplacesTheLocalProgress()
+    public void LoadShowsTheSaveTimeAndReplacesTheLocalProgress()
     {
         Menu();
         LogIn();
@@ -143,7 +143,7 @@ public class ServerJobsTests : TestGame
     }
 
     [Fact]
-    public void Job5_MailboxListsPostsAndReceivingAddsTheReward()
+    public void MailboxListsPostsAndReceivingAddsTheReward()
     {
         Menu();
         LogIn();
@@ -175,7 +175,7 @@ public class ServerJobsTests : TestGame
     }
 
     [Fact]
-    public void Job6_BugReportSendsTextTypeAndEmail()
+    public void BugReportSendsTextTypeAndEmail()
     {
         Menu();
         Do("click btnOption");
@@ -198,7 +198,7 @@ public class ServerJobsTests : TestGame
     }
 
     [Fact]
-    public void Job7_APurchaseSendsItsReceipt()
+    public void APurchaseSendsItsReceipt()
     {
         Menu();
         LogIn();
@@ -217,7 +217,7 @@ public class ServerJobsTests : TestGame
     }
 
     [Fact]
-    public void Job8_NoServerShowsTheFailureAndLosesNothing()
+    public void NoServerShowsTheFailureAndLosesNothing()
     {
         Menu();
         LogIn();
@@ -253,7 +253,7 @@ public class ServerJobsTests : TestGame
     public void ResultCodesShowTheClientsMessages()
     {
         Menu();
-        // 100: a request for a user the server does not know (a post received already: Job5)
+        // 100: a request for a user the server does not know (a post received already: MailboxListsPostsAndReceivingAddsTheReward)
         Assert.Equal("server error : 100", Send<Http_SaveGameData>(h => { }));
         Assert.Equal("server error : 100", Send<Http_PostInfo>(h => { }));
         LogIn();

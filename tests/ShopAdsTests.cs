@@ -1,9 +1,9 @@
 using SA.Common.Pattern;
 using UnityEngine.Purchasing;
 
-// Shops, ads, purchases, leaderboard and analytics (issue 8) from the program's start through the Player's scenes,
+// Shops, ads, purchases, leaderboard and analytics from the program's start through the Player's scenes,
 // and what they rest on: a watched ad's reward and mission count, the unpaid store, a purchase a test completes.
-// (The receipt sent to the server: ServerJobsTests.Job7_APurchaseSendsItsReceipt.)
+// (The receipt sent to the server: ServerJobsTests.APurchaseSendsItsReceipt.)
 public class ShopAdsTests : TestGame
 {
     public ShopAdsTests()
@@ -16,7 +16,7 @@ public class ShopAdsTests : TestGame
     static MisstionSaveData AdMission => GameInfoMgr.Instance.misstionData.GetMisstionSaveData(eMISSTION_TYPE.show_ads);
 
     [Fact]
-    public void Job1_ShopsOpenFromTheMenuShowTheStorePricesAndClose()
+    public void ShopsOpenFromTheMenuShowTheStorePricesAndClose()
     {
         StartToMenu();
         Do("click btnGold");
@@ -38,7 +38,7 @@ public class ShopAdsTests : TestGame
     }
 
     [Fact]
-    public void Job1_UnpaidGoldPackGrantsNothingAndTellsThePlayer()
+    public void UnpaidGoldPackGrantsNothingAndTellsThePlayer()
     {
         StartToMenu();
         long gold = Data.getGold;
@@ -50,7 +50,7 @@ public class ShopAdsTests : TestGame
     }
 
     [Fact]
-    public void Job1_ExchangeTurnsCashIntoGoldAfterAConfirmOrOpensTheCashShop()
+    public void ExchangeTurnsCashIntoGoldAfterAConfirmOrOpensTheCashShop()
     {
         StartToMenu();
         Data.SetCash(15);
@@ -75,7 +75,7 @@ public class ShopAdsTests : TestGame
     }
 
     [Fact]
-    public void Job1_AdSlotsPlayARewardedAdGrantTheirRewardAndCountTheAdMission()
+    public void AdSlotsPlayARewardedAdGrantTheirRewardAndCountTheAdMission()
     {
         StartToMenu();
         long gold = Data.getGold, cash = Data.getCash;
@@ -92,7 +92,7 @@ public class ShopAdsTests : TestGame
     }
 
     [Fact]
-    public void Job2_MenuBannerShowsUntilAdRemovalIsBoughtAndItsButtonTriesToBuy()
+    public void MenuBannerShowsUntilAdRemovalIsBoughtAndItsButtonTriesToBuy()
     {
         StartToMenu();
         Assert.True(AdMgr.Instance.IsBannerOpen());
@@ -114,7 +114,7 @@ public class ShopAdsTests : TestGame
     }
 
     [Fact]
-    public void Job2_QuitPromptMayShowAPopupAdUntilAdRemoval()
+    public void QuitPromptMayShowAPopupAdUntilAdRemoval()
     {
         StartToMenu();
         int shown = 0;
@@ -136,7 +136,7 @@ public class ShopAdsTests : TestGame
     }
 
     [Fact]
-    public void Job3_ProductsAreSetUpAtStartAndRestoreRestoresNothing()
+    public void ProductsAreSetUpAtStartAndRestoreRestoresNothing()
     {
         Assert.Equal("", Inapp.GetCost(Inapp.getGold_1));
         StartToMenu();
@@ -148,7 +148,7 @@ public class ShopAdsTests : TestGame
     }
 
     [Fact]
-    public void Job3_ACompletedPurchaseGrantsTheCashOfItsSlot()
+    public void ACompletedPurchaseGrantsTheCashOfItsSlot()
     {
         StartToMenu();
         Do("click btnCash");
@@ -167,7 +167,7 @@ public class ShopAdsTests : TestGame
     }
 
     [Fact]
-    public void Job4_AchievementsGoThroughTheCloudQueueOnceSignedIn()
+    public void AchievementsGoThroughTheCloudQueueOnceSignedIn()
     {
         CloudMgr.Instance.Init();
         CloudMgr.Instance.AddAction(new Cloud_SetAchievement("achievement_a"));
@@ -194,7 +194,7 @@ public class ShopAdsTests : TestGame
     }
 
     [Fact]
-    public void Job4And5_AWonBattleSubmitsTheScoreAndEachResultReachesAnalytics()
+    public void AWonBattleSubmitsTheScoreAndEachResultReachesAnalytics()
     {
         StartToMenu();
         var hits = Singleton<AndroidGoogleAnalytics>.Instance.Hits;
