@@ -36,20 +36,20 @@ public class BattleRulesTests : TestGame
 	public void Attack_TakesAttackLessDefence_SkillFactorsGrowWithSkillLevel_AlwaysTakesAtLeastOne_AtZeroHpTheUnitDies()
 	{
 		Entity target = Unit(100, 0, 5);
-		PontencyTable.UserPontency_attack(30, 0, 0, target, Skill(1), Record(ePONTENCY_TYPE.ATK, 0));
+		PontencyTable.UsePontency_attack(30, 0, 0, target, Skill(1), Record(ePONTENCY_TYPE.ATK, 0));
 		Assert.Equal(75, target.getData.getHp);
 
 		target = Unit(1000, 0, 10);
 		// (10 * 2) + 40 + 40 * (50 * 2) / 100 - 10
-		PontencyTable.UserPontency_attack(40, 0, 0, target, Skill(2), Record(ePONTENCY_TYPE.ATK, 1, 10, 50));
+		PontencyTable.UsePontency_attack(40, 0, 0, target, Skill(2), Record(ePONTENCY_TYPE.ATK, 1, 10, 50));
 		Assert.Equal(1000 - 90, target.getData.getHp);
 
 		target = Unit(100, 0, 50);
-		PontencyTable.UserPontency_attack(20, 0, 0, target, Skill(1), Record(ePONTENCY_TYPE.ATK, 0));
+		PontencyTable.UsePontency_attack(20, 0, 0, target, Skill(1), Record(ePONTENCY_TYPE.ATK, 0));
 		Assert.Equal(99, target.getData.getHp);
 
 		target = Unit(10, 0, 0);
-		PontencyTable.UserPontency_attack(30, 0, 0, target, Skill(1), Record(ePONTENCY_TYPE.ATK, 0));
+		PontencyTable.UsePontency_attack(30, 0, 0, target, Skill(1), Record(ePONTENCY_TYPE.ATK, 0));
 		Assert.Equal(0, target.getData.getHp);
 		Assert.True(target.getLogic.IsState(eFSM_STATE.DEATH));
 		Assert.False(Entity.IsLife(target));
@@ -57,9 +57,9 @@ public class BattleRulesTests : TestGame
 		// a unit's hit gives it 1 exp, and the kill the target's level once; a later hit on the dead target gives no kill exp
 		Entity owner = Unit(100, 30, 0);
 		target = Unit(10, 0, 0);
-		PontencyTable.UserPontency(owner, target, new SkillData(2));
+		PontencyTable.UsePontency(owner, target, new SkillData(2));
 		Assert.Equal(2, owner.getData.getExp);
-		PontencyTable.UserPontency(owner, target, new SkillData(2));
+		PontencyTable.UsePontency(owner, target, new SkillData(2));
 		Assert.Equal(3, owner.getData.getExp);
 	}
 	#endregion
@@ -70,17 +70,17 @@ public class BattleRulesTests : TestGame
 	{
 		Entity target = Unit(100, 0, 0);
 		target.getData.SetHp(40);
-		PontencyTable.UserPontency_Hp(25, target, Skill(1), Record(ePONTENCY_TYPE.HP, 0));
+		PontencyTable.UsePontency_Hp(25, target, Skill(1), Record(ePONTENCY_TYPE.HP, 0));
 		Assert.Equal(65, target.getData.getHp);
-		PontencyTable.UserPontency_Hp(80, target, Skill(1), Record(ePONTENCY_TYPE.HP, 0));
+		PontencyTable.UsePontency_Hp(80, target, Skill(1), Record(ePONTENCY_TYPE.HP, 0));
 		Assert.Equal(100, target.getData.getHp);
 
 		target = Unit(200, 0, 0);
 		target.getData.SetHp(50);
-		PontencyTable.UserPontency_HpMax(target, Skill(1), Record(ePONTENCY_TYPE.HP_MAX, 2, 30));
+		PontencyTable.UsePontency_HpMax(target, Skill(1), Record(ePONTENCY_TYPE.HP_MAX, 2, 30));
 		Assert.Equal(110, target.getData.getHp);
 		// the skills' (weapon) form: the attack value is the percent
-		PontencyTable.UserPontency_HpMax(target, 10, Skill(1), Record(ePONTENCY_TYPE.HP_MAX, 2));
+		PontencyTable.UsePontency_HpMax(target, 10, Skill(1), Record(ePONTENCY_TYPE.HP_MAX, 2));
 		Assert.Equal(130, target.getData.getHp);
 	}
 	#endregion

@@ -261,7 +261,7 @@ public class BattleTests : TestGame
 		mob.getBuffMgr.ClearBuffList();
 		Engine.Step();
 		PontencyRecord stun15 = new PontencyRecord(new Dictionary<string, string> { { "Type", "STUN" }, { "Calc_Type", "2" }, { "Calc_Factor1", "100" }, { "Duration", "1.5" } });
-		PontencyTable.UserPontency_Stun(mob, new SkillData(4) { level = 1 }, stun15);
+		PontencyTable.UsePontency_Stun(mob, new SkillData(4) { level = 1 }, stun15);
 		Engine.Run(1.2f);
 		Assert.Equal(eFSM_STATE.STUN, mob.getLogic.getCurStateType);
 		Engine.Run(0.5f);

@@ -14,9 +14,9 @@ public class GameInfoMgr : MonoBehaviour
         {
             if( null == m_instance )
             {
-                GameObject uiMgr = new GameObject("GameInfoMgr");
-                DontDestroyOnLoad(uiMgr);                
-                m_instance = uiMgr.AddComponent<GameInfoMgr>() ;
+                GameObject obj = new GameObject("GameInfoMgr");
+                DontDestroyOnLoad(obj);                
+                m_instance = obj.AddComponent<GameInfoMgr>() ;
             }
             return m_instance; 
         }

@@ -128,8 +128,8 @@ public class StageDataManagement : InfoManagement
 
             for (int i = 0; i < _userListTemp.Count; i++)
             {
-                StageData inven = new StageData(_userListTemp[i] as Dictionary<string, object>);
-                stageList.Add(inven);
+                StageData data = new StageData(_userListTemp[i] as Dictionary<string, object>);
+                stageList.Add(data);
             }
         }
 

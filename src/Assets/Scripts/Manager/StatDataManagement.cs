@@ -171,8 +171,8 @@ public class StatDataManagement : InfoManagement
 
             for (int i = 0; i < _userListTemp.Count; i++)
             {
-                StatUpData inven = new StatUpData(_userListTemp[i] as Dictionary<string, object>);
-                statDataList.Add(inven);
+                StatUpData data = new StatUpData(_userListTemp[i] as Dictionary<string, object>);
+                statDataList.Add(data);
             }
         }
     }

@@ -18,9 +18,9 @@ public class StatUpData
     }
     public List<StatData> statList = new List<StatData>();
 
-    public StatUpData(eSTAT_KIND _tableIdx)
+    public StatUpData(eSTAT_KIND _statKind)
     {
-        this.statKind = _tableIdx;
+        this.statKind = _statKind;
         if (null == getRecord)
             return;
         this.statList.Clear();

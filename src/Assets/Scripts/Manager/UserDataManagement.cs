@@ -112,8 +112,8 @@ public class UserData
 
             for (int i = 0; i < _userListTemp.Count; i++)
             {
-                EquipData inven = new EquipData(_userListTemp[i] as Dictionary<string, object>);
-                equipList.Add(inven);
+                EquipData data = new EquipData(_userListTemp[i] as Dictionary<string, object>);
+                equipList.Add(data);
             }
         }
 
@@ -130,8 +130,8 @@ public class UserData
 
             for (int i = 0; i < _userListTemp.Count; i++)
             {
-                StatData inven = new StatData(_userListTemp[i] as Dictionary<string, object>);
-                statList.Add(inven);
+                StatData data = new StatData(_userListTemp[i] as Dictionary<string, object>);
+                statList.Add(data);
             }
         }
 
@@ -147,8 +147,8 @@ public class UserData
 
             for (int i = 0; i < _userListTemp.Count; i++)
             {
-                StoneAgeData inven = new StoneAgeData(_userListTemp[i] as Dictionary<string, object>);
-                stoneAgeList.Add(inven);
+                StoneAgeData data = new StoneAgeData(_userListTemp[i] as Dictionary<string, object>);
+                stoneAgeList.Add(data);
             }
         }
 

@@ -85,7 +85,7 @@ public class PontencyTable
 	#endregion
 
 	#region control
-	public static void UserPontency( Entity _owner, Entity _target, SkillData _skillData )
+	public static void UsePontency( Entity _owner, Entity _target, SkillData _skillData )
 	{
 		if (null == _target)
 			return;
@@ -105,11 +105,11 @@ public class PontencyTable
 		{
 			PontencyRecord record = _skillData.getPontencyRecord[ i ];
 
-			UserPontencyApply( _owner, _target, _skillData, record );
+			UsePontencyApply( _owner, _target, _skillData, record );
 		}
 	}
 
-    public static void UserPontency(int _attack, int _crirate, int _crivalue, Entity _target, SkillData _skillData)
+    public static void UsePontency(int _attack, int _crirate, int _crivalue, Entity _target, SkillData _skillData)
 	{
 		if (null == _target)
 			return;
@@ -129,7 +129,7 @@ public class PontencyTable
 		{
 			PontencyRecord record = _skillData.getPontencyRecord[ i ];
 
-			UserPontencyApply(_attack, _crirate, _crivalue, _target, _skillData, record );
+			UsePontencyApply(_attack, _crirate, _crivalue, _target, _skillData, record );
 		}
 	}
 
@@ -139,17 +139,17 @@ public class PontencyTable
 	/// <summary>
 	/// 타입에 따라 적용해야할 메소드가 판단되고 실제 적용된다.
 	/// </summary>
-	private static void UserPontencyApply( Entity _owner, Entity _target, SkillData _skillData, PontencyRecord _record )
+	private static void UsePontencyApply( Entity _owner, Entity _target, SkillData _skillData, PontencyRecord _record )
 	{
 		if (_record == null)
 		{
-			Debug.LogError("PontencyTable::UserPontency()[ PontencyRecord==null]");
+			Debug.LogError("PontencyTable::UsePontency()[ PontencyRecord==null]");
 			return;
 		}
 
 		if (null == _owner)
 		{
-			Debug.LogError("PontencyTable::UserPontency()[null == _owner]");
+			Debug.LogError("PontencyTable::UsePontency()[null == _owner]");
 			return;
 		}
 
@@ -161,7 +161,7 @@ public class PontencyTable
 				_owner.getData.AddExp(1);
 
 				bool isLife = _target.getData.getHp > 0;
-				UserPontency_attack( _owner.getData.GetAttackValue() + Random.Range( 0, _owner.getData.GetMaxAttack() ), _owner.getData.GetCriRate(), _owner.getData.GetCriValue(), _target, _skillData, _record );
+				UsePontency_attack( _owner.getData.GetAttackValue() + Random.Range( 0, _owner.getData.GetMaxAttack() ), _owner.getData.GetCriRate(), _owner.getData.GetCriValue(), _target, _skillData, _record );
 
 				if (isLife && _target.getData.getHp <= 0)
 				{
@@ -169,46 +169,46 @@ public class PontencyTable
 				}
 				break;
 			case ePONTENCY_TYPE.HP:
-				UserPontency_Hp( _owner.getData.GetAttackValue(), _target, _skillData, _record );
+				UsePontency_Hp( _owner.getData.GetAttackValue(), _target, _skillData, _record );
 				break;
 			case ePONTENCY_TYPE.HP_MAX:
-				UserPontency_HpMax( _target, _skillData, _record );
+				UsePontency_HpMax( _target, _skillData, _record );
 				break;
 			case ePONTENCY_TYPE.STUN:
-				UserPontency_Stun( _target, _skillData, _record );
+				UsePontency_Stun( _target, _skillData, _record );
 				break;
 			case ePONTENCY_TYPE.POINT:
-				UserPontency_point( _owner, _target, _skillData, _record );
+				UsePontency_point( _owner, _target, _skillData, _record );
 				break;
 		}
 	}
 
-    private static void UserPontencyApply(int _attack, int _crirate, int _crivalue, Entity _target, SkillData _skillData, PontencyRecord _record )
+    private static void UsePontencyApply(int _attack, int _crirate, int _crivalue, Entity _target, SkillData _skillData, PontencyRecord _record )
 	{
 		if ( _record == null )
 		{
-			Debug.LogError("PontencyTable::UserPontency()[ PontencyRecord==null]");
+			Debug.LogError("PontencyTable::UsePontency()[ PontencyRecord==null]");
 			return;
 		}
 
 		switch( _record.type )
 		{
 			case ePONTENCY_TYPE.ATK:
-                UserPontency_attack(_attack, _crirate, _crivalue, _target, _skillData, _record);
+                UsePontency_attack(_attack, _crirate, _crivalue, _target, _skillData, _record);
 				break;
 			case ePONTENCY_TYPE.HP:
-                UserPontency_Hp(_attack, _target, _skillData, _record);
+                UsePontency_Hp(_attack, _target, _skillData, _record);
 				break;
 			case ePONTENCY_TYPE.HP_MAX:
-                UserPontency_HpMax(_target, _attack, _skillData, _record);
+                UsePontency_HpMax(_target, _attack, _skillData, _record);
 				break;
 			case ePONTENCY_TYPE.STUN:
-				UserPontency_Stun( _target, _skillData, _record );
+				UsePontency_Stun( _target, _skillData, _record );
 				break;
 		}
 	}
 
-	public static void UserPontency_Stun(Entity _target, SkillData _skillData, PontencyRecord _record)
+	public static void UsePontency_Stun(Entity _target, SkillData _skillData, PontencyRecord _record)
 	{
 		if ( !Entity.IsLife( _target ) )
 			return;
@@ -224,11 +224,11 @@ public class PontencyTable
 		}
 	}
 
-	public static void UserPontency_Hp(int _attack, Entity _target, SkillData _skillData, PontencyRecord _record)
+	public static void UsePontency_Hp(int _attack, Entity _target, SkillData _skillData, PontencyRecord _record)
 	{
 		if ( !Entity.IsLife( _target ) )
 		{
-			Debug.LogError("PontencyTable::UserPontency_Hp()[ null == _target ");
+			Debug.LogError("PontencyTable::UsePontency_Hp()[ null == _target ");
 			return;
 		}
 
@@ -243,11 +243,11 @@ public class PontencyTable
 		_target.getData.AddHp( heal );
 	}
 
-	public static void UserPontency_HpMax(Entity _target, SkillData _skillData, PontencyRecord _record)
+	public static void UsePontency_HpMax(Entity _target, SkillData _skillData, PontencyRecord _record)
 	{
 		if ( !Entity.IsLife( _target ) )
 		{
-			Debug.LogError("PontencyTable::UserPontency_Hp()[ null == _target ");
+			Debug.LogError("PontencyTable::UsePontency_Hp()[ null == _target ");
 			return;
 		}
 
@@ -258,11 +258,11 @@ public class PontencyTable
 		_target.getData.AddHp( heal );
 	}
 
-    public static void UserPontency_HpMax(Entity _target, int _attack, SkillData _skillData, PontencyRecord _record)
+    public static void UsePontency_HpMax(Entity _target, int _attack, SkillData _skillData, PontencyRecord _record)
 	{
 		if ( !Entity.IsLife( _target ) )
 		{
-			Debug.LogError("PontencyTable::UserPontency_Hp()[ null == _target ");
+			Debug.LogError("PontencyTable::UsePontency_Hp()[ null == _target ");
 			return;
 		}
 
@@ -273,11 +273,11 @@ public class PontencyTable
 		_target.getData.AddHp( heal );
 	}
 
-    public static void UserPontency_attack(int _attack, int _criRate, int _criValue, Entity _target, SkillData _skillData, PontencyRecord _record)
+    public static void UsePontency_attack(int _attack, int _criRate, int _criValue, Entity _target, SkillData _skillData, PontencyRecord _record)
 	{
 		if ( !Entity.IsLife( _target ) )
 		{
-			Debug.LogError("PontencyTable::UserPontency_attack()[ null == _target ");
+			Debug.LogError("PontencyTable::UsePontency_attack()[ null == _target ");
 			return;
 		}
 
@@ -310,17 +310,17 @@ public class PontencyTable
 		}
 	}
 
-	public static void UserPontency_point( Entity _owner, Entity _target, SkillData _skillData, PontencyRecord _record )
+	public static void UsePontency_point( Entity _owner, Entity _target, SkillData _skillData, PontencyRecord _record )
 	{
 		if ( !Entity.IsLife( _owner ) )
 		{
-			Debug.LogError("PontencyTable::UserPontency_point()[ null == _owner ");
+			Debug.LogError("PontencyTable::UsePontency_point()[ null == _owner ");
 			return;
 		}
 
 		if ( !Entity.IsLife( _target ) )
 		{
-			Debug.LogError("PontencyTable::UserPontency_point()[ null == _target ");
+			Debug.LogError("PontencyTable::UsePontency_point()[ null == _target ");
 			return;
 		}
 

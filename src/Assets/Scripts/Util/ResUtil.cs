@@ -210,7 +210,7 @@ public class ResUtil
         return null;
     }
 
-    public static void DestoryChild(Transform _trn)
+    public static void DestroyChild(Transform _trn)
     {
         if (null == _trn)
             return;

@@ -131,7 +131,7 @@ public class EntityFsm_Hit : EntityFsm
 			}
 
 			m_skillData.UpdateHitAction( getEntity , target );
-			PontencyTable.UserPontency( getEntity , target , m_skillData);
+			PontencyTable.UsePontency( getEntity , target , m_skillData);
 		}
 
 	}

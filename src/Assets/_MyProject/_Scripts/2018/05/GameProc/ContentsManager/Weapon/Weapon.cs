@@ -288,7 +288,7 @@ public class Weapon : MonoBehaviour
         if (IsHaveAttacked(_entity))
             return;
 
-        PontencyTable.UserPontency(m_attack + UnityEngine.Random.Range(0, m_maxAttack), m_criRate, m_criValue, _entity, m_skillData);
+        PontencyTable.UsePontency(m_attack + UnityEngine.Random.Range(0, m_maxAttack), m_criRate, m_criValue, _entity, m_skillData);
 
 
         if (Entity.IsLife(m_owner))
