@@ -228,10 +228,7 @@ public class UserData
     }
     public InvenData GetInven_slot(int _index)
     {
-        InvenData inven = invenList.Find((_search) => { return _search.index == _index; });
-
-
-        return inven;
+        return invenList.Find((_search) => { return _search.index == _index; });
     }
     public InvenData AddInven(int _tableIdx, int _count)
     {

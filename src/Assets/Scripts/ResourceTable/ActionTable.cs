@@ -49,7 +49,7 @@ public class ActionEffectData
 			
 			if(isAttach)
 			{
-				Effect							effect = EffectMgr.Instance.Play(target_en, path, dummy, target_en.getModel.GetSize());
+				EffectMgr.Instance.Play(target_en, path, dummy, target_en.getModel.GetSize());
 			}
 			else if(dummy == eDUMMY.middle_arround)
 			{
@@ -58,28 +58,28 @@ public class ActionEffectData
 					Vector3							v_dir = MathUtil.GetDirection(_owner.getMover.GetPos(), _target.getMover.GetPos()).normalized;
 					v_dir								= _target.getMover.GetPos() + v_dir * _target.getModel.GetColliderWidth();
 					v_dir.y							+= _owner.getModel.GetColliderHeight();
-					Effect							effect = EffectMgr.Instance.Play(path, v_dir, Quaternion.identity, _owner.getModel.GetSize());
+					EffectMgr.Instance.Play(path, v_dir, Quaternion.identity, _owner.getModel.GetSize());
 				}
 			}
 			else
 			{
-				Effect							effect = EffectMgr.Instance.Play(path, target_en.getModel.GetDummyPos(dummy), target_en.getModel.GetDummyRot(dummy), target_en.getModel.GetSize());
+				EffectMgr.Instance.Play(path, target_en.getModel.GetDummyPos(dummy), target_en.getModel.GetDummyRot(dummy), target_en.getModel.GetSize());
 			}
 		}
 		else if(effectType == eACTION_EFFECT_TYPE.sound)
 		{
-			Sound							sound = SoundMgr.Instance.PlayEffectSound(path);
+			SoundMgr.Instance.PlayEffectSound(path);
 		}
 	}
 	public void PlayAction(Vector3 _pos, float _size)
 	{
 		if(effectType == eACTION_EFFECT_TYPE.effect)
 		{
-			Effect							effect = EffectMgr.Instance.Play(path, _pos, Quaternion.identity, _size);
+			EffectMgr.Instance.Play(path, _pos, Quaternion.identity, _size);
 		}
 		else if(effectType == eACTION_EFFECT_TYPE.sound)
 		{
-			Sound							sound = SoundMgr.Instance.PlayEffectSound(path);
+			SoundMgr.Instance.PlayEffectSound(path);
 		}
 	}
 }

@@ -208,8 +208,7 @@ public class MapRecord
 	//스폰레코드 얻어오기
 	public MapSpawnRecord GetSpawnRecord( eSTAT_KIND _kind )
 	{
-		MapSpawnRecord record = spawnList.Find( ( MapSpawnRecord _search ) => { return _search.kind == _kind; } );
-		return record;
+		return spawnList.Find( ( MapSpawnRecord _search ) => { return _search.kind == _kind; } );
 	}
 
 	//스폰레코드 얻어오기

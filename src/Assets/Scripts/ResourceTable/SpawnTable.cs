@@ -145,8 +145,7 @@ public class SpawnRecord
 
         for (int i = 0; i < spawnList.Count; i++)
         {
-            SpawnData _watch = spawnList[i];
-            _watch.Write(bw);
+            spawnList[i].Write(bw);
         }
     }
 

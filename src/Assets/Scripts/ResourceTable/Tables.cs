@@ -60,11 +60,11 @@ public class PontencyTable
 
     public void WriteDataDelegate(BinaryWriter bw)
     {
-        bw.Write((int)m_recordList.Count);
+        bw.Write(m_recordList.Count);
 
         foreach (KeyValuePair<int, List<PontencyRecord>> item in m_recordList)
         {
-            bw.Write((int)item.Value.Count);
+            bw.Write(item.Value.Count);
 
             for (int i = 0; i < item.Value.Count; ++i)
                 item.Value[i].Write(bw);
@@ -355,12 +355,12 @@ public class RewardGroupRecord
 	public RewardGroupRecord(BinaryReader br)
 	{
 		type		= (eMAP_KIND)br.ReadInt32();
-		groupindex	= (int)br.ReadInt32();
-		star_0		= (int)br.ReadInt32();
-		star_1		= (int)br.ReadInt32();
-		star_2		= (int)br.ReadInt32();
-		star_3		= (int)br.ReadInt32();
-		def_reward  = (int)br.ReadInt32();
+		groupindex	= br.ReadInt32();
+		star_0		= br.ReadInt32();
+		star_1		= br.ReadInt32();
+		star_2		= br.ReadInt32();
+		star_3		= br.ReadInt32();
+		def_reward  = br.ReadInt32();
 	}
 
 	public RewardGroupRecord(Dictionary<string, string> _data)
@@ -423,7 +423,7 @@ public class RewardGroupTable
 	
 	public void ReadDataDelegate(BinaryReader br)
 	{
-		int size = (int)br.ReadInt32();
+		int size = br.ReadInt32();
 		for ( int i = 0; i < size; ++i )
 		{
 			RewardGroupRecord record = new RewardGroupRecord( br );
@@ -433,7 +433,7 @@ public class RewardGroupTable
 	
 	public void WriteDataDelegate(BinaryWriter bw)
 	{
-		bw.Write( (int)m_recordList.Count );
+		bw.Write( m_recordList.Count );
 
 		foreach( RewardGroupRecord record in m_recordList )
 		{
@@ -471,8 +471,8 @@ public class RewardRecordData
 	public RewardRecordData(BinaryReader br)
 	{
 		rewardType	= (eREWARD_TYPE)br.ReadInt32();
-		amount		= (int)br.ReadInt32();
-		rate		= (int)br.ReadInt32();
+		amount		= br.ReadInt32();
+		rate		= br.ReadInt32();
 	}
 
 	public RewardRecordData( eREWARD_TYPE _type, int _amount, int _rate )
@@ -505,9 +505,9 @@ public class RewardRecord
 	#region constructor
 	public RewardRecord(BinaryReader br)
 	{
-		index			= (int)br.ReadInt32();
+		index			= br.ReadInt32();
 		
-		int data_count	= (int)br.ReadInt32();
+		int data_count	= br.ReadInt32();
 		for ( int i = 0; i < data_count; ++i )
 			dataList.Add( new RewardRecordData( br ) );
 	}
@@ -596,7 +596,7 @@ public class RewardTable
 	
 	public void ReadDataDelegate(BinaryReader br)
 	{
-		int size = (int)br.ReadInt32();
+		int size = br.ReadInt32();
 		for ( int i = 0; i < size; ++i )
 		{
 			RewardRecord record = new RewardRecord( br );
@@ -611,7 +611,7 @@ public class RewardTable
 	
 	public void WriteDataDelegate(BinaryWriter bw)
 	{
-		bw.Write( (int)m_recordList.Count );
+		bw.Write( m_recordList.Count );
 
 		foreach( KeyValuePair< int, RewardRecord > item in m_recordList )
 		{
@@ -676,17 +676,17 @@ public class SelectRecord
 	#region constructor
 	public SelectRecord(BinaryReader br)
 	{
-		index			= (int)br.ReadInt32();
-		playtime		= (float)br.ReadSingle();	
-		star_percent	= (float)br.ReadSingle();
+		index			= br.ReadInt32();
+		playtime		= br.ReadSingle();	
+		star_percent	= br.ReadSingle();
 		find_type		= (eFIND_TYPE)br.ReadInt32();
 
-		int data_count	= (int)br.ReadInt32();
+		int data_count	= br.ReadInt32();
 		for ( int i = 0; i < data_count; ++i )
 		{
 			SelectDataRecord record = new SelectDataRecord( );
 			record.kind				= (SelectDataRecord.eKIND )br.ReadInt32();
-			record.appear_percent	= (float)br.ReadSingle();
+			record.appear_percent	= br.ReadSingle();
 
 			selectDataList.Add( record );
 		}
@@ -772,7 +772,7 @@ public class SelectTable
 	
 	public void ReadDataDelegate(BinaryReader br)
 	{
-		int size = (int)br.ReadInt32();
+		int size = br.ReadInt32();
 		for ( int i = 0; i < size; ++i )
 		{
 			SelectRecord record = new SelectRecord( br );
@@ -787,7 +787,7 @@ public class SelectTable
 	
 	public void WriteDataDelegate(BinaryWriter bw)
 	{
-		bw.Write( (int)m_recordList.Count );
+		bw.Write( m_recordList.Count );
 
 		foreach( KeyValuePair< int, SelectRecord > item in m_recordList )
 		{
@@ -845,7 +845,7 @@ public class ShopRecord
 		nameIdx			= br.ReadInt32();
 		destIdx			= br.ReadInt32();
 		shape_type		= (eSHAPE_TYPE)br.ReadInt32();
-		shape_index		= (int)br.ReadInt32();
+		shape_index		= br.ReadInt32();
 		icon			= br.ReadString();
 		stat_type		= (eSTAT_TYPE)br.ReadInt32();
 		stat_amount		= br.ReadInt32();
@@ -1024,7 +1024,7 @@ public class ShopTable
 	
 	public void ReadDataDelegate(BinaryReader br)
 	{
-		int size = (int)br.ReadInt32();
+		int size = br.ReadInt32();
 		for ( int i = 0; i < size; ++i )
 		{
 			ShopRecord record = new ShopRecord( br );
@@ -1040,7 +1040,7 @@ public class ShopTable
 	
 	public void WriteDataDelegate(BinaryWriter bw)
 	{
-		bw.Write( (int)m_recordList.Count );
+		bw.Write( m_recordList.Count );
 
 		foreach( KeyValuePair< int, ShopRecord > item in m_recordList )
 		{

@@ -77,8 +77,7 @@ public class UpStatRecord
 
     public StatRecord GetStatRecord(eSTAT _stat)
     {
-        StatRecord findRecord = statList.Find((StatRecord _record) => { return _record.stat == _stat; });
-        return findRecord;
+        return statList.Find((StatRecord _record) => { return _record.stat == _stat; });
     }
 
 	public void Write(BinaryWriter bw)

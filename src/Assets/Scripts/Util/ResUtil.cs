@@ -28,7 +28,7 @@ public class ResUtil
             return null;
         }
 
-        GameObject goIns = GameObject.Instantiate(goRes) as GameObject;
+        GameObject goIns = GameObject.Instantiate(goRes);
         if (null==goIns)
         {
             Debug.LogError("ResUtil::CreateGameObject() Instantiate [ null == goIns ] path : " +_path);
