@@ -1,4 +1,4 @@
-// Issue 4 job 3: the player's progress kept on the device by GameInfoMgr (loaded at start by the Main menu, saved on change).
+// The player's progress kept on the device by GameInfoMgr (loaded at start by the Main menu, saved on change).
 public class ProgressTests : TestGame
 {
 	public ProgressTests()

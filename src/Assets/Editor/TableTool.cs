@@ -5,7 +5,7 @@ using System.Linq;
 using MiniExcelLibs;
 using UnityEngine;
 
-// Editor job: each workbook TableMgr names is read sheet by sheet (header row = keys) into its tables, then saved as Resources/Table/*.bytes.
+// Editor tool: each workbook TableMgr names is read sheet by sheet (header row = keys) into its tables, then saved as Resources/Table/*.bytes.
 public static class TableTool
 {
 	public static void Main()
