@@ -241,7 +241,7 @@ public class BattleTests : TestGame
 		Entity sword = Spawn(eENTITY_TYPE.USER, eENTITY_KIND.SWORD, 1, -10f)[0];
 		Entity mob = Spawn(eENTITY_TYPE.MONSTER, eENTITY_KIND.SWORD, 1, -5f)[0];
 		Do("click btnAttack");
-		Enemy.ResetLocationPostion(User.towerPos.position);
+		Enemy.ResetLocationPosition(User.towerPos.position);
 		Assert.True(Engine.RunUntil(() => mob.getData.getHp < mob.getData.GetMaxHp() && sword.getData.getHp < sword.getData.GetMaxHp(), 10f));
 		Engine.Run(0.6f);
 		string show = Do("show");
@@ -416,7 +416,7 @@ public class BattleTests : TestGame
 		Battle();
 		User.tower.getData.SetHp(20);
 		Spawn(eENTITY_TYPE.MONSTER, eENTITY_KIND.SWORD, 3, User.towerPos.position.z + 2.5f);
-		Enemy.ResetLocationPostion(User.towerPos.position);
+		Enemy.ResetLocationPosition(User.towerPos.position);
 		Assert.True(Engine.RunUntil(() => Dlg.resultDlg.isOpen, 60f));
 		Assert.False(GameBaseMgr.Instance.isSuccess);
 		string show = Do("show");
@@ -485,7 +485,7 @@ public class BattleTests : TestGame
 		Battle();
 		List<Entity> swords = Spawn(eENTITY_TYPE.USER, eENTITY_KIND.SWORD, 7, -20f);
 		List<Entity> archers = Spawn(eENTITY_TYPE.USER, eENTITY_KIND.ARCHER, 2, -20f);
-		User.ResetLocationPostion(new Vector3(0f, 0f, 4f));
+		User.ResetLocationPosition(new Vector3(0f, 0f, 4f));
 		float[] xs = { -4.5f, -3f, -1.5f, 0f, 1.5f, 3f };
 		for (int i = 0; i < 6; ++i) Assert.Equal(new Vector3(xs[i], 0f, 4f), swords[i].locationPosition);
 		// the next row takes the archers first
@@ -496,7 +496,7 @@ public class BattleTests : TestGame
 
 		// the enemy's rows go the other way
 		List<Entity> mobs = Spawn(eENTITY_TYPE.MONSTER, eENTITY_KIND.SWORD, 7, 20f);
-		Enemy.ResetLocationPostion(new Vector3(0f, 0f, 10f));
+		Enemy.ResetLocationPosition(new Vector3(0f, 0f, 10f));
 		Assert.Equal(new Vector3(-4.5f, 0f, 11.5f), mobs[6].locationPosition);
 	}
 	#endregion

@@ -18,7 +18,7 @@ public class InputActionMgr : XcSingleton<InputActionMgr>
     float m_changeTime;
     bool m_isDownEvent;
     bool m_isClickUpEnable = true;
-    float _rate_x = 1.0f;
+    float m_rate_x = 1.0f;
 
     public InputActionMgr()
     {
@@ -48,7 +48,7 @@ public class InputActionMgr : XcSingleton<InputActionMgr>
                 break;
         }
 
-        _rate_x = screen / Screen.width;
+        m_rate_x = screen / Screen.width;
     }
 
     public bool IsCheckUIRect()
@@ -173,7 +173,7 @@ public class InputActionMgr : XcSingleton<InputActionMgr>
 
             if (m_eState == eSTATE.MOVE_X)
             {
-                delta.x *= _rate_x;
+                delta.x *= m_rate_x;
                 delta.x *= Time.deltaTime;
 
                 MonoSingletonBase<CameraMgr>.Instance.SetCameraMove(-delta.x, 0);
@@ -194,7 +194,7 @@ public class InputActionMgr : XcSingleton<InputActionMgr>
         
         Vector3 vScreenPos = Input.mousePosition;
 
-        Camera kr_camera = Camera.main;
+        Camera mainCamera = Camera.main;
 
         if (null == m_camera)
         {
@@ -203,7 +203,7 @@ public class InputActionMgr : XcSingleton<InputActionMgr>
 
         RaycastHit hit;
 
-        Vector3 vWorldPos1 = m_camera.ScreenToWorldPoint(vScreenPos);
+        Vector3 vWorldPos = m_camera.ScreenToWorldPoint(vScreenPos);
 
         int k = 0;
         int step = 0;
@@ -232,7 +232,7 @@ public class InputActionMgr : XcSingleton<InputActionMgr>
             }
 
             Vector3 screen = vScreenPos + addvec;
-            Ray ray = kr_camera.ScreenPointToRay(screen); 
+            Ray ray = mainCamera.ScreenPointToRay(screen); 
 
             if (Physics.Raycast(ray, out hit, 10000.0f, 1 << LayerMask.NameToLayer("TERRAIN")))
             {

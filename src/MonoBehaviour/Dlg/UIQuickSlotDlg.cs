@@ -87,7 +87,7 @@ public class UIQuickSlotDlg : UIBaseDlg
 
         SetMenuKind(eMENU_KIND.attack);
 
-        StageMgr.Instance.ResetLocationPostion(MonsterStageMgr.Instance.towerPos.position);
+        StageMgr.Instance.ResetLocationPosition(MonsterStageMgr.Instance.towerPos.position);
 
         MonoSingletonBase<UIPlayBattleDlg>.Instance.playInfoDlg.OpenText(XcSingleton<TableMgr>.Instance.stringTable.GetText(23));
     }
@@ -103,7 +103,7 @@ public class UIQuickSlotDlg : UIBaseDlg
 
         SetMenuKind(eMENU_KIND.defence);
 
-        StageMgr.Instance.ResetLocationPostion(StageMgr.Instance.soldierPos.position);
+        StageMgr.Instance.ResetLocationPosition(StageMgr.Instance.soldierPos.position);
 
         MonoSingletonBase<UIPlayBattleDlg>.Instance.playInfoDlg.OpenText(XcSingleton<TableMgr>.Instance.stringTable.GetText(22));
     }
@@ -125,7 +125,7 @@ public class UIQuickSlotDlg : UIBaseDlg
             if (m_sound != null)
                 m_sound.Stop();
 
-            StageMgr.Instance.ResapwnWorker();
+            StageMgr.Instance.RespawnWorker();
             EntityMgr.Instance.ToWork(eENTITY_TYPE.USER);
 
             StageMgr.Instance.isTowerAttack = false;

@@ -26,7 +26,7 @@ public class UIPanelMgr : MonoSingletonBase<UIPanelMgr>
         userTower.Open();
         return userTower;
     }
-    public UIPanelEntity CreateEntityPanel_MoinsterTower(Entity _entity)
+    public UIPanelEntity CreateEntityPanel_MonsterTower(Entity _entity)
     {
         monsterTower.SetEntity(_entity);
         monsterTower.Open();

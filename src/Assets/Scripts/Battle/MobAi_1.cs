@@ -21,25 +21,25 @@ public class MobAi_1 : MonsterAiLogic
 		m_maxRandom = Random.Range(7,18);
 		m_attackCheckTime = 0;
 		int hpLimit = MonsterStageMgr.Instance.tower.getData.GetMaxHp() * 60 / 100;
-		if (MonsterStageMgr.Instance.tower.getData.getHp > hpLimit && m_monster_atttack_count + Random.Range(2,7) < m_user_attack_count) {
+		if (MonsterStageMgr.Instance.tower.getData.getHp > hpLimit && m_monster_attack_count + Random.Range(2,7) < m_user_attack_count) {
 			int userMeleeCount = m_user_attack_count - m_user_attack_arrow;
 			if (userMeleeCount < Random.Range(2,7)) {
-				MonsterStageMgr.Instance.ResetLocationPostion(MonsterStageMgr.Instance.soldierPos.position);
+				MonsterStageMgr.Instance.ResetLocationPosition(MonsterStageMgr.Instance.soldierPos.position);
 			}
 			else {
 				Vector3 pos = MonsterStageMgr.Instance.towerPos.position;
 				pos.z -= 3.0f;
-				MonsterStageMgr.Instance.ResetLocationPostion(pos);
+				MonsterStageMgr.Instance.ResetLocationPosition(pos);
 			}
 		}
-		else if (m_monster_atttack_count > Random.Range(3,15)) {
-			MonsterStageMgr.Instance.ResetLocationPostion(StageMgr.Instance.towerPos.position);
+		else if (m_monster_attack_count > Random.Range(3,15)) {
+			MonsterStageMgr.Instance.ResetLocationPosition(StageMgr.Instance.towerPos.position);
 		}
-		else if (m_monster_atttack_count > Random.Range(3,15)) {
-			MonsterStageMgr.Instance.ResetLocationPostion(new Vector3(0,0,-30));
+		else if (m_monster_attack_count > Random.Range(3,15)) {
+			MonsterStageMgr.Instance.ResetLocationPosition(new Vector3(0,0,-30));
 		}
 		else {
-			MonsterStageMgr.Instance.ResetLocationPostion(MonsterStageMgr.Instance.soldierPos.position);
+			MonsterStageMgr.Instance.ResetLocationPosition(MonsterStageMgr.Instance.soldierPos.position);
 		}
 	}
 }

@@ -20,16 +20,16 @@ public class MobAi_2 : MonsterAiLogic
 		}
 		m_maxRandom = Random.Range(5,15);
 		m_attackCheckTime = 0;
-		if (m_monster_atttack_count > m_user_attack_count + Random.Range(0,3) || EntityMgr.Instance.GetMonsterCount() >= 50) {
+		if (m_monster_attack_count > m_user_attack_count + Random.Range(0,3) || EntityMgr.Instance.GetMonsterCount() >= 50) {
 			if (Random.Range(0,100) < 50) {
-				MonsterStageMgr.Instance.ResetLocationPostion(StageMgr.Instance.towerPos.position);
+				MonsterStageMgr.Instance.ResetLocationPosition(StageMgr.Instance.towerPos.position);
 			}
 			else {
-				MonsterStageMgr.Instance.ResetLocationPostion(new Vector3(0,0,-30));
+				MonsterStageMgr.Instance.ResetLocationPosition(new Vector3(0,0,-30));
 			}
 		}
 		else {
-			MonsterStageMgr.Instance.ResetLocationPostion(MonsterStageMgr.Instance.soldierPos.position);
+			MonsterStageMgr.Instance.ResetLocationPosition(MonsterStageMgr.Instance.soldierPos.position);
 		}
 	}
 }

@@ -34,7 +34,7 @@ public class MonsterAiLogic
 {
 	protected float m_time = 0;
 	protected int m_user_attack_count = 0;
-	protected int m_monster_atttack_count = 0;
+	protected int m_monster_attack_count = 0;
 	protected bool m_isSpawnSupport = false;
 
 	public virtual eSTAT_KIND GetNeedKind()
@@ -111,8 +111,8 @@ public class MonsterAiLogic
 	public virtual void TowerAttackLogic()
 	{
 		if (null != MonsterStageMgr.Instance.tower && false == m_isSpawnSupport && 0 < GameBaseMgr.Instance.getMapRecord.support_count){
-			int may = MonsterStageMgr.Instance.tower.getData.GetMaxHp() * 90 / 100;
-			if (MonsterStageMgr.Instance.tower.getData.getHp < may)
+			int hpLimit = MonsterStageMgr.Instance.tower.getData.GetMaxHp() * 90 / 100;
+			if (MonsterStageMgr.Instance.tower.getData.getHp < hpLimit)
 			{
 				m_isSpawnSupport = true;
 				MonoSingletonBase< UIPlayBattleDlg >.Instance.playInfoDlg.OpenText(XcSingleton< TableMgr >.Instance.stringTable.GetText(50));
@@ -123,7 +123,7 @@ public class MonsterAiLogic
 					}
 					GameBaseMgr.Instance.CreateEntity(eENTITY_TYPE.MONSTER, UpStatTable.GetConvertKind(spawnRec.kind), MonsterStageMgr.Instance.supportSpawnPos.position, Quaternion.identity);
 				}
-				MonsterStageMgr.Instance.ResetLocationPostion(false);
+				MonsterStageMgr.Instance.ResetLocationPosition(false);
 			}
 		}
 
@@ -132,18 +132,18 @@ public class MonsterAiLogic
 			return;
 		}
 		if (false == MonsterStageMgr.Instance.isTowerAttack){
-			if (m_monster_atttack_count < m_user_attack_count) {
-				if (EntityMgr.Instance.IsUserAttackWarring(MonsterStageMgr.Instance.towerPos.position)) {
+			if (m_monster_attack_count < m_user_attack_count) {
+				if (EntityMgr.Instance.IsUserAttackWarning(MonsterStageMgr.Instance.towerPos.position)) {
 					MonsterStageMgr.Instance.isTowerAttack = true;
 					EntityMgr.Instance.Home(eENTITY_TYPE.MONSTER);
 				}
 			}
 		}
 		else{
-			if(m_monster_atttack_count >= m_user_attack_count || false == EntityMgr.Instance.IsUserAttackWarring(MonsterStageMgr.Instance.towerPos.position)){
+			if(m_monster_attack_count >= m_user_attack_count || false == EntityMgr.Instance.IsUserAttackWarning(MonsterStageMgr.Instance.towerPos.position)){
 				MonsterStageMgr.Instance.isTowerAttack = false;
 				EntityMgr.Instance.ToWork(eENTITY_TYPE.MONSTER);
-				MonsterStageMgr.Instance.ResapwnWorker();
+				MonsterStageMgr.Instance.RespawnWorker();
 			}
 		}
 	}
@@ -165,12 +165,12 @@ public class MonsterAiLogic
 
 		m_user_attack_count = EntityMgr.Instance.GetUserAttackCount();
 		m_user_attack_arrow = EntityMgr.Instance.GetUserAttackArrowCount();
-		m_monster_atttack_count = 0;
+		m_monster_attack_count = 0;
 		for (int i = 0; i < m_spawnList.Count; ++i) {
 			eENTITY_KIND kind = UpStatTable.GetConvertKind(m_spawnList[i].kind);
 			m_spawnList[i].m_weight = EntityMgr.Instance.GetMonsterCount(kind);
 			if (kind != eENTITY_KIND.WORKER) {
-				m_monster_atttack_count += m_spawnList[i].weight;
+				m_monster_attack_count += m_spawnList[i].weight;
 			}
 		}
 	}

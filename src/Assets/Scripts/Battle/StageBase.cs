@@ -55,7 +55,7 @@ public class StageBase : MonoBehaviour
 		}
 	}
 	
-	public virtual void ResapwnWorker()
+	public virtual void RespawnWorker()
 	{
 		for (int i = 0; i < farmList.Count; ++i)
 		{
@@ -141,10 +141,10 @@ public class StageBase : MonoBehaviour
 		}
 	}
 
-	public void ResetLocationPostion(Vector3 _pos)
+	public void ResetLocationPosition(Vector3 _pos)
 	{
 		soldierPosition = _pos;
-		ResetLocationPostion(true);
+		ResetLocationPosition(true);
 	}
 
 	private Queue< Entity > swordList = new Queue< Entity >();
@@ -172,7 +172,7 @@ public class StageBase : MonoBehaviour
 		}
 	}
 
-	public void ResetLocationPostion(bool _isRePostion = false)
+	public void ResetLocationPosition(bool _isRePosition = false)
 	{
 		swordList.Clear();
 		archerList.Clear();
@@ -188,10 +188,10 @@ public class StageBase : MonoBehaviour
 			}
 			AddKind(entity);
 		}
-		SetLocationPosition(_isRePostion);
+		SetLocationPosition(_isRePosition);
 	}
 
-	public virtual void SetLocationPosition(bool _isRePostion)
+	public virtual void SetLocationPosition(bool _isRePosition)
 	{
 		int curLine = 0;
 		float distance = 1.5f;
@@ -230,7 +230,7 @@ public class StageBase : MonoBehaviour
 				entity.locationPosition = new Vector3(start + PosCnt  * distance, 0, soldierPosition.z - curLine * distance);
 			}
 
-			if (_isRePostion) {
+			if (_isRePosition) {
 				entity.isCheckRePosition = true;
 			}
 			PosCnt++;

@@ -65,7 +65,7 @@ public class StageMgr : StageBase
 			RaycastHit hit;
 			var ray = Camera.main.ScreenPointToRay (Input.mousePosition);
 			if (Physics.Raycast (ray, out hit, 10000, (1 << LayerMask.NameToLayer("TERRAIN")))) {
-				Instance.ResetLocationPostion(hit.point);
+				Instance.ResetLocationPosition(hit.point);
 				MonoSingletonBase< UIPlayBattleDlg >.Instance.quickDlg.SetMenuKind( UIQuickSlotDlg.eMENU_KIND.flag_active );
 				flag.SetActive(true);
 				flag.transform.position = hit.point;

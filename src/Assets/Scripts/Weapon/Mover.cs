@@ -135,17 +135,17 @@ public class TargetCurveMover : Mover
     {
         if (isStop == true) return;
 
-        float some = getMoveSpeed * Time.deltaTime;
-        Vector3 ttt = m_target - getPos;
-        if (some < ttt.magnitude)
+        float step = getMoveSpeed * Time.deltaTime;
+        Vector3 dir = m_target - getPos;
+        if (step < dir.magnitude)
         {
-            m_delta = ttt.normalized * some;
+            m_delta = dir.normalized * step;
             m_rot = Mover.GetLookRotate(getRot, (getPos + m_delta - getPos).normalized, 10.0f);
             SetPos(getPos + m_delta);
         }
         else
         {
-            m_delta = ttt;
+            m_delta = dir;
             m_rot = Mover.GetLookRotate(getRot, (getPos + m_delta - getPos).normalized, 10.0f);
 
             SetPos(getPos + m_delta);
@@ -178,7 +178,7 @@ public class TargetMover : Mover
     {
         if (isStop == true) return;
 
-        float some = getMoveSpeed * Time.deltaTime;
+        float step = getMoveSpeed * Time.deltaTime;
 
 
         Vector3 curPos = getPos;
@@ -187,15 +187,15 @@ public class TargetMover : Mover
             m_target.y = 0;
             curPos.y = 0;
         }
-        Vector3 ttt = m_target - curPos;
-        if (some < ttt.magnitude)
+        Vector3 dir = m_target - curPos;
+        if (step < dir.magnitude)
         {
-            m_delta = ttt.normalized * some;
+            m_delta = dir.normalized * step;
             SetPos(curPos + m_delta);
         }
         else
         {
-            m_delta = ttt;
+            m_delta = dir;
             SetPos(curPos + m_delta);
             Stop();
         }
@@ -237,18 +237,18 @@ public class TargetNavPathMover : Mover
     {
         if (isStop == true) return;
 
-        float some = getMoveSpeed * Time.deltaTime;
+        float step = getMoveSpeed * Time.deltaTime;
 
-        Vector3 ttt = m_target - getPos;
-        if (some < ttt.magnitude)
+        Vector3 dir = m_target - getPos;
+        if (step < dir.magnitude)
         {
-            m_delta = ttt.normalized * some;
+            m_delta = dir.normalized * step;
             SetPos(getPos + m_delta);
         }
         else
         {
-            m_delta = ttt;
-            SetPos(getPos + ttt);
+            m_delta = dir;
+            SetPos(getPos + dir);
             m_iPathIndex++;
 
             if (m_NaviPath.corners.Length > m_iPathIndex)

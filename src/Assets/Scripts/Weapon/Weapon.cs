@@ -46,14 +46,14 @@ public class Weapon : MonoBehaviour
         m_actionRecord = _record;
     }
 
-    public void SetSkill(SkillData _actionRecord)
+    public void SetSkill(SkillData _skillData)
     {
-        m_skillData = _actionRecord;
+        m_skillData = _skillData;
     }
 
-    public void SetAttack(int _actionRecord)
+    public void SetAttack(int _attack)
     {
-        m_attack = _actionRecord;
+        m_attack = _attack;
     }
 
     public void SetMaxAttack(int _attack)
@@ -120,13 +120,13 @@ public class Weapon : MonoBehaviour
         }
     }
 
-    public void EnableTrigger(bool _true)
+    public void EnableTrigger(bool _enable)
     {
         for (int i = 0; i < triggerList.Count; i++)
         {
-            triggerList[i].SetEnabe(_true);
+            triggerList[i].SetEnable(_enable);
         }
-        m_isStop = !_true;
+        m_isStop = !_enable;
     }
 
     public virtual bool IsHaveAttacked(Entity _entity)
@@ -306,7 +306,7 @@ public class Weapon : MonoBehaviour
         if (_entity.getRecord.entityKind != eENTITY_KIND.TOWER
             &&m_skillData.getSkillRecord.backDistance > 0.0f)
         {
-            _entity.getMover.SetBackword(_entity.getMover.GetPos() + (_entity.getMover.GetPos() - _trs.position).normalized * m_skillData.getSkillRecord.backDistance);
+            _entity.getMover.SetBackward(_entity.getMover.GetPos() + (_entity.getMover.GetPos() - _trs.position).normalized * m_skillData.getSkillRecord.backDistance);
         }
 
         if (_entity.getRecord.entityKind == eENTITY_KIND.TOWER)

@@ -14,7 +14,7 @@ public class WeaponTrigger : MonoBehaviour
         m_collider = _collider;
     }
 
-    public void SetEnabe(bool _enable)
+    public void SetEnable(bool _enable)
     {
         if (null != m_collider)
             m_collider.enabled = _enable;

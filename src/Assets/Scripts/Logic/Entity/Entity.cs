@@ -202,7 +202,7 @@ public class Entity : MonoBehaviour
                     }
                     else
                     {
-                        panel = MonoSingletonBase<UIPanelMgr>.Instance.CreateEntityPanel_MoinsterTower(this);
+                        panel = MonoSingletonBase<UIPanelMgr>.Instance.CreateEntityPanel_MonsterTower(this);
                     }
                 }
                 else
@@ -228,7 +228,7 @@ public class Entity : MonoBehaviour
             return 0f;
         }
 
-        return getData.GetLookDistnace() + getModel.GetColliderWidth() + _entity.getModel.GetColliderWidth();
+        return getData.GetLookDistance() + getModel.GetColliderWidth() + _entity.getModel.GetColliderWidth();
     }
 
     /// <summary>

@@ -313,7 +313,7 @@ public class EntityData
 	/// 길이
 	/// </summary>
 	/// <returns>The look distnace.</returns>
-	public virtual float GetLookDistnace()
+	public virtual float GetLookDistance()
 	{
 		float fResult = m_entity.getRecord.lookDistance;
 		return fResult;

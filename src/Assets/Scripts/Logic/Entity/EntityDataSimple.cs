@@ -66,11 +66,11 @@ public class EntityDataSimple : EntityData
 	/// </summary>
 	public override int GetDefenceValue()
 	{
-		int _nAtk = m_defence;
-		_nAtk += m_entity.getBuffMgr.GetStatValue( ePONTENCY_TYPE.DEF, eCALC_TYPE.PLUS );
+		int _nDef = m_defence;
+		_nDef += m_entity.getBuffMgr.GetStatValue( ePONTENCY_TYPE.DEF, eCALC_TYPE.PLUS );
 		
-		_nAtk += Define.GetLevelUpAdd( m_defence, getLevel);
+		_nDef += Define.GetLevelUpAdd( m_defence, getLevel);
 		
-		return _nAtk;
+		return _nDef;
 	}
 }

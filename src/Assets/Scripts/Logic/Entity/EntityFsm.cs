@@ -47,7 +47,7 @@ public class EntityFsm : FsmState<eFSM_STATE>
 			Entity _nearEntity = Define.Find_enemy_near(m_entity);
 			if(null != _nearEntity)
 			{
-				if(m_entity.getData.GetLookDistnace()
+				if(m_entity.getData.GetLookDistance()
 				   > MathUtil.GetDistance(m_entity.getMover.GetPos(), _nearEntity.getMover.GetPos()) )
 				{
 					m_entity.getAttack.SetFollowEntity(_nearEntity);
@@ -169,24 +169,24 @@ public class EntityFsm : FsmState<eFSM_STATE>
 			return;
 		}
 	
-		Farm _followFam = m_entity.getAttack.getFollowEntity as Farm;
+		Farm _followFarm = m_entity.getAttack.getFollowEntity as Farm;
 
-		if(null == _followFam)
+		if(null == _followFarm)
 		{
 			if(m_entity.getEntityType == eENTITY_TYPE.USER)
-				_followFam = StageMgr.Instance.GetFollowFarm();
+				_followFarm = StageMgr.Instance.GetFollowFarm();
 			else
-				_followFam = MonsterStageMgr.Instance.GetFollowFarm();
+				_followFarm = MonsterStageMgr.Instance.GetFollowFarm();
 			
-			if(null != _followFam)
-				_followFam.lookWorker.Add(getEntity);
+			if(null != _followFarm)
+				_followFarm.lookWorker.Add(getEntity);
 
-			m_entity.getAttack.SetFollowEntity(_followFam);
+			m_entity.getAttack.SetFollowEntity(_followFarm);
 		}
 	
-		if(null != _followFam && Entity.IsLife(_followFam.worker))
+		if(null != _followFarm && Entity.IsLife(_followFarm.worker))
 		{
-			if(_followFam.worker != getEntity)
+			if(_followFarm.worker != getEntity)
 			{
 				// 작업중이며 잠시 이동 중이던 사람이 돌아왔을 경우
 				// 다른사람작업중이니까 run 제거
@@ -198,27 +198,27 @@ public class EntityFsm : FsmState<eFSM_STATE>
 			}
 		}
 
-		if(_followFam == null)
+		if(_followFarm == null)
 		{ 	if(getEntity.getLogic.getCurStateType == eFSM_STATE.RUN)
 			{	getEntity.getLogic.SetState(eFSM_STATE.IDLE);	}
 
 			return;
 		}
 
-		if(getEntity.GetAttackDistance() > Vector3.Distance(getEntity.getMover.GetPos(), _followFam.transform.position))
+		if(getEntity.GetAttackDistance() > Vector3.Distance(getEntity.getMover.GetPos(), _followFarm.transform.position))
 		{
 			if(false == m_entity.getAttack.isAttackEnable)
 				return;
 
-			_followFam.worker = getEntity;
-			getEntity.getAttack.SetTarget(_followFam);
+			_followFarm.worker = getEntity;
+			getEntity.getAttack.SetTarget(_followFarm);
 			getEntity.getLogic.SetState(eFSM_STATE.HIT);
 		}
 		else
 		{
-			getEntity.getAttack.SetTarget(_followFam);
+			getEntity.getAttack.SetTarget(_followFarm);
 
-			getEntity.getMover.SetMove(_followFam.transform.position);
+			getEntity.getMover.SetMove(_followFarm.transform.position);
 			if(getEntity.getLogic.getCurStateType != eFSM_STATE.RUN)
 			{	getEntity.getLogic.SetState(eFSM_STATE.RUN);
 			}

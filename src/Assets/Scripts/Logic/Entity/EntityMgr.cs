@@ -200,7 +200,7 @@ public class EntityMgr : MonoBehaviour {
 	}
 
 
-	public bool IsUserAttackWarring(Vector3 _pos)
+	public bool IsUserAttackWarning(Vector3 _pos)
 	{
 		for(int i=0; i<userList.Count; ++i)
 		{
@@ -258,11 +258,11 @@ public class EntityMgr : MonoBehaviour {
 		return parent_monster.transform;
 	}
 	
-	private Entity	GetEntitiy(int _key, List<Entity> _list)
+	private Entity	GetEntity(int _key, List<Entity> _list)
 	{
-		Entity _ret = _list.Find(delegate(Entity _effect)
+		Entity _ret = _list.Find(delegate(Entity _search)
 		                             {
-			return false == _effect.isOpen && _effect.getResIdx == _key;
+			return false == _search.isOpen && _search.getResIdx == _key;
 		});
 		return _ret;
 	}
@@ -315,7 +315,7 @@ public class EntityMgr : MonoBehaviour {
 
 		List<Entity> _list = _entityType == eENTITY_TYPE.USER? userList : monsterList;
 
-		Entity _entity = GetEntitiy(_key, _list);
+		Entity _entity = GetEntity(_key, _list);
 		if(null == _entity)
 		{
 			ResourceRequest request = Resources.LoadAsync(_record.path);
@@ -398,7 +398,7 @@ public class EntityMgr : MonoBehaviour {
 				_entity.getData.SetAttack(GameInfoMgr.Instance.statData.GetStatValue(eSTAT_KIND.SPEAR, eSTAT.attack));
 				break;
 			}
-			StageMgr.Instance.ResetLocationPostion(false);
+			StageMgr.Instance.ResetLocationPosition(false);
 
 		}
 		else
@@ -452,7 +452,7 @@ public class EntityMgr : MonoBehaviour {
 			int _maxAttack = Define.GetMaxAttack(_entity.getData.GetAttackValue(), GameBaseMgr.Instance.getMapRecord.GetLevel(UpStatTable.GetConvertKind(_kind)));
 			_entity.getData.SetMaxAttack(_maxAttack);
 
-			MonsterStageMgr.Instance.ResetLocationPostion(false);
+			MonsterStageMgr.Instance.ResetLocationPosition(false);
 		}
 
 		_entity.getData.Init();
@@ -482,7 +482,7 @@ public class EntityMgr : MonoBehaviour {
 
 		List<Entity> _list = _entityType == eENTITY_TYPE.USER? userList : monsterList;
 
-		Entity _entity = GetEntitiy(_key, _list);
+		Entity _entity = GetEntity(_key, _list);
 		if(null == _entity)
 		{
 			GameObject _obj = ResUtil.CreateGameObject(_record.path, _parent);

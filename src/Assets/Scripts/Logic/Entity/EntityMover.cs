@@ -89,7 +89,7 @@ public abstract class EntityMover : Mover
 		return true;
 	}
 
-	public void SetBackword(Vector3 _target)
+	public void SetBackward(Vector3 _target)
 	{
 		_target.y = GetPos().y;
 		SetMoveType(eMOVE_TYPE.backward, _target);

@@ -83,7 +83,7 @@ public class SkillData
 
         if (getSkillRecord.backDistance > 0.0f && null != _owner)
         {
-            _target.getMover.SetBackword(_target.getMover.GetPos() + (_target.getMover.GetPos() - _owner.getMover.GetPos()).normalized * getSkillRecord.backDistance);
+            _target.getMover.SetBackward(_target.getMover.GetPos() + (_target.getMover.GetPos() - _owner.getMover.GetPos()).normalized * getSkillRecord.backDistance);
         }
     }
 

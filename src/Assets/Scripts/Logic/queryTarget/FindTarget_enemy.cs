@@ -10,7 +10,7 @@ public class FindTarget_enemy : FindTarget
 	private void FindSearch( Entity _owner , List<Entity> _entityList )
 	{
 		_owner.getAttack.getTargetList.Clear();
-		Entity enermy = null;
+		Entity enemy = null;
 		float t_distance = float.MaxValue;
 		switch( _owner.getAttack.getSkill.getSkillRecord.skillTargetState )
 		{
@@ -55,13 +55,13 @@ public class FindTarget_enemy : FindTarget
 				{
 					case eSKILL_TARGET_STATE.dis_far:
 						if( t_distance < dis ) {
-							enermy = target;
+							enemy = target;
 							t_distance = dis;
 						}
 						break;
 					case eSKILL_TARGET_STATE.dis_near:
 						if( t_distance > dis ) {
-							enermy = target;
+							enemy = target;
 							t_distance = dis;
 						}
 						break;
@@ -69,8 +69,8 @@ public class FindTarget_enemy : FindTarget
 			}
 		}
 
-		if( null != enermy && eSKILL_ATTACK_RANGE.single == _owner.getAttack.getSkill.getSkillRecord.skillAttackRange ) {
-			_owner.getAttack.AddTarget( enermy );
+		if( null != enemy && eSKILL_ATTACK_RANGE.single == _owner.getAttack.getSkill.getSkillRecord.skillAttackRange ) {
+			_owner.getAttack.AddTarget( enemy );
 		}
 	}
 
