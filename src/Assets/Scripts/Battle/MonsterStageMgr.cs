@@ -58,7 +58,7 @@ public class MonsterStageMgr : StageBase
 		}
 		tower = towerObj.GetComponent< Tower >();
 		tower.transform.localRotation = Quaternion.AngleAxis(90, Vector3.left);
-		tower.Init(0, eENTITY_TYPE.MONSTER, 1,  XcSingleton< TableMgr >.Instance.entityTable.GetRecord(500), towerPos.position, Quaternion.identity);
+		tower.Init(0, eENTITY_TYPE.MONSTER, eTEAM.MONSTER,  XcSingleton< TableMgr >.Instance.entityTable.GetRecord(500), towerPos.position, Quaternion.identity);
 		EntityMgr.Instance.monsterList.Add(tower);
 		UpStatRecord record = XcSingleton< TableMgr >.Instance.upstatTable.GetRecord(eSTAT_KIND.TOWER);
 		tower.getData.SetMaxHp(record.GetStatValue(eSTAT.hp, GameBaseMgr.Instance.getMapRecord.tower_lv));

@@ -276,7 +276,7 @@ public class StageBase : MonoBehaviour
 		tower = towerObj.GetComponent< Tower >();
 		tower.transform.localRotation = Quaternion.AngleAxis(90, Vector3.left);
 
-		tower.Init(0, eENTITY_TYPE.USER, 0, XcSingleton< TableMgr >.Instance.entityTable.GetRecord(500), Vector3.zero, Quaternion.identity);
+		tower.Init(0, eENTITY_TYPE.USER, eTEAM.USER, XcSingleton< TableMgr >.Instance.entityTable.GetRecord(500), Vector3.zero, Quaternion.identity);
 		EntityMgr.Instance.userList.Add(tower);
 		tower.getData.SetMaxHp(GameInfoMgr.Instance.statData.GetStatValue(eSTAT_KIND.TOWER,eSTAT.hp));			
 		tower.getData.Init();
@@ -294,7 +294,7 @@ public class StageBase : MonoBehaviour
 			GameObject obj = ResUtil.CreateGameObject("Tower/food", farmPos[i]);
 			Farm farm = obj.GetComponent<Farm>();
 			farmList.Add(farm);
-			farm.Init(0, eENTITY_TYPE.USER, 0, XcSingleton< TableMgr >.Instance.entityTable.GetRecord(50), farmPos[i].position, Quaternion.identity);
+			farm.Init(0, eENTITY_TYPE.USER, eTEAM.USER, XcSingleton< TableMgr >.Instance.entityTable.GetRecord(50), farmPos[i].position, Quaternion.identity);
 		}
 	}
 

@@ -38,7 +38,7 @@ public class StageMgr : StageBase
 		tower = towerObj.GetComponent< Tower >();
 		tower.transform.localRotation = Quaternion.AngleAxis(90, Vector3.left);
 
-		tower.Init(0, eENTITY_TYPE.USER, 0, XcSingleton< TableMgr >.Instance.entityTable.GetRecord(500), Vector3.zero, Quaternion.identity);
+		tower.Init(0, eENTITY_TYPE.USER, eTEAM.USER, XcSingleton< TableMgr >.Instance.entityTable.GetRecord(500), Vector3.zero, Quaternion.identity);
 		tower.transform.localScale = new Vector3(1,1,0.7f);
 		EntityMgr.Instance.userList.Add(tower);
 		tower.getData.SetMaxHp(GameInfoMgr.Instance.statData.GetStatValue(eSTAT_KIND.TOWER,eSTAT.hp));			

@@ -32,9 +32,9 @@ public class TowerAttack : MonoBehaviour
 		}
 		m_time = 0;
 		List< Entity > entityList = EntityMgr.Instance.monsterList;
-		int team = 1;
+		int team = eTEAM.MONSTER;
 		if (attackType == eENTITY_TYPE.MONSTER) {
-			team = 0;
+			team = eTEAM.USER;
 			entityList = EntityMgr.Instance.userList;
 		}
 

@@ -92,8 +92,7 @@ public class EntityAttack
 
     public SkillData GetSkillData(int _tableIdx)
     {
-        SkillData retData = m_skillList.Find((_search) => _search.tableIdx == _tableIdx);
-        return retData;
+        return m_skillList.Find((_search) => _search.tableIdx == _tableIdx);
     }
     #endregion
 	

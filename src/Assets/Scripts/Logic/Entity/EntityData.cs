@@ -315,8 +315,7 @@ public class EntityData
 	/// <returns>The look distnace.</returns>
 	public virtual float GetLookDistance()
 	{
-		float fResult = m_entity.getRecord.lookDistance;
-		return fResult;
+		return m_entity.getRecord.lookDistance;
 	}
 	
 	/// <summary>
@@ -324,8 +323,7 @@ public class EntityData
 	/// </summary>
 	public virtual float GetMoveSpeed()
 	{
-		float fResult = m_entity.getRecord.moveSpeed;
-		return fResult;
+		return m_entity.getRecord.moveSpeed;
 	}
 	#endregion
 	

@@ -38,8 +38,7 @@ public class EntityDataSimple : EntityData
 	/// </summary>
 	public override int GetMaxHp()
 	{
-		int nMaxHp = m_maxHp + Define.GetLevelUpAdd(m_maxHp, getLevel);
-		return nMaxHp;
+		return m_maxHp + Define.GetLevelUpAdd(m_maxHp, getLevel);
 	}
 	
 	

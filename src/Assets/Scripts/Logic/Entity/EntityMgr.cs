@@ -260,11 +260,10 @@ public class EntityMgr : MonoBehaviour {
 	
 	private Entity	GetEntity(int _key, List<Entity> _list)
 	{
-		Entity _ret = _list.Find(delegate(Entity _search)
+		return _list.Find(delegate(Entity _search)
 		                             {
 			return false == _search.isOpen && _search.getResIdx == _key;
 		});
-		return _ret;
 	}
 
 	public int	GetTableIndex(eENTITY_TYPE _type, eENTITY_KIND _kind)
@@ -301,7 +300,7 @@ public class EntityMgr : MonoBehaviour {
 	public IEnumerator	Create_cor(eENTITY_TYPE _entityType, eENTITY_KIND _kind, Vector3 _pos, Quaternion _rot)
 	{
 		int _tableIdx = GetTableIndex(_entityType, _kind);
-		int _team = (_entityType == eENTITY_TYPE.USER)? 0 : 1;
+		int _team = (_entityType == eENTITY_TYPE.USER)? eTEAM.USER : eTEAM.MONSTER;
 		Transform _parent = GetParentTransform(_entityType);
 
 		EntityRecord _record = XcSingleton<TableMgr>.Instance.entityTable.GetRecord(_tableIdx);
@@ -323,7 +322,7 @@ public class EntityMgr : MonoBehaviour {
 			
 			GameObject _resObj = request.asset as GameObject;
 
-			GameObject _obj = GameObject.Instantiate(_resObj) as GameObject;
+			GameObject _obj = GameObject.Instantiate(_resObj);
 			
 			if(null == _obj)
 				yield break;
@@ -464,7 +463,7 @@ public class EntityMgr : MonoBehaviour {
 
 	public Entity	Create(eENTITY_TYPE _entityType, int _tableIdx, Vector3 _pos, Quaternion _rot, bool _isListAdd = true)
 	{
-		return Create(_entityType, (_entityType == eENTITY_TYPE.USER)? 0 : 1, _tableIdx, _pos, _rot, _isListAdd);
+		return Create(_entityType, (_entityType == eENTITY_TYPE.USER)? eTEAM.USER : eTEAM.MONSTER, _tableIdx, _pos, _rot, _isListAdd);
 	}
 
 	public Entity	Create(eENTITY_TYPE _entityType, int _team, int _tableIdx, Vector3 _pos, Quaternion _rot, bool _isListAdd = true)
