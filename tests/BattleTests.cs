@@ -1,4 +1,4 @@
-// The battle's jobs (issue 6) in the Player's Play scene, as a user drives them, and the rules they rest on.
+// The battle in the Player's Play scene, as a user drives it, and the rules it rests on.
 public class BattleTests : TestGame
 {
 	static StageMgr User => StageMgr.Instance;
@@ -42,9 +42,9 @@ public class BattleTests : TestGame
 		foreach (eSTAT_KIND kind in _kinds) Stats.GetStatUpData(kind).lv = 1;
 	}
 
-	#region jobs
+	#region play
 	[Fact]
-	public void Job1_ReadyCountdownThenWorkersFarmAndTheTowerEarns()
+	public void ReadyCountdownThenWorkersFarmAndTheTowerEarns()
 	{
 		Menu();
 		Do("click stage1/btnClick");
@@ -78,7 +78,7 @@ public class BattleTests : TestGame
 	}
 
 	[Fact]
-	public void Job2_MakeSlotsBuyUnlockedUnitsWithCoolDownAndCancelRefunds()
+	public void MakeSlotsBuyUnlockedUnitsWithCoolDownAndCancelRefunds()
 	{
 		Battle(1, () =>
 		{
@@ -124,7 +124,7 @@ public class BattleTests : TestGame
 	}
 
 	[Fact]
-	public void Job3_OrdersAttackDefendFlagAndHome()
+	public void OrdersAttackDefendFlagAndHome()
 	{
 		Battle();
 		List<Entity> army = Spawn(eENTITY_TYPE.USER, eENTITY_KIND.SWORD, 3, -20f);
@@ -165,7 +165,7 @@ public class BattleTests : TestGame
 	}
 
 	[Fact]
-	public void Job4_SkillsActOnTheTappedGroundThenCoolDown()
+	public void SkillsActOnTheTappedGroundThenCoolDown()
 	{
 		Battle(1, () => Unlock(eSTAT_KIND.meteo_skill, eSTAT_KIND.heal_skill, eSTAT_KIND.spawn_milittia));
 		Assert.Contains("quickDlg/meteor/btnClick", Do("show"));
@@ -203,7 +203,7 @@ public class BattleTests : TestGame
 	}
 
 	[Fact]
-	public void Job5_EnemyAiSpawnsSendsPullsBackAndCallsSupport()
+	public void EnemyAiSpawnsSendsPullsBackAndCallsSupport()
 	{
 		Battle(3);
 		MapRecord map = GameBaseMgr.Instance.getMapRecord;
@@ -235,7 +235,7 @@ public class BattleTests : TestGame
 	}
 
 	[Fact]
-	public void Job6_UnitsFindAndHitEnemiesWithTextsAndBars_StunHolds_TheDeadLeave()
+	public void UnitsFindAndHitEnemiesWithTextsAndBars_StunHolds_TheDeadLeave()
 	{
 		Battle();
 		Entity sword = Spawn(eENTITY_TYPE.USER, eENTITY_KIND.SWORD, 1, -10f)[0];
@@ -280,7 +280,7 @@ public class BattleTests : TestGame
 	}
 
 	[Fact]
-	public void Job6_ArchersShootArrowsThatHitThroughTheirTriggers()
+	public void ArchersShootArrowsThatHitThroughTheirTriggers()
 	{
 		Battle();
 		Enemy.SetGold(0);
@@ -297,7 +297,7 @@ public class BattleTests : TestGame
 	}
 
 	[Fact]
-	public void Job6_TowerAttacksShootEnemiesInRange()
+	public void TowerAttacksShootEnemiesInRange()
 	{
 		Battle();
 		Do("click btnHome");
@@ -310,7 +310,7 @@ public class BattleTests : TestGame
 	}
 
 	[Fact]
-	public void Job7_PauseStopsTheBattleAndItsButtonsWork()
+	public void PauseStopsTheBattleAndItsButtonsWork()
 	{
 		Battle();
 		Entity worker = Users(eENTITY_KIND.WORKER)[0];
@@ -353,7 +353,7 @@ public class BattleTests : TestGame
 	}
 
 	[Fact]
-	public void Job8_WinningGivesStarsRewardRecordAndNextStage()
+	public void WinningGivesStarsRewardRecordAndNextStage()
 	{
 		Battle();
 		int reward = GameBaseMgr.Instance.getMapRecord.reward;
@@ -384,7 +384,7 @@ public class BattleTests : TestGame
 	}
 
 	[Fact]
-	public void Job8_AfterAWinTheBattleDialogPlaysTheNextStage()
+	public void AfterAWinTheBattleDialogPlaysTheNextStage()
 	{
 		Battle();
 		Win();
@@ -397,7 +397,7 @@ public class BattleTests : TestGame
 	}
 
 	[Fact]
-	public void Job8_WithEveryStageWonTheBattleDialogPlaysTheLastStage()
+	public void WithEveryStageWonTheBattleDialogPlaysTheLastStage()
 	{
 		Menu();
 		int last = XcSingleton<TableMgr>.Instance.mapTable.getRecordList.Keys.Last();
@@ -411,7 +411,7 @@ public class BattleTests : TestGame
 	}
 
 	[Fact]
-	public void Job8_LosingTheTowerShowsTheFailedResult()
+	public void LosingTheTowerShowsTheFailedResult()
 	{
 		Battle();
 		User.tower.getData.SetHp(20);
@@ -428,7 +428,7 @@ public class BattleTests : TestGame
 	}
 
 	[Fact]
-	public void Job9_DraggingMovesTheCameraAlongTheField()
+	public void DraggingMovesTheCameraAlongTheField()
 	{
 		Battle();
 		Assert.Contains("camera at z -12]", Do("show"));
