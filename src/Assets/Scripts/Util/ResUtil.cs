@@ -217,11 +217,11 @@ public class ResUtil
 
         for(int i=0;i< _trn.childCount;i++)
         {
-            Transform GetChildTransf = _trn.GetChild(i);
-            if (null == GetChildTransf)
+            Transform child = _trn.GetChild(i);
+            if (null == child)
                 continue;
 
-            GameObject.Destroy(GetChildTransf.gameObject);
+            GameObject.Destroy(child.gameObject);
         }
     }
 
@@ -232,13 +232,13 @@ public class ResUtil
 
         for (int i = 0; i < _trn.childCount; i++)
         {
-            Transform GetChildTransf = _trn.GetChild(i);
-            if (null == GetChildTransf)
+            Transform child = _trn.GetChild(i);
+            if (null == child)
                 continue;
 
-            GetChildTransf.gameObject.layer = LayerMask.NameToLayer(_str);
+            child.gameObject.layer = LayerMask.NameToLayer(_str);
 
-            SetChildLayer(GetChildTransf, _str);
+            SetChildLayer(child, _str);
         }
     }
 }
