@@ -197,7 +197,7 @@ public class UIMainDlg : MonoSingletonBase<UIMainDlg>
         sword.getAnimation.Play("attack", 1f, false, 0.1f);
     }
 
-    public void ResetSolider(eSTAT_KIND _index)
+    public void ResetSoldier(eSTAT_KIND _index)
     {
         switch (_index)
         {

@@ -63,9 +63,9 @@ public class UIPanelEntity : UIPanelObject {
 			m_damageTextList.Add(textObj);
 		}
 
-		bool isChange = entity != null && entity.getEntityType == eENTITY_TYPE.USER;
+		bool isMyTeam = entity != null && entity.getEntityType == eENTITY_TYPE.USER;
 
-		textObj.Open(isChange,_kind,_text);
+		textObj.Open(isMyTeam,_kind,_text);
 	
 	}
 

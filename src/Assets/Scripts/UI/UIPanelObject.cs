@@ -47,9 +47,9 @@ public class UIPanelObject : MonoBehaviour
         // 2. 월드좌표를 뷰포트(0.0~1.0)로 변환
         Vector3 viewPos = mainCamera.WorldToViewportPoint(m_targetPos);
         int isVisible = ((mainCamera.orthographic || viewPos.z > 0) && viewPos.x > 0 && viewPos.x < 1 && viewPos.y > 0 && viewPos.y < 1) ? 1 : 0;
-        bool bVisibilityChanged = (isVisible == 1 );
+        bool bVisible = (isVisible == 1 );
 
-        if (bVisibilityChanged)
+        if (bVisible)
         {
             // 6. UI는 UIRoot 아래에 배치하기 때문에 UI 카메라에게 뷰포트 위치 알려주고 월드 위치 구하는 과정
             viewPos = MonoSingletonBase<UIPanelMgr>.Instance.uiCamera.ViewportToWorldPoint(viewPos);
@@ -64,7 +64,7 @@ public class UIPanelObject : MonoBehaviour
         if (this.mIsVisible != isVisible)
         {
             this.mIsVisible = isVisible;
-            SetAttachActive(bVisibilityChanged);
+            SetAttachActive(bVisible);
         }
     }
 }

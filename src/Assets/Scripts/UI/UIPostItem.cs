@@ -16,9 +16,9 @@ public class UIPostItem : UIListItem
 
     public PostData postData;
 
-    public void Open(PostData _saveData)
+    public void Open(PostData _postData)
     {
-        postData = _saveData;
+        postData = _postData;
         ResetData();
     }
 

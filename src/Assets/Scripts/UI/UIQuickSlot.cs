@@ -11,7 +11,7 @@ public class UIQuickSlot : MonoBehaviour
     private SkillData m_skill;
     private ActionRecord m_actionRecord;
 
-    private float m_cooltiem = 120f;
+    private float m_cooltime = 120f;
 
     public void Close()
     {
@@ -35,7 +35,7 @@ public class UIQuickSlot : MonoBehaviour
             {
                 GameBaseMgr.Instance.CreateEntity(eENTITY_TYPE.USER, eENTITY_KIND.MILITIA, pos, Quaternion.identity);
             }
-            cooltime.StartCoolTime(m_cooltiem, m_cooltiem);
+            cooltime.StartCoolTime(m_cooltime, m_cooltime);
         }
         else
         {
@@ -55,7 +55,7 @@ public class UIQuickSlot : MonoBehaviour
 
     public void Use(Vector3 pos)
     {
-        cooltime.StartCoolTime(m_cooltiem, m_cooltiem);
+        cooltime.StartCoolTime(m_cooltime, m_cooltime);
         SetActiveSkill(false);
 
         switch ( kind )
@@ -118,12 +118,12 @@ public class UIQuickSlot : MonoBehaviour
 
     void Start()
     {
-        var table = XcSingleton<TableMgr>.Instance.upstatTable.GetRecord(kind);
-        if ( null != table )
+        var record = XcSingleton<TableMgr>.Instance.upstatTable.GetRecord(kind);
+        if ( null != record )
         {
-            m_cooltiem = table.cooltime;
+            m_cooltime = record.cooltime;
         }
-        cooltime.StartCoolTime(m_cooltiem, m_cooltiem);
+        cooltime.StartCoolTime(m_cooltime, m_cooltime);
     }
 
     public void UpdateLogic()

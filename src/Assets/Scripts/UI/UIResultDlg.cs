@@ -84,9 +84,9 @@ public class UIResultDlg : UIBaseDlg
             }
             else
             {
-                int re = GameBaseMgr.Instance.getMapRecord.reward * 10 / 100;
-                textReward.text = MathUtil.GetGoldString(re);
-                GameInfoMgr.Instance.gameData.AddGold(re);
+                int reward = GameBaseMgr.Instance.getMapRecord.reward * 10 / 100;
+                textReward.text = MathUtil.GetGoldString(reward);
+                GameInfoMgr.Instance.gameData.AddGold(reward);
                 GameInfoMgr.Instance.gameData.Save();
             }
 

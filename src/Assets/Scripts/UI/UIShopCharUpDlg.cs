@@ -31,8 +31,8 @@ public class UIShopCharUpDlg : UIBaseDlg
 
     void OnClick_Up()
     {
-        int needgold = m_statUpData.lv * Define.needUpCost;
-        if (GameInfoMgr.Instance.gameData.getCash < needgold)
+        int needCash = m_statUpData.lv * Define.needUpCost;
+        if (GameInfoMgr.Instance.gameData.getCash < needCash)
         {
             UICashShopDlg.OpenDlg();
             return;
@@ -40,7 +40,7 @@ public class UIShopCharUpDlg : UIBaseDlg
 
         m_statUpData.lv += 1;
 
-        GameInfoMgr.Instance.gameData.AddCash(-needgold);
+        GameInfoMgr.Instance.gameData.AddCash(-needCash);
         GameInfoMgr.Instance.gameData.Save();
         GameInfoMgr.Instance.statData.Save();
 

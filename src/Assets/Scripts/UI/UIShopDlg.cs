@@ -149,14 +149,14 @@ public class UIShopDlg : UIBaseDlg
             return;
         }
 
-        int needgold = m_statUpData.getRecord.openCost;
-        if (GameInfoMgr.Instance.gameData.getCash < needgold)
+        int needCash = m_statUpData.getRecord.openCost;
+        if (GameInfoMgr.Instance.gameData.getCash < needCash)
         {
             UICashShopDlg.OpenDlg();
             return;
         }
 
-        GameInfoMgr.Instance.gameData.AddCash(-needgold);
+        GameInfoMgr.Instance.gameData.AddCash(-needCash);
 
         m_statUpData.lv = 1;
 
@@ -165,7 +165,7 @@ public class UIShopDlg : UIBaseDlg
 
         SetState(m_state);
 
-        MonoSingletonBase<UIMainDlg>.Instance.ResetSolider(m_statUpData.statKind);
+        MonoSingletonBase<UIMainDlg>.Instance.ResetSoldier(m_statUpData.statKind);
     }
 
     void Awake()

@@ -54,9 +54,9 @@ public class UIShotStatSlot : UIListItem
         textName.text = StatRecord.GetStatText(statUpData.statKind, statData.type);
         textAdd.text = string.Format("+{0}", MathUtil.GetGoldString(statUpData.getRecord.GetStatRecord(statData.type).stat_lv));
 
-        int neet = statUpData.getRecord.GetStatNeed(statData.level);
-        textCost.text = MathUtil.GetGoldString(neet);
-        textCost.color = (neet <= GameInfoMgr.Instance.gameData.getGold) ? normal : needGold;
+        int need = statUpData.getRecord.GetStatNeed(statData.level);
+        textCost.text = MathUtil.GetGoldString(need);
+        textCost.color = (need <= GameInfoMgr.Instance.gameData.getGold) ? normal : needGold;
 
         textLevel.color = (statData.level < statUpData.getRecord.GetMaxLv(statUpData.lv)) ? normal : maxlevel;
     }
@@ -83,7 +83,7 @@ public class UIShotStatSlot : UIListItem
 
         MonoSingletonBase<UIMainDlg>.Instance.shopDlg.statList.ResetData();
 
-        MonoSingletonBase<UIMainDlg>.Instance.ResetSolider(statUpData.statKind);
+        MonoSingletonBase<UIMainDlg>.Instance.ResetSoldier(statUpData.statKind);
 
         MonoSingletonBase<UIMainDlg>.Instance.EquipEffect(statUpData.statKind, statData.type);
 

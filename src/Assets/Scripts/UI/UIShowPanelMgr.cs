@@ -62,10 +62,10 @@ public class UIShowPanelMgr : MonoSingletonBase<UIShowPanelMgr>
         
     }
 
-    private List<UIPanelShow> m_goldList = new List<UIPanelShow>();
+    private List<UIPanelShow> m_panelList = new List<UIPanelShow>();
     public void ShowPanel( Vector3 _pos, Vector3 _target, eSHOW_PANEL_KIND _kind )
     {
-        UIPanelShow p = m_goldList.Find((_search) =>
+        UIPanelShow p = m_panelList.Find((_search) =>
         {
             return (false == _search.gameObject.activeSelf && _search.kind == _kind);
         });
@@ -98,7 +98,7 @@ public class UIShowPanelMgr : MonoSingletonBase<UIShowPanelMgr>
             ResUtil.SetAttach(obj.transform, transform);
             p = obj.GetComponent<UIPanelShow>();
             p.kind = _kind;
-            m_goldList.Add(p);
+            m_panelList.Add(p);
         }
 
         p.Open(_pos, _target);
