@@ -230,7 +230,7 @@ public class UIMainDlg : MonoSingletonBase<UIMainDlg>
             Destroy(tower.gameObject);
         }
 
-        GameObject res = ResUtil.CreateGameObject(path, towerPos) as GameObject;
+        GameObject res = ResUtil.CreateGameObject(path, towerPos);
 
         tower = res.GetComponent<Tower>();
 

@@ -9,8 +9,7 @@ public class UIMsgBoxMgr : MonoSingletonBase<UIMsgBoxMgr>
 		UnityAction _onOk = null, UnityAction _onCancel = null, string strTitle = null)
     {
 		string fileName = "UI/MsgBox";
-        GameObject thisObj = gameObject;
-		GameObject uiMsgBox = ResUtil.CreateGameObject(fileName, thisObj.transform);
+		GameObject uiMsgBox = ResUtil.CreateGameObject(fileName, transform);
 		if (null == uiMsgBox)
 		{
 			return null;
@@ -47,8 +46,7 @@ public class UIMsgBoxMgr : MonoSingletonBase<UIMsgBoxMgr>
             return;
 
         string fileName = "UI/loading";
-        GameObject thisObj = gameObject;
-        loading = ResUtil.CreateGameObject(fileName, thisObj.transform);
+        loading = ResUtil.CreateGameObject(fileName, transform);
         loading.transform.localPosition = new Vector3(0f, 0f, -1000f);
     }
 

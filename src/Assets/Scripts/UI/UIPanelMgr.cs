@@ -51,11 +51,11 @@ public class UIPanelMgr : MonoSingletonBase<UIPanelMgr>
         if (null == ret)
         {
             GameObject obj = panel_player;
-            if (1 == _entity.getTeam)
+            if (eTEAM.MONSTER == _entity.getTeam)
             {
                 obj = panel_enemy;
             }
-            GameObject inst = GameObject.Instantiate(obj) as GameObject;
+            GameObject inst = GameObject.Instantiate(obj);
             ret = inst.GetComponent<UIPanelEntity>();
             ResUtil.SetAttach(inst.transform, MonoSingletonBase<UIPanelMgr>.Instance.transform);
             m_entityPanelList.Add(ret);

@@ -77,16 +77,16 @@ public class UIShowPanelMgr : MonoSingletonBase<UIShowPanelMgr>
             switch ( _kind )
             {
                 case eSHOW_PANEL_KIND.gold:
-                    obj = GameObject.Instantiate(panel_gold) as GameObject;
+                    obj = GameObject.Instantiate(panel_gold);
                     break;
                 case eSHOW_PANEL_KIND.exp:
-                    obj = GameObject.Instantiate(panel_exp) as GameObject;
+                    obj = GameObject.Instantiate(panel_exp);
                     break;
                 case eSHOW_PANEL_KIND.cash:
-                    obj = GameObject.Instantiate(panel_cash) as GameObject;
+                    obj = GameObject.Instantiate(panel_cash);
                     break;
                 case eSHOW_PANEL_KIND.token:
-                    obj = GameObject.Instantiate(panel_token) as GameObject;
+                    obj = GameObject.Instantiate(panel_token);
                     break;
             }
             if ( null == obj )
