@@ -1,6 +1,6 @@
 using CodeStage.AntiCheat.ObscuredTypes;
 
-// The main menu's jobs (issue 5) through the Player's scenes, as a user drives them: typed commands, read by `show`.
+// The main menu through the Player's scenes, as a user drives them: typed commands, read by `show`.
 public class PlayerMenuTests : TestGame
 {
     static UIMainDlg MainDlg => MonoSingletonBase<UIMainDlg>.Instance;
@@ -12,7 +12,7 @@ public class PlayerMenuTests : TestGame
     }
 
     [Fact]
-    public void Job1_StartLeadsThroughTheStoryOnceThenStraightToTheMenu()
+    public void StartLeadsThroughTheStoryOnceThenStraightToTheMenu()
     {
         Game.Start();
         Assert.Contains("UIIntroDlg/btnStart [button] \"Start\"", Do("show"));
@@ -29,7 +29,7 @@ public class PlayerMenuTests : TestGame
     }
 
     [Fact]
-    public void Job2_MenuShowsSavedMoneyUnitsAlarmPopupOnceAndEscapeQuits()
+    public void MenuShowsSavedMoneyUnitsAlarmPopupOnceAndEscapeQuits()
     {
         Game.Start("Main");
         string s = Do("show");
@@ -61,7 +61,7 @@ public class PlayerMenuTests : TestGame
     }
 
     [Fact]
-    public void Job3_StageSelectShowsStatesAndTheReadyStageStartsPlay()
+    public void StageSelectShowsStatesAndTheReadyStageStartsPlay()
     {
         string s = Menu();
         Assert.Contains("stage1/readyImg \"[ready]\"", s);
@@ -89,7 +89,7 @@ public class PlayerMenuTests : TestGame
     }
 
     [Fact]
-    public void Job4_UpgradeShopWalksKindsUnlocksForCashAndUpgradesForGold()
+    public void UpgradeShopWalksKindsUnlocksForCashAndUpgradesForGold()
     {
         Menu();
         Do("click UIMainDlg/btnShop");
@@ -139,7 +139,7 @@ public class PlayerMenuTests : TestGame
     }
 
     [Fact]
-    public void Job5_MissionsShowProgressAndAreClaimedOnce()
+    public void MissionsShowProgressAndAreClaimedOnce()
     {
         Menu();
         Info.misstionData.SetMisstion(eMISSTION_TYPE.facebook);
@@ -168,7 +168,7 @@ public class PlayerMenuTests : TestGame
     }
 
     [Fact]
-    public void Job5_TheReviewButtonSetsTheReviewMission()
+    public void TheReviewButtonSetsTheReviewMission()
     {
         Menu();
         Do("click UIMainDlg/btnReview");
@@ -177,7 +177,7 @@ public class PlayerMenuTests : TestGame
     }
 
     [Fact]
-    public void Job6_OptionsSoundLanguageStoryControlsFacebookNickname()
+    public void OptionsSoundLanguageStoryControlsFacebookNickname()
     {
         Menu();
         Do("click btnOption");
@@ -186,7 +186,7 @@ public class PlayerMenuTests : TestGame
 
         Do("click btnLange");
         Do("toggle toggleLanguage2 on");
-        Assert.Contains("UIMainDlg/btnShop [button] \"" + XcSingleton<TableMgr>.Instance.stringTable.GetText(61) + "\"", Do("show"));
+        Assert.Contains("UIMainDlg/btnShop [button] \"" + Text(MenuScenes.sShop) + "\"", Do("show"));
         Assert.Equal(SystemLanguage.Korean, Info.gameData.getLanguage);
 
         Assert.Contains("OpenURL: " + Define.facebook_url, Output(() => Do("click btnFacebook")));
@@ -212,6 +212,6 @@ public class PlayerMenuTests : TestGame
 
         Do("click btnStory");
         Assert.Equal("Tutorial", Scene);
-        Assert.Contains("story/title \"" + Text(44) + "\"", Do("show"));   // in the chosen language
+        Assert.Contains("story/title \"" + Text(MenuScenes.sGameTitle) + "\"", Do("show"));   // in the chosen language
     }
 }

@@ -12,7 +12,7 @@ namespace Player
         // The string table's captions of the menu (indices of Table/StringTable): 60-81 as the data holds them,
         // 42-45 and 82-99 the ones the scenes add.
         public const int sStage = 60, sShop = 61, sMisstion = 62, sOption = 63, sPost = 64, sStart = 65, sUpgrade = 66,
-            sUnlock = 67, sClose = 68, sOk = 69, sCancel = 70, sClaim = 77, sLanguage = 79, sSave = 80, sLoad = 81,
+            sUnlock = 67, sClose = 68, sOk = 69, sCancel = 70, sReward = 77, sLanguage = 79, sSave = 80, sLoad = 81,
             sMenuHelp = 42, sPlayHelp = 43, sGameTitle = 44, sGameDest = 45,
             sLoading = 82, sRank = 83, sSound = 84, sMusic = 85, sFacebook = 86, sControls = 87, sStory = 88, sRestore = 89,
             sBug = 90, sSend = 91, sNickName = 92, sSkill = 93, sReview = 94, sAdDelete = 95, sWatchAd = 96, sExchange = 97, sBuy = 98, sLevelUp = 99;
@@ -64,7 +64,7 @@ namespace Player
             Caption("btnStart", sStart); Caption("btnMap", sStage); Caption("btnMisstion", sMisstion); Caption("btnShop", sShop);
             Caption("btnOption", sOption); Caption("btnPost", sPost); Caption("btnReview", sReview); Caption("btnAdDelete", sAdDelete);
             Caption("btnClose", sClose); Caption("btnOk", sOk); Caption("btnCenterOk", sOk); Caption("btnCancel", sCancel);
-            Caption("btnRank", sRank); Caption("btnReward", sClaim); Caption("btnFacebook", sFacebook); Caption("btnCont", sControls);
+            Caption("btnRank", sRank); Caption("btnReward", sReward); Caption("btnFacebook", sFacebook); Caption("btnCont", sControls);
             Caption("btnStory", sStory); Caption("btnResetInapp", sRestore); Caption("btnBug", sBug); Caption("btnLange", sLanguage);
             Caption("btnSave", sSave); Caption("btnLoad", sLoad); Caption("btnOpen", sUnlock); Caption("btnUp", sUpgrade);
             Caption("btnSend", sSend); Caption("btnLeft", "<"); Caption("btnRight", ">"); Caption("btnEnter", sWatchAd);

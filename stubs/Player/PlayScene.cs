@@ -15,7 +15,7 @@ namespace Player
         // the player's tower at -TowerZ, the enemy's at +TowerZ. The camera looks down and is dragged along the field.
         public const float TowerZ = 30f, CameraZ = 12f, ViewSize = 20f;
         // string table captions the battle uses (the stage's own texts come from the game)
-        const int sVictory = 71, sDefeat = 72, sPause = 73, sContinue = 74, sQuit = 75, sRetry = 76, sReward = 77,
+        const int sVictory = 71, sDefeat = 72, sPause = 73, sContinue = 74, sQuit = 75, sRetry = 76,
             sMeteor = 206, sHeal = 207, sMilitia = 208;
 
         public static void Register()
@@ -110,7 +110,7 @@ namespace Player
                     LocalLabel(r.failed.transform, sDefeat, "title");
                     Label(r.transform, "Time", "labelTime");
                     r.textTime = Obj("textTime", r.transform).AddComponent<Text>();
-                    LocalLabel(r.transform, sReward, "labelReward");
+                    LocalLabel(r.transform, MenuScenes.sReward, "labelReward");
                     r.textReward = Obj("textReward", r.transform).AddComponent<Text>();
                 });
                 d.touchMoveDlg = Add<UITouchMoveDlg>("touchMoveDlg", d.transform);
