@@ -1,4 +1,4 @@
-// The master tool's jobs through the Player's MasterTool scene against the server stand-in on loopback;
+// The master tool through the Player's MasterTool scene against the server stand-in on loopback;
 // the players' bug reports sent through the Main scene.
 public class MasterToolTests : TestGame
 {

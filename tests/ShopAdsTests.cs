@@ -3,7 +3,7 @@ using UnityEngine.Purchasing;
 
 // Shops, ads, purchases, leaderboard and analytics from the program's start through the Player's scenes,
 // and what they rest on: a watched ad's reward and mission count, the unpaid store, a purchase a test completes.
-// (The receipt sent to the server: ServerJobsTests.APurchaseSendsItsReceipt.)
+// (The receipt sent to the server: ServerTests.APurchaseSendsItsReceipt.)
 public class ShopAdsTests : TestGame
 {
     public ShopAdsTests()

@@ -1,11 +1,11 @@
 using SA.Common.Pattern;
 using UnityEngine.Purchasing;
 
-// The server jobs through the Player's Main scene against the server stand-in on loopback,
+// The server requests through the Player's Main scene against the server stand-in on loopback,
 // and the result codes the clients branch on.
-public class ServerJobsTests : TestGame
+public class ServerTests : TestGame
 {
-    public ServerJobsTests()
+    public ServerTests()
     {
         StartServer();
         Environment.SetEnvironmentVariable("GAME_PLAYER_ID", "player-7");
